@@ -456,7 +456,7 @@ namespace CatGen
 
       private void SetSharedCatalogFolder(string rootName)
       {
-         var myMusicPath = Registry.GetValue(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders").Name, "CommonMusic", "");
+         var myMusicPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders", "CommonMusic", "") ?? "";
 
          if (myMusicPath.ToString()=="")
          {

@@ -35,6 +35,6 @@ namespace CustomControlLibrary
 
     public interface IDataGridViewGrouperOwner
     {
-        DataGridViewGrouper2 Grouper { get; }
+        DataGridViewGrouper Grouper { get; }
     }
 }

@@ -347,15 +347,14 @@ namespace CustomControlLibrary
             //The image must be PixeFormat 32 or it won't support transparency and the corners won't be ok. PixelFormat16 causes it to crash with an 'out of memory' exception being thrown.
             Bitmap bmp = new Bitmap(original.Width, original.Height, PixelFormat.Format32bppArgb);
             Graphics g = Graphics.FromImage(bmp);
-            ExtendedGraphics.ExtendedGraphics extGraphics = new ExtendedGraphics.ExtendedGraphics(g);
             // The texture brush tiles from the origin. Because the fill also starts at 0,0, the
             // picture lines up pixel for pixel.
             Brush b = new TextureBrush(original);
             // The size is reduced by 1 so the rounded outline stays inside the bitmap.
-            extGraphics.FillRoundRectangle(b, 0, 0, original.Width - 1, original.Height - 1, cornerSize);
+            Imaging3.FillRoundedRectangle(g, b, 0, 0, original.Width - 1, original.Height - 1, cornerSize);
             if (borderColour != Color.Transparent)
             {
-                extGraphics.DrawRoundRectangle(new Pen(borderColour), 0, 0, original.Width - 1, original.Height - 1, cornerSize);
+                Imaging3.DrawRoundedRectangle(g, new Pen(borderColour), 0, 0, original.Width - 1, original.Height - 1, cornerSize);
             }
             
             g.Dispose();

@@ -45,5 +45,13 @@ namespace CustomControlLibrary
                 throw ex;
             }
         }
+
+        /// <summary>
+        /// image.GenerateThumbnail(size): see Imaging.GenerateThumbnail
+        /// </summary>
+        public static Image GenerateThumbnail(this Image original, Size size)
+        {
+            return Imaging.GenerateThumbnail(original, size);
+        }
     }
 }

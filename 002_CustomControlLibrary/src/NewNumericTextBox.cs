@@ -6,7 +6,7 @@ namespace CustomControlLibrary
     /// <summary>
     /// Holds only a components container; nothing else is defined here.
     /// </summary>
-    class NewNumericTextBox
+    partial class NumericTextbox
     {
         System.ComponentModel.IContainer components;
 

@@ -7,7 +7,7 @@ namespace CustomControlLibrary
     //NumericTextbox extends the default textbox and wraps it
     //with business logic that requires users to input numeric
     //value.
-    public class NumericTextbox : System.Windows.Forms.TextBox
+    public partial class NumericTextbox : System.Windows.Forms.TextBox
     {
         private bool allowSpace;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 ///
@@ -43,6 +44,37 @@ namespace CustomControlLibrary
 			// type.
 			System.Reflection.PropertyInfo pi = dgvType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			pi.SetValue(ctl, setting, null);
+		}
+
+		/// <summary>
+		/// colour.Darken(shades): see ColourFunctions.Darken
+		/// </summary>
+		public static Color Darken(this Color orig, int shades)
+		{
+			return ColourFunctions.Darken(orig, shades);
+		}
+
+		/// <summary>
+		/// colour.Lighten(shades): see ColourFunctions.Lighten
+		/// </summary>
+		public static Color Lighten(this Color orig, int shades)
+		{
+			return ColourFunctions.Lighten(orig, shades);
+		}
+
+		/// <summary>
+		/// Removes trailing bracketed parts, e.g. "Title (Remastered) [Live]" gives "Title".
+		/// </summary>
+		public static string StripTrailingBrackets(string s)
+		{
+			s = s.Trim();
+			while (s.EndsWith(")") || s.EndsWith("]"))
+			{
+				int open = s.LastIndexOf(s.EndsWith(")") ? '(' : '[');
+				if (open <= 0) break;
+				s = s.Substring(0, open).Trim();
+			}
+			return s;
 		}
 	}
 }

@@ -466,12 +466,12 @@ namespace SlimServer
 
         public void jump(int offset)
         {
-            Send(currentPlayer + " time " + offset);
+            Send(currentPlayer + " time " + offset.ToString("+0;-0"));
         }
 
         public void jumpTo(double position)
         {
-            Send(currentPlayer + " time " + (-getTime() + position));
+            Send(currentPlayer + " time " + (-getTime() + position).ToString("+0.###;-0.###"));
         }
 
         public int getPlaylistLength()

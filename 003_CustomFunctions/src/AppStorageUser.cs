@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.IO;
+
+namespace CustomFunctions
+{
+    /// <summary>
+    /// Hashtables kept for the current user, in the user's application data folder.
+    /// </summary>
+    public static class AppStorageUser
+    {
+        /// <summary>
+        /// Where the tables are kept.
+        /// </summary>
+        public static string Folder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CustomFunctions", "AppStorage");
+
+        public static Hashtable GetHashtable(string name)
+        {
+            return AppStorage.GetHashtable(Folder, name);
+        }
+
+        public static void SetHashtable(string name, Hashtable table)
+        {
+            AppStorage.SetHashtable(Folder, name, table);
+        }
+    }
+}

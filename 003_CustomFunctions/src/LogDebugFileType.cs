@@ -1,0 +1,10 @@
+namespace CustomFunctions
+{
+    /// <summary>
+    /// Log files with a default place, for LogDebug.TraceFileOn.
+    /// </summary>
+    public enum LogDebugFileType
+    {
+        RekeyLog
+    }
+}
