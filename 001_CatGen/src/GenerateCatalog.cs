@@ -27,7 +27,7 @@ namespace CatGen
          SetSharedCatalogFolder(sharedMusicRootFolderName);
 
          string root = Path.Combine(_sharedCatalogParent, @"catalog\");
-         string imgRoot = Path.Combine(_sharedCatalogParent, @"catalog\covers");
+         string imgRoot = Path.Combine(_sharedCatalogParent, "catalog", "covers");
          string incRoot = Path.Combine(_sharedCatalogParent, @"catalog\include");
          catalogThemesFolder = Path.Combine(_sharedCatalogParent, @"catalog_themes\");
 

@@ -19,8 +19,9 @@ $(function () {
         open($(this).text());
     });
 
-    $(document).on('click', '.artistHeader', function () {
-        $(this).siblings('.artistBody').toggle();
+    $(document).on('click', '.artistHeader', function (e) {
+        if (!$(e.target).is('.moreLink'))
+            $(this).siblings('.artistBody').toggle();
     });
 
     $(document).hoverIntent(function () {

@@ -93,7 +93,7 @@
   <!-- Info text: the first 200 characters with a "more" link, or all of it (the stylesheet shows one). -->
   <xsl:template name="info">
     <span class="lessInfo"><xsl:value-of select="substring(info, 1, 200)"/></span>
-    <a class="moreLink" href="#" onclick="this.style.display='none';this.previousSibling.style.display='none';this.nextSibling.style.display='inline';return false;">more</a>
+    <a class="moreLink" href="#" onclick="this.style.display='none';this.previousSibling.style.display='none';this.nextSibling.style.display='inline';return false;"> ... more</a>
     <span class="moreInfo"><xsl:value-of select="info"/></span>
   </xsl:template>
 
