@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -15,8 +16,8 @@ namespace CustomControlLibrary
     {
         /// <summary>
         /// How embedded files are laid out: Files puts them all in the destination folder; Folder
-        /// takes the first part of a dotted name with more than name.ext as a subfolder, as
-        /// manifest names do ("themes.dark.album.css" gives dark\album.css).
+        /// takes every part of a dotted name before name.ext as a subfolder, as manifest names do
+        /// ("themes.dark.images.play.png" gives dark\images\play.png).
         /// </summary>
         public enum CopyTo
         {
@@ -96,11 +97,11 @@ namespace CustomControlLibrary
                 if (at < 0) continue;
                 string name = res.Substring(at == 0 ? prefix.Length + 1 : at + prefix.Length + 2);
                 string target = folder;
-                int dot = name.IndexOf('.');
-                if (copyTo == CopyTo.Folder && dot > 0 && name.IndexOf('.', dot + 1) > 0)
+                string[] parts = name.Split('.');
+                if (copyTo == CopyTo.Folder && parts.Length > 2)
                 {
-                    target = Path.Combine(folder, name.Substring(0, dot));
-                    name = name.Substring(dot + 1);
+                    target = Path.Combine(folder, Path.Combine(parts.Take(parts.Length - 2).ToArray()));
+                    name = parts[parts.Length - 2] + "." + parts[parts.Length - 1];
                 }
                 string path = Target(target, name, overwrite);
                 if (path == null) continue;

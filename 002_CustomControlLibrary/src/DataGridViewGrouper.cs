@@ -10,8 +10,9 @@ namespace CustomControlLibrary
 {
     /// <summary>
     /// Groups the rows of a DataGridView on a value: the bound list is sorted on it, the first row
-    /// of each group is made taller and carries a header band (see DisplayGroup) above its cells, and clicking the
-    /// band collapses or expands the group's other rows.
+    /// of each group is made taller and carries a header band above its cells (DisplayGroup, raised
+    /// as it is painted, sets its text and look), and clicking the band collapses or expands the
+    /// group's other rows.
     /// </summary>
     public class DataGridViewGrouper : IGrouper
     {
@@ -21,6 +22,7 @@ namespace CustomControlLibrary
         readonly Dictionary<int, GroupRow> groupStarts = new Dictionary<int, GroupRow>();
         readonly HashSet<object> collapsed = new HashSet<object>();
         bool busy;
+        Font headerFont;
 
         public event EventHandler<GroupDisplayEventArgs> DisplayGroup;
         public event EventHandler PropertiesChanged;
@@ -110,18 +112,6 @@ namespace CustomControlLibrary
                         }
                         g.Items.Add(item);
                     }
-                    foreach (GroupRow gr in groups)
-                    {
-                        GroupDisplayEventArgs e = new GroupDisplayEventArgs(gr);
-                        e.BackColor = SystemColors.ControlLight;
-                        e.ForeColor = SystemColors.ControlText;
-                        e.Font = new Font(grid.Font, FontStyle.Bold);
-                        e.Header = groupOn + ":";
-                        e.Summary = "(" + gr.Count + ")";
-                        groupOn.SetDisplayValues(e);
-                        DisplayGroup?.Invoke(this, e);
-                        gr.Display = e;
-                    }
                 }
             }
             finally
@@ -146,9 +136,9 @@ namespace CustomControlLibrary
                 list.ApplySort(pg.Prop, ListSortDirection.Ascending);
         }
 
-        int HeaderHeight(GroupRow g)
+        int HeaderHeight
         {
-            return g.Display.Font.Height + 6;
+            get { return grid.RowTemplate.Height; }
         }
 
         /// <summary>
@@ -165,14 +155,11 @@ namespace CustomControlLibrary
                 {
                     if (row.IsNewRow) continue;
                     GroupRow g;
-                    if (groupStarts.TryGetValue(row.Index, out g))
-                    {
-                        int hh = HeaderHeight(g);
-                        row.Height = collapsed.Contains(g.Value) ? hh : hh + grid.RowTemplate.Height;
-                        row.Visible = true;
-                    }
-                    else
+                    if (!groupStarts.TryGetValue(row.Index, out g))
                         row.Height = grid.RowTemplate.Height;
+                    else
+                        row.Height = collapsed.Contains(g.Value) ? HeaderHeight : HeaderHeight + grid.RowTemplate.Height;
+                    row.Visible = true;
                 }
                 foreach (GroupRow g in groups)
                 {
@@ -180,12 +167,9 @@ namespace CustomControlLibrary
                     // a bound grid cannot hide its current row, so the current cell moves up to the header row
                     if (hide && grid.CurrentCell != null && grid.CurrentCell.RowIndex > g.Start && grid.CurrentCell.RowIndex < g.Start + g.Count)
                         grid.CurrentCell = grid.Rows[g.Start].Cells[grid.CurrentCell.ColumnIndex];
-                    for (int r = g.Start + 1; r < g.Start + g.Count; r++)
-                        grid.Rows[r].Visible = !hide;
+                    for (int r = g.Start + 1; hide && r < g.Start + g.Count; r++)
+                        grid.Rows[r].Visible = false;
                 }
-                if (groupOn == null)
-                    foreach (DataGridViewRow row in grid.Rows)
-                        if (!row.IsNewRow) row.Visible = true;
             }
             finally
             {
@@ -201,7 +185,7 @@ namespace CustomControlLibrary
         {
             GroupRow g;
             if (e.RowIndex < 0 || !groupStarts.TryGetValue(e.RowIndex, out g)) return;
-            int hh = HeaderHeight(g);
+            int hh = HeaderHeight;
             e.Paint(e.ClipBounds, e.PaintParts & (DataGridViewPaintParts.Background | DataGridViewPaintParts.SelectionBackground | DataGridViewPaintParts.Border));
             GraphicsState state = e.Graphics.Save();
             e.Graphics.SetClip(Rectangle.FromLTRB(e.CellBounds.Left, e.CellBounds.Top + hh, e.CellBounds.Right, Math.Max(e.CellBounds.Top + hh, e.CellBounds.Bottom)));
@@ -214,9 +198,17 @@ namespace CustomControlLibrary
         void grid_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
             GroupRow g;
-            if (!groupStarts.TryGetValue(e.RowIndex, out g) || g.Display.Cancel) return;
-            GroupDisplayEventArgs d = g.Display;
-            Rectangle r = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, e.RowBounds.Width, HeaderHeight(g));
+            if (!groupStarts.TryGetValue(e.RowIndex, out g)) return;
+            GroupDisplayEventArgs d = new GroupDisplayEventArgs(g);
+            d.BackColor = SystemColors.ControlLight;
+            d.ForeColor = SystemColors.ControlText;
+            d.Font = headerFont ?? (headerFont = new Font(grid.Font, FontStyle.Bold));
+            d.Header = groupOn + ":";
+            d.Summary = "(" + g.Count + ")";
+            groupOn.SetDisplayValues(d);
+            DisplayGroup?.Invoke(this, d);
+            if (d.Cancel) return;
+            Rectangle r = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, e.RowBounds.Width, HeaderHeight);
             using (Brush b = new SolidBrush(d.BackColor))
                 e.Graphics.FillRectangle(b, r);
             // expand/collapse box: a minus, with a plus upright when collapsed
@@ -235,7 +227,7 @@ namespace CustomControlLibrary
             DataGridView.HitTestInfo hit = grid.HitTest(e.X, e.Y);
             GroupRow g;
             if (hit.RowIndex < 0 || !groupStarts.TryGetValue(hit.RowIndex, out g)) return;
-            if (e.Y >= grid.GetRowDisplayRectangle(hit.RowIndex, false).Top + HeaderHeight(g)) return;
+            if (e.Y >= grid.GetRowDisplayRectangle(hit.RowIndex, false).Top + HeaderHeight) return;
             if (!collapsed.Remove(g.Value)) collapsed.Add(g.Value);
             LayoutRows();
         }
@@ -247,7 +239,6 @@ namespace CustomControlLibrary
         {
             public readonly int Start;
             public readonly List<object> Items = new List<object>();
-            public GroupDisplayEventArgs Display;
 
             public GroupRow(int index, int start, object value)
             {

@@ -39,7 +39,12 @@ namespace Muso.Tests
             List<GroupDisplayEventArgs> shown = new List<GroupDisplayEventArgs>();
             DataGridView grid = GroupedGrid(out DataGridViewGrouper grouper, shown);
 
-            Assert.Equal(new[] { "A:5", "B:4", "C:3" }, shown.Select(e => e.Value + ":" + e.Group.Count));
+            // the headers are shown (DisplayGroup raised) as the grid paints
+            grid.Size = new Size(300, 400);
+            using (Bitmap bmp = new Bitmap(300, 400))
+                grid.DrawToBitmap(bmp, new Rectangle(0, 0, 300, 400));
+
+            Assert.Equal(new[] { "A:5", "B:4", "C:3" }, shown.Select(e => e.Value + ":" + e.Group.Count).Distinct());
             // the rows now run group by group
             Assert.Equal("AAAAABBBBCCC", string.Concat(grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["AlbumKey"].Value)));
         }
