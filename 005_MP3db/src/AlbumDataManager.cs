@@ -7,6 +7,7 @@ using CustomFunctions;
 using System.Windows.Forms;
 using System.Text;
 using HtmlAgilityPack;
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 using System.Collections;
 using CustomControlLibrary;
 using System.ServiceModel;
@@ -16,11 +17,12 @@ using System.Data;
 using System.Linq;
 using System.Net;
 using MP3db.AmazonWebService;
-using CatGen.DBClasses;
 using Async;
 
 namespace MP3db
 {
+    public delegate void RegenPercentCompletedHandler(object sender, ProgressEventArgs e);
+
     public class AlbumDataManager
     {
         #region fields

@@ -1,4 +1,3 @@
-using CustomControls;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -240,7 +239,12 @@ namespace MP3db {
 			NoGrouping, GroupbyArtist, GroupbyGenre, Free, GroupbyYear, GroupbyMonthAdded,
 			GroupByComposer, GroupByBand, GroupByConductor, GroupBySoloist, Hierarchical,
 			NoGroupingFull, NoGroupingUnrated, NoGroupingPartiallyRated, NoGroupingFullyRated,
-			NoGroupingCompilations, NoGroupingPartialAlbums, NoGroupingNonAlbums, NoGroupingAll
+			NoGroupingCompilations, NoGroupingPartialAlbums, NoGroupingNonAlbums, NoGroupingAll,
+			// names of the newer callers (006, 007)
+			NoGroupingAlbums, NoGroupingGallery, NoGroupingHierarchy, NoGroupingSortedByNewestAdded, NoGroupingSortedByPopular,
+			Artist, AlbumArtist, Genre, Year, MonthAdded, DatePurchased, LastPlayed, Composer, Band, Conductor, Soloist,
+			Label, RecordLabel, Rating, Popular, Search, Source, Type, AlbumGrp, Hierarchy, HIERARCHICAL, TRACK,
+			GroupCount, GroupDate, GroupTitle, IntKey, Key, SortIndex
 		}
 		private GroupField _groupField;
 		private Hashtable _groups;

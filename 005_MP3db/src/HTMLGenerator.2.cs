@@ -578,7 +578,7 @@ namespace MP3db
             {
                 _queuedRandomArtistTracks2 = new ArrayList();
                 _artistTracks2 = new ArrayList();
-                foreach (string artist in MyMusic.AllItems(artists, preservePrefixes: false))
+                foreach (string artist in MyMusic.AllItems(artists, false))
                 {
                     string artistKey = MyMusic.ArtistKey(artist, false);
                     if (MyMusic._artistAlbumKeys.ContainsKey(artistKey))

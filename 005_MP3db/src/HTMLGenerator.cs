@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Text;
 using MP3db;
 using AlbumCollection = MP3db.AlbumCollection;
-using AlbumManager = MP3db.AlbumManager;
 using CustomFunctions;
 using CustomControlLibrary;
 using CatGen;
@@ -16,7 +15,8 @@ using System.Web;
 
 namespace MP3db
 {
-    public delegate void DivContentHandler(string divName, string content);
+    public delegate void DivContentHandler(object sender, DivContentEventArgs e);
+    public delegate void ArtistDivContentHandler(object sender, ArtistDivContentEventArgs e);
     public delegate void CatalogPercentCompletedHandler(int value);
     public partial class HTMLGenerator
     {
@@ -242,7 +242,7 @@ namespace MP3db
                     Image bkg = largeBlankCD;
                         gr.DrawImage(bkg, destRect, 0, 0, bkg.Width, bkg.Height, GraphicsUnit.Pixel);
 
-                    Bitmap thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
+                    Image thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
                     thbm.Save(thumbName, ImageFormat.Png);
                     return thumbName;
                 }
@@ -305,7 +305,7 @@ namespace MP3db
                         a.Name, new Font(album_font, 16), new SolidBrush(title_col),
                         g, destRect);
 
-                    Bitmap thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
+                    Image thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
                     thbm.Save(thumbName, ImageFormat.Png);
                     return thumbName;
                 }

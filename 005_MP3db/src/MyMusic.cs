@@ -231,9 +231,9 @@ namespace MP3db
             {
                 if (string.IsNullOrEmpty(_defaultSharedMusicFolder))
                 {
-                    // GetValue needs the full key name, so the key is opened only to obtain its
-                    // Name. The "" default keeps o non-null when the value is missing.
-                    var o = Microsoft.Win32.Registry.GetValue(Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders").Name, "CommonMusic", "");
+                    // GetValue takes the full key name. The "" default keeps o non-null when the
+                    // value is missing, and ?? "" when the key is (as under Mono).
+                    var o = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders", "CommonMusic", "") ?? "";
                     if (o.ToString() == "")
                     {
                         _defaultSharedMusicFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "muso");
@@ -1819,7 +1819,7 @@ namespace MP3db
         }
 
         // save the music db for next time
-        public static void SaveMusicDB(bool full, bool force, bool doWriteTags, bool backupXML, bool autoSavepoint)
+        public static void SaveMusicDB(bool full, bool force = true, bool doWriteTags = false, bool backupXML = false, bool autoSavepoint = false)
         {
 
             ArrayList writetagsurgence = new ArrayList();
@@ -3837,7 +3837,7 @@ namespace MP3db
                                         {
                                             if (ba[T])
                                             {
-                                                TagDatabase.TagsRow thistag = TagDatabase.Tags[T];
+                                                TagDB.TagsRow thistag = TagDatabase.Tags[T];
                                                 string TagSq = "t_" + thistag.TagName.Trim().Replace("&", "").Replace("+", "").Replace("#", "");
                                                 // check sql playlist exists in array
                                                 if (!result.ContainsKey(TagSq))

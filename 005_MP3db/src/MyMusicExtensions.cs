@@ -53,5 +53,10 @@ namespace MP3db
             // Each part is trimmed, so "A , B" gives "A" and "B".
             return MyMusic.Split(multiArtistAttribute, false).Select(p => p.Trim()).ToList();
         }
+
+        public static bool ContainsIgnoreCase(this string text, string value)
+        {
+            return text.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }

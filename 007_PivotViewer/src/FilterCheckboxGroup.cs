@@ -203,9 +203,6 @@ namespace PivotViewer
         }
     }
 
-    // Signature of CheckedChanged handler
-    public delegate void CheckedChangedHandler(object sender, System.EventArgs e);
-
     // Signature of delegate for layout change event handler
     public delegate void LayoutChangeHandler(object sender, LayoutChangeEventArgs e);
 }

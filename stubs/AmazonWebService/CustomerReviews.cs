@@ -1,0 +1,9 @@
+// Stand-in for the retired Amazon product advertising web service client (MP3db.AmazonWebService).
+namespace MP3db.AmazonWebService
+{
+    public class CustomerReviews
+    {
+        public bool HasReviews;
+        public string IFrameURL;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the retired Amazon product advertising web service client (MP3db.AmazonWebService).
+namespace MP3db.AmazonWebService
+{
+    public class SimilarityLookup
+    {
+        public string AWSAccessKeyId;
+        public string AssociateTag;
+        public SimilarityLookupRequest[] Request;
+    }
+}

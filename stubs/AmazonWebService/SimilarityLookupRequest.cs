@@ -1,0 +1,9 @@
+// Stand-in for the retired Amazon product advertising web service client (MP3db.AmazonWebService).
+namespace MP3db.AmazonWebService
+{
+    public class SimilarityLookupRequest
+    {
+        public string[] ResponseGroup;
+        public string[] ItemId;
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the retired Amazon product advertising web service client (MP3db.AmazonWebService).
+namespace MP3db.AmazonWebService
+{
+    public class SimilarityLookupResponse
+    {
+        public Items[] Items;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the retired Amazon product advertising web service client (MP3db.AmazonWebService).
+namespace MP3db.AmazonWebService
+{
+    public class TracksDiscTrack
+    {
+        public string Number;
+        public string Value;
+    }
+}
