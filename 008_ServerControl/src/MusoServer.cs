@@ -15,7 +15,7 @@ namespace ServerControl
 	public class MusoServer
 	{
 		public static Track currentTrack = null;
-		public static Album currentAlbum = null;
+		public static MP3db.Album currentAlbum = null;
 		public static Player Player;
 		public static string PlayerName;
 		private static WebServiceHost host = null;
