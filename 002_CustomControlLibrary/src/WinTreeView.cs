@@ -141,7 +141,10 @@ namespace CustomControlLibrary
         {
             base.CreateHandle();
             if (Styling != TreeAppearance.Standard)
-                SetWindowTheme(this.Handle, "explorer", null);
+            {
+                try { SetWindowTheme(this.Handle, "explorer", null); }
+                catch (DllNotFoundException) { } // no uxtheme outside Windows: the plain look stays
+            }
         }
         protected override CreateParams CreateParams // to remove the horizontal scrollbar
         {

@@ -12,7 +12,7 @@ namespace MP3db
     /// <summary>
     /// Imports music folders: walks them on ScanWorker, reads the tags of each file of an allowed
     /// type and hands it to MyMusic.AddUpdateTrack. The watched folders (MusicFolders) are kept in
-    /// the data folder.
+    /// the shared Muso folder, which is known before the library is opened.
     /// </summary>
     public class MP3Scanner
     {
@@ -27,7 +27,7 @@ namespace MP3db
 
         public static string WatchFoldersFile
         {
-            get { return Path.Combine(MyMusic.dataFolder, "WatchFolders.xml"); }
+            get { return Path.Combine(MyMusic.SharedMusoFolder, "WatchFolders.xml"); }
         }
 
         public static Watches MusicFolders

@@ -360,9 +360,10 @@ namespace MP3db
             AlbumQualification = albumQualification;
             AlbumQualificationDuration = albumQualificationDuration;
             LogDebug.WriteLine("InitDb 3");
-            // A missing folder means a first run. Empty files are written at once so later loads
-            // find them.
-            if (!Directory.Exists(dataFolder))
+            // A folder without a library (missing, or holding only the shared folders where both
+            // are one, as under Mono) means a first run. Empty files are written at once so later
+            // loads find them.
+            if (!Directory.Exists(dataFolder) || Directory.GetFiles(dataFolder, "Music Library.*").Length == 0)
             {
                 InitStatus = "Creating database";
                 LogDebug.WriteLine("Set up db folder forthe first time");

@@ -13,14 +13,10 @@ using System.Windows.Forms.Integration;
 using System.Globalization;
 using System.Diagnostics.PerformanceData;
 
-using MetroFramework.Forms;
-using CustomControls;
 using CustomFunctions;
-using MakeCatalog;
-using SlimServerAPI;
-using PivotView;
 
 using MP3db;
+using static MP3db.GroupCollection;
 using CatGen;
 
 
@@ -476,7 +472,7 @@ namespace Muso {
 			lastRow = e.RowIndex;
 		}
 
-		private void applySave(bool full, bool writeTags, bool autoSavepoint) {
+		private void applySave(bool full, bool writeTags, bool autoSavepoint = false) {
 			if (full) {
 				ShowStatus("Saving ...");													// user message only for full save
 				// DoEvents lets the status text paint before the blocking save.

@@ -1,6 +1,5 @@
 using MP3db;
 using Muso.Properties;
-using Subro.Controls;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -376,7 +375,7 @@ namespace Muso
                 // The update can arrive on a worker thread, for example from RpWorker_DoWork. It
                 // is re-raised on the queue's UI thread, and this call returns so the list is
                 // rebuilt only once.
-                queue.Invoke(new PlaylistUpdatedEventHandler(Player_PlaylistUpdated), sender, e);
+                queue.Invoke(new PlaylistUpdatedHandler(Player_PlaylistUpdated), sender, e);
                 return;
             }
             try

@@ -10,23 +10,18 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using MetroFramework;
 using CustomControlLibrary;
 using CustomFunctions;
 using MP3db;
 using AxWMPLib;
 using System.Drawing;
-using MetroFramework.Forms;
-using SlimServerAPI.Response;
-using CatGenClassLibrary;
-using SlimServerAPI;
 using Microsoft.VisualBasic;
-using MetroFramework.Controls;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Win32;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using WMPLib;
-using ScreenSaver;
 
 
 #endregion

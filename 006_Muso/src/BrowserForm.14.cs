@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Forms;
 using System.Data;
-using MetroFramework;
 using MP3db;
 using CustomFunctions;
 using System.Security.Permissions;
 using Muso.Properties;
-using Muso.Exports;
 using Muso;
 using CustomControlLibrary;
 using System.IO;
@@ -16,6 +14,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
+using Group = MP3db.Group;
 using Microsoft.Web.WebView2.WinForms;
 
 namespace Muso

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using WMPLib;
 
 using MP3db;
-using Ookii.Dialogs;
+using Ookii.Dialogs.WinForms;
 using System.Diagnostics.Eventing.Reader;
 using System.Security.Permissions;
 using System.Runtime.InteropServices;
@@ -20,7 +20,6 @@ using System.Runtime.CompilerServices;
 
 
 namespace Muso {
-    [ComVisible(true)]
 	[System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name="FullTrust")]
 	public partial class BrowserForm : Form {
 		private delegate void Dummy_UpdateEventHandler();

@@ -75,10 +75,6 @@ namespace Muso
         private SplitContainer mainSplitter;
         private ToolStripButton shuffle;
         MyLabel browseTracks;
-        bool receivePlayerFeedback = true;
-
-        PictureBox[] tagPics;
-        short hiliteTag;
 
         private void bgTimer_Tick(object sender, System.EventArgs e)
         {

@@ -383,7 +383,7 @@ namespace Muso
                     }
 
                     // album star aggregate
-                    if (_curBrowser == 2 && _curPage.p2Type == Page.PageTypes.Album)
+                    if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
                     {
                         // The album aggregate is taken from the playing track's album, not from
                         // t's, and playingTrack must not be null here.
@@ -742,7 +742,7 @@ namespace Muso
                         LogDebug.WriteLine(". {0}", t.TrackDatabaseID);
                         // When the album shown was the one playing, the page follows to the new
                         // track's album.
-                        if (currentAlbumPlaying && (t.AlbumKey != b2_id) && (b2_type == Page.PageTypes.Album))
+                        if (currentAlbumPlaying && (t.AlbumKey != b2_id) && (b2_type == b2pageType.albumPage))
                         {
                             // navigate to this album - this is best.  but it does cause flashing - cant prevent or control that
                             GoAlbum(t.AlbumKey);
@@ -762,7 +762,7 @@ namespace Muso
                             secondBrowser.Document.InvokeScript("dehiliteTrack", new object[] { t.TrackDatabaseID, t.PlayCount,
                                 t.PlayCount.ToString() + " Play(s)" + hgen.TrackLastPlayed(t, ", Last Played: ", "ddd d-MMM-yyyy", "h:mmtt")
                             });
-                            if (t.AlbumKey == b2_id && (b2_type == Page.PageTypes.Album))
+                            if (t.AlbumKey == b2_id && (b2_type == b2pageType.albumPage))
                             {
                                 currentAlbumPlaying = true;
                             }
@@ -1082,9 +1082,9 @@ namespace Muso
         /// Overload chain: the missing flags default to false.
         /// </summary>
         private void showAlbums(
-            MP3db.GroupCollection.GroupField? forceGroup,
-            bool regen,
-            bool keepPage)
+            MP3db.GroupCollection.GroupField? forceGroup = null,
+            bool regen = false,
+            bool keepPage = false)
         {
             showAlbums(forceGroup, regen, keepPage, false);
         }

@@ -121,7 +121,7 @@ namespace Muso
             this.mainBrowser.Focus();
             CustomFunctions.LogDebug.WriteLine("Done. ShowAlbums end");
         }
-        private void showHideHier(GroupCollection.GroupField? forceGroup)
+        private void showHideHier(GroupCollection.GroupField? forceGroup = null)
         {
             if ((forceGroup ?? GroupBy) == GroupCollection.GroupField.Hierarchy)
             {

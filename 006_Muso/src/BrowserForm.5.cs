@@ -5,14 +5,13 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using GroupCollection = MP3db.GroupCollection;
 using System.Windows.Forms;
 using CatGen;
 using CustomControlLibrary;
 using CustomFunctions;
-using MetroFramework.Forms;
 using MP3db;
 using ServerControl;
-using SlimServerAPI;
 
 namespace Muso
 {

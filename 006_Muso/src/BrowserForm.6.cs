@@ -6,12 +6,9 @@ using System.IO;
 using System.Security.Permissions;
 using System.Diagnostics;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
-using System.ServiceProcess;
 
 using MP3db;
 
-using MetroFramework.Forms;
 
 using ScreenSaver;
 
@@ -20,7 +17,6 @@ using CustomFunctions;
 using Microsoft.Web.WebView2.WinForms;
 using PivotViewer;
 
-using MetroFramework;
 
 using CustomControlLibrary;
 using static CustomControlLibrary.Imaging;
@@ -360,7 +356,8 @@ namespace Muso
                 Properties.Settings.Default.albumFont, Properties.Settings.Default.albumFontSize, Properties.Settings.Default.albumCase,
                 Properties.Settings.Default.CoverSize);
 
-            treeBrowser.Document.InvokeScript("SetTheme", new string[] { theme });
+            // Mono's WebBrowser has no HTML engine, so it has no Document.
+            treeBrowser.Document?.InvokeScript("SetTheme", new string[] { theme });
         }
         #endregion
 
@@ -571,12 +568,12 @@ namespace Muso
             mdbView.Columns["external_trackid"].Tag = "x";
             mdbView.Columns["Size"].Visible = false;
             mdbView.Columns["Size"].Tag = "x";
-            mdbView.Columns["bitrate"].Visible = false;
-            mdbView.Columns["samplerate"].Visible = false;
-            mdbView.Columns["samplesize"].Visible = false;
-            mdbView.Columns["bitrate"].Tag = "x";
-            mdbView.Columns["samplerate"].Tag = "x";
-            mdbView.Columns["samplesize"].Tag = "x";
+            mdbView.Columns["Bitrate"].Visible = false;
+            mdbView.Columns["Samplerate"].Visible = false;
+            mdbView.Columns["Samplesize"].Visible = false;
+            mdbView.Columns["Bitrate"].Tag = "x";
+            mdbView.Columns["Samplerate"].Tag = "x";
+            mdbView.Columns["Samplesize"].Tag = "x";
 
             mdbView.Columns["Bonus"].HeaderText = "Bonus Track";
 

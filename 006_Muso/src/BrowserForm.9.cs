@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.Threading;
 using SlimServer;
 using CustomControlLibrary;
-using MetroFramework.Forms;
 
 namespace Muso
 {
@@ -630,8 +629,8 @@ namespace Muso
 			try
 			{
 				Cursor.Current = Cursors.WaitCursor;
-				bool ratingExp = Properties.Settings.Default.remoteTagStars;
-				bool genreExp = Properties.Settings.Default.remoteGenreStars;
+				int ratingExp = Properties.Settings.Default.remoteTagStars;
+				int genreExp = Properties.Settings.Default.remoteGenreStars;
 				// The "<host>" placeholder in the folder setting is replaced with the server host;
 				// an empty setting falls back to the Playlists folder under My Music.
 				string pFolder = Properties.Settings.Default.playlistsFolder.Replace("<host>", Properties.Settings.Default.ssHost);

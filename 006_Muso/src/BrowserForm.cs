@@ -5,19 +5,16 @@ using System.ComponentModel;
 using System.IO;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using MyMeta;
 using MP3db;
-using MP3db.GroupCollection;
+using static MP3db.GroupCollection;
 using System.Drawing;
 using System.Diagnostics;
 using System.Threading;
 using Ookii.Dialogs.WinForms;
 using MySecurity;
-using PivotViewer.Models.Hierarchy;
 using System.Collections.Generic;
 using System.Linq;
 using PivotViewer;
-using MP3db.Artwork;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Core.Raw;
 using CustomFunctions;
@@ -311,7 +308,7 @@ namespace Muso
 				int _numToTake = (newAlbumsStrip.Width / Muso.Properties.Settings.Default.newAlbumHeight);
                 foreach (var a in v.Take(_numToTake))
                 {
-					Image im = CustomControlLibrary.Imaging.GenerateThumbnail(a.Thumb, new Size(Muso.Properties.Settings.Default.newAlbumHeight, Muso.Properties.Settings.Default.newAlbumHeight), Color.FromArgb(44,44,44), Color.Transparent);
+					Image im = CustomControlLibrary.Imaging.GenerateThumbnail(a.Thumb, new Size(Muso.Properties.Settings.Default.newAlbumHeight, Muso.Properties.Settings.Default.newAlbumHeight), Color.FromArgb(44,44,44), Color.Transparent, 0);
 					if (a._albumCategory == Album.AlbumCategory.SingleArtist || a._albumCategory == Album.AlbumCategory.FeaturedArtists)
                         im = CustomControlLibrary.Imaging.ApplyRoundedCorners(im, Muso.Properties.Settings.Default.newAlbumHeight/2, Color.LightGray);
 

@@ -20,6 +20,7 @@ using Muso.Properties;
 using CustomControlLibrary;
 
 using System.Text.RegularExpressions;
+using GroupCollection = MP3db.GroupCollection;
 
 #endregion
 
@@ -28,7 +29,6 @@ namespace Muso
     #region partial class BrowserForm
 
     [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
-    [ComVisible(true)]
     public partial class BrowserForm : Form
     {
         #region Player Functions
@@ -108,7 +108,7 @@ namespace Muso
             // The same menu is set on all three browsers because any of them may be showing the
             // album page.
             secondBrowser.ContextMenuStrip = diskMenu;
-            thirdBrowser.ContextMenuStrip = diskMenu;
+            ((Control)thirdBrowser).ContextMenuStrip = diskMenu;
             npBrowser.ContextMenuStrip = diskMenu;
         }
 
@@ -122,7 +122,7 @@ namespace Muso
             // Leaving the disc restores the album menu; overGroup and the group menu are left as
             // they are.
             secondBrowser.ContextMenuStrip = albumMenu;
-            thirdBrowser.ContextMenuStrip = albumMenu;
+            ((Control)thirdBrowser).ContextMenuStrip = albumMenu;
             npBrowser.ContextMenuStrip = albumMenu;
         }
 
@@ -168,7 +168,7 @@ namespace Muso
             _rClickGroup = groupId;
 
             secondBrowser.ContextMenuStrip = groupMenu;
-            thirdBrowser.ContextMenuStrip = groupMenu;
+            ((Control)thirdBrowser).ContextMenuStrip = groupMenu;
             npBrowser.ContextMenuStrip = groupMenu;
         }
 
@@ -179,7 +179,7 @@ namespace Muso
         {
             overGroup = false;
             secondBrowser.ContextMenuStrip = albumMenu;
-            thirdBrowser.ContextMenuStrip = albumMenu;
+            ((Control)thirdBrowser).ContextMenuStrip = albumMenu;
             npBrowser.ContextMenuStrip = albumMenu;
         }
 

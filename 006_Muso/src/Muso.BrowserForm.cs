@@ -14,17 +14,11 @@ using System.Drawing.Drawing2D;
 using PivotViewer;
 using System.Xml.Xsl;
 using MP3db;
-using Muso.Transfer;
 using Muso.Properties;
-using DataGridViewGrouper;
 using System.Xml.Serialization;
-using Transcode = CustomFunctions.FileTranscoder;
-using MetroFramework.Forms;
-using slimamodel;
-using slimaprovider;
 using Microsoft.Web.WebView2.WinForms;
 using MySecurity;
-using Ookii.Dialogs;
+using Ookii.Dialogs.WinForms;
 
 namespace Muso
 {

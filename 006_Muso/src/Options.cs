@@ -318,7 +318,7 @@ namespace Muso
             {
                 Label label = new Label();
                 label.AutoSize = false;
-                label.Size = new Size(panel1.Width, LogicalToDeviceUnits(24));
+                label.Size = new Size(panel1.Width, 24);
                 label.BackColor = Color.FromArgb(255, 205, 232, 255);
                 label.Font = new Font("Arial", 12);
                 // A single ampersand in a Label marks a mnemonic and would be hidden, so it is

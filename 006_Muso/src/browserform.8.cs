@@ -12,12 +12,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using MusoCustomFunctions;
 
 using System.Collections;
-using DataGridViewGrouper;
 
-using ShowSS;
 
 using MP3db;
 using CustomControlLibrary;
@@ -29,7 +26,6 @@ using System.Drawing.Imaging;
 namespace Muso
 {
     [PermissionSetAttribute(SecurityAction.Demand, Name="FullTrust")]
-    [System.Runtime.InteropServices.ComVisibleAttribute(true)]
     public partial class BrowserForm : Form
     {
         public void ShowImages()
@@ -119,7 +115,7 @@ namespace Muso
             }
         }
 
-        public void FindArtwork(bool newOnly, bool retryIfPreviouslyNotFound, int albumType)
+        public void FindArtwork(bool newOnly = true, bool retryIfPreviouslyNotFound = false, int albumType = 1)
         {
             if (processBusy())
                 return;

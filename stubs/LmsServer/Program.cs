@@ -228,6 +228,16 @@ namespace LmsServer
                         p.PlayIndex((((int)Parse(a) + (Relative(a) ? p.Index : 0)) % n + n) % n);
                     }
                     return null;
+                case "delete":
+                    int at = (int)Parse(a);
+                    if (at < 0 || at >= p.Playlist.Count)
+                        return null;
+                    p.Playlist.RemoveAt(at);
+                    if (at < p.Index)
+                        p.Index--;
+                    else if (at == p.Index && p.Index >= p.Playlist.Count)
+                        p.SetMode("stop");
+                    return null;
                 case "move":
                     int from = (int)Parse(a), to = (int)Parse(b);
                     if (from < 0 || from >= p.Playlist.Count || to < 0 || to >= p.Playlist.Count)

@@ -19,13 +19,13 @@ using CustomFunctions;
 using Microsoft.Web.WebView2.Core;
 using MP3db;
 using MySecurity;
-using Fenlabex.Properties;
+using Muso.Properties;
 using s = MP3db.MyMusic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using Track = MP3db.Track;
 #endregion
 
-namespace Fenlabex
+namespace Muso
 {
     public partial class BrowserForm : Form
     {
@@ -201,7 +201,7 @@ namespace Fenlabex
                 }
                 // Track numbers are filled in from titles only in this mode, and only when the
                 // track-number cell is current.
-                if (MyMusic.JeremyOnly)
+                if (MyMusic.BralenixOnly)
                 {
                     if (mdbView.CurrentCell.OwningColumn.DataPropertyName == "TrackNumber")
                     {
@@ -557,7 +557,7 @@ namespace Fenlabex
                 tagsOpen = !tagsOpen;
                 if (tagsOpen)
                 {
-                    this.tagsToggle.Image = Fenlabex.Properties.Resources.x_up;
+                    this.tagsToggle.Image = Muso.Properties.Resources.x_up;
                 }
                 else
                 {
@@ -578,7 +578,7 @@ namespace Fenlabex
                         showAlbums(null);
                     }
 
-                    this.tagsToggle.Image = Fenlabex.Properties.Resources.x_down;
+                    this.tagsToggle.Image = Muso.Properties.Resources.x_down;
                 }
                 showTags();
             }
@@ -760,7 +760,7 @@ namespace Fenlabex
                 if (!r.IsmodeJNull()) { oJazz.Checked = r.modeJ; }
                 if (!r.IsmodeANull()) { oAudiobook.Checked = r.modeA; }
                 showMode();
-                if (Fenlabex.Properties.Settings.Default.classicalSpecialized || Fenlabex.Properties.Settings.Default.jazzCategory || Fenlabex.Properties.Settings.Default.audiobookCategory)
+                if (Muso.Properties.Settings.Default.classicalSpecialized || Muso.Properties.Settings.Default.jazzCategory || Muso.Properties.Settings.Default.audiobookCategory)
                 {
                     string t = RetrieveTheme();
                     // The theme is read only after the mode is restored, because the theme depends
@@ -782,7 +782,7 @@ namespace Fenlabex
                     if (! tagsOpen)
                     {
                         tagsOpen = true;
-                        this.tagsToggle.Image = Fenlabex.Properties.Resources.x_up;
+                        this.tagsToggle.Image = Muso.Properties.Resources.x_up;
                         showTags(false);
                     }
                     showTagsApplied();
@@ -794,7 +794,7 @@ namespace Fenlabex
                     if (!tagsOpen)
                     {
                         tagsOpen = true;
-                        this.tagsToggle.Image = Fenlabex.Properties.Resources.x_up;
+                        this.tagsToggle.Image = Muso.Properties.Resources.x_up;
                         showTags(false);
                     }
                 }
@@ -808,7 +808,7 @@ namespace Fenlabex
                     if (!tagsOpen)
                     {
                         tagsOpen = true;
-                        this.tagsToggle.Image = Fenlabex.Properties.Resources.x_up;
+                        this.tagsToggle.Image = Muso.Properties.Resources.x_up;
                         showTags(false);
                     }
                 }
