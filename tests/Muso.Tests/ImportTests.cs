@@ -35,7 +35,7 @@ namespace Muso.Tests
         {
             Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(folder), quickCheck) },
                 false, false, ".mp3 .ogg", false, false, false, 0, new ImportActions()));
-            PlayerTests.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
+            TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
         }
 
         static MusicDB.TrackRow Row(string path)
@@ -49,11 +49,11 @@ namespace Muso.Tests
         {
             Init();
             string root = Path.Combine(Home, "Music", "Scan");
-            PlayerTests.MakeMp3(Path.Combine(root, "Kappa", "North"), "1.mp3", "Kappa", "North", "N1", 1, 2);
-            PlayerTests.MakeMp3(Path.Combine(root, "Kappa", "North"), "2.mp3", "Kappa", "North", "N2", 2, 2);
-            PlayerTests.MakeMp3(Path.Combine(root, "Kappa", "South"), "1.mp3", "Kappa", "South", "S1", 1, 2);
-            PlayerTests.MakeMp3(Path.Combine(root, "Mixed"), "1.mp3", "Lambda", "Party Mix", "P1", 1, 2);
-            PlayerTests.MakeMp3(Path.Combine(root, "Mixed"), "2.mp3", "Mu", "Party Mix", "P2", 2, 2);
+            TestLibrary.MakeMp3(Path.Combine(root, "Kappa", "North"), "1.mp3", "Kappa", "North", "N1", 1, 2);
+            TestLibrary.MakeMp3(Path.Combine(root, "Kappa", "North"), "2.mp3", "Kappa", "North", "N2", 2, 2);
+            TestLibrary.MakeMp3(Path.Combine(root, "Kappa", "South"), "1.mp3", "Kappa", "South", "S1", 1, 2);
+            TestLibrary.MakeMp3(Path.Combine(root, "Mixed"), "1.mp3", "Lambda", "Party Mix", "P1", 1, 2);
+            TestLibrary.MakeMp3(Path.Combine(root, "Mixed"), "2.mp3", "Mu", "Party Mix", "P2", 2, 2);
             // a type not allowed is left out (and not even read)
             File.WriteAllText(Path.Combine(root, "Kappa", "North", "3.flac"), "not read");
 
@@ -79,8 +79,8 @@ namespace Muso.Tests
         {
             Init();
             string folder = Path.Combine(Home, "Music", "Quick", "Nu", "Q");
-            string one = PlayerTests.MakeMp3(folder, "1.mp3", "Nu", "Q", "Old", 1, 2);
-            PlayerTests.MakeMp3(folder, "2.mp3", "Nu", "Q", "Two", 2, 2);
+            string one = TestLibrary.MakeMp3(folder, "1.mp3", "Nu", "Q", "Old", 1, 2);
+            TestLibrary.MakeMp3(folder, "2.mp3", "Nu", "Q", "Two", 2, 2);
             Scan(folder, true);
             Assert.Equal(2, MyMusic.SongsAdded);
             MyMusic.MusicDatabase.AcceptChanges();   // as saving the import does
@@ -95,7 +95,7 @@ namespace Muso.Tests
             File.SetLastWriteTime(one, DateTime.Now.AddMinutes(1));
             Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(folder), true) },
                 false, false, ".mp3", false, true, false, 0, new ImportActions()));
-            PlayerTests.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
+            TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
             Assert.Equal(1, MyMusic.SongsScanned);
             Assert.Equal(1, MyMusic.SongsUpdated);
             Assert.Equal("New", Row(one).Title);
@@ -106,7 +106,7 @@ namespace Muso.Tests
         {
             Init();
             string folder = Path.Combine(Home, "Music", "iTunes", "Xi", "Plist");
-            string mp3 = PlayerTests.MakeMp3(folder, "1.mp3", "Xi", "Plist", "From iTunes", 1, 2);
+            string mp3 = TestLibrary.MakeMp3(folder, "1.mp3", "Xi", "Plist", "From iTunes", 1, 2);
             string xml = Path.Combine(Home, "iTunes Music Library.xml");
             File.WriteAllText(xml,
                 "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\"><dict><key>Tracks</key><dict>" +
@@ -120,7 +120,7 @@ namespace Muso.Tests
                 "</dict><key>Playlists</key><array/></dict></plist>");
 
             Assert.True(iTunes.MergeItunesIntoDB(xml, false, false, ".mp3", true));
-            PlayerTests.WaitFor(() => !iTunes.ScanWorker.IsBusy);
+            TestLibrary.WaitFor(() => !iTunes.ScanWorker.IsBusy);
 
             Assert.Equal(1, MyMusic.SongsAdded);
             MusicDB.TrackRow row = Row(mp3);
@@ -138,7 +138,7 @@ namespace Muso.Tests
         {
             Init();
             string folder = Path.Combine(Home, "Music", "LMS", "Omicron", "Server");
-            string mp3 = PlayerTests.MakeMp3(folder, "1.mp3", "x", "x", "x", 1, 2);
+            string mp3 = TestLibrary.MakeMp3(folder, "1.mp3", "x", "x", "x", 1, 2);
             string url = new Uri(mp3).AbsoluteUri;
             string db = Path.Combine(Home, "library.db");
             using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Version=3"))
@@ -170,7 +170,7 @@ namespace Muso.Tests
             }
 
             Assert.True(SqueezeCenterSQLite.ScanDatabase("", 0, "", "", db, false, ".mp3", true, 0, null, new ImportActions(), false, false, false));
-            PlayerTests.WaitFor(() => !SqueezeCenterSQLite.ScanWorker.IsBusy);
+            TestLibrary.WaitFor(() => !SqueezeCenterSQLite.ScanWorker.IsBusy);
 
             Assert.Equal(1, SqueezeCenterSQLite.TotalScanned);
             Assert.Equal(1, MyMusic.SongsAdded);

@@ -46,30 +46,6 @@ namespace Muso.Tests
         }
 
         /// <summary>
-        /// A short MPEG-1 layer 3 file (silent frames) with the given tags.
-        /// </summary>
-        static string MakeMp3(string folder, string name, string artist, string album, string title, short year, short track, int frames)
-        {
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name);
-            byte[] frame = new byte[417];
-            frame[0] = 0xFF; frame[1] = 0xFB; frame[2] = 0x90; frame[3] = 0x00;
-            using (FileStream fs = File.Create(path))
-                for (int i = 0; i < frames; i++)
-                    fs.Write(frame, 0, frame.Length);
-            using (TagLib.File f = TagLib.File.Create(path))
-            {
-                f.Tag.Performers = new[] { artist };
-                f.Tag.Album = album;
-                f.Tag.Title = title;
-                f.Tag.Year = (uint)year;
-                f.Tag.Track = (uint)track;
-                f.Save();
-            }
-            return path;
-        }
-
-        /// <summary>
         /// The importers' step for one file: its tags read through TagWrapper into AddUpdateTrack.
         /// </summary>
         static MusicDB.TrackRow Import(string path, short? rating = null, TimeSpan? duration = null)
@@ -103,7 +79,7 @@ namespace Muso.Tests
                 new { Artist = "Gamma Trio", Album = "Third Time", Year = (short)2012, Tracks = 4 } };
             foreach (var a in albums)
                 for (short n = 1; n <= a.Tracks; n++)
-                    Import(MakeMp3(Path.Combine(Music, a.Artist, a.Album), n + ".mp3", a.Artist, a.Album, "Song " + n, a.Year, n, 3));
+                    Import(TestLibrary.MakeMp3(Path.Combine(Music, a.Artist, a.Album), n + ".mp3", a.Artist, a.Album, "Song " + n, (uint)n, 3, year: (uint)a.Year));
             MyMusic.CollateAlbums(2, 1);
 
             foreach (var check in new[] { true, false })
@@ -149,9 +125,9 @@ namespace Muso.Tests
         {
             MyMusic.InitDb(2, 1, true, false, null, null);
             string folder = Path.Combine(Music, "Delta", "Mixed Years");
-            Import(MakeMp3(folder, "1.mp3", "Delta", "Mixed Years", "A", 2001, 1, 2), 6, TimeSpan.FromSeconds(100));
-            Import(MakeMp3(folder, "2.mp3", "Delta", "Mixed Years", "B", 1999, 2, 2), 9, TimeSpan.FromSeconds(150));
-            Import(MakeMp3(folder, "3.mp3", "Delta", "Mixed Years", "C", 2001, 3, 2), null, TimeSpan.FromSeconds(70));
+            Import(TestLibrary.MakeMp3(folder, "1.mp3", "Delta", "Mixed Years", "A", 1, 2, year: 2001), 6, TimeSpan.FromSeconds(100));
+            Import(TestLibrary.MakeMp3(folder, "2.mp3", "Delta", "Mixed Years", "B", 2, 2, year: 1999), 9, TimeSpan.FromSeconds(150));
+            Import(TestLibrary.MakeMp3(folder, "3.mp3", "Delta", "Mixed Years", "C", 3, 2, year: 2001), null, TimeSpan.FromSeconds(70));
             MyMusic.CollateAlbums(2, 1);
 
             Album a = MyMusic._albums.Values.Single(x => x.Name == "Mixed Years");
@@ -168,7 +144,7 @@ namespace Muso.Tests
         public void Track_tags_written_with_WriteTags_are_read_back_from_the_file()
         {
             MyMusic.InitDb(2, 1, true, false, null, null);
-            string path = MakeMp3(Path.Combine(Music, "Epsilon", "Tagged"), "1.mp3", "Epsilon", "Tagged", "Old", 2000, 1, 2);
+            string path = TestLibrary.MakeMp3(Path.Combine(Music, "Epsilon", "Tagged"), "1.mp3", "Epsilon", "Tagged", "Old", 1, 2, year: 2000);
             MusicDB.TrackRow row = Import(path);
             row.Title = "New Title";
             row.Rating = 7;

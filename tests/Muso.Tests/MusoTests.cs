@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using MP3db;
 using Xunit;
@@ -16,36 +14,12 @@ namespace Muso.Tests
         [Fact]
         public void An_empty_library_opens_on_the_welcome_page_and_is_saved_on_close()
         {
-            string music = Path.Combine(Path.GetTempPath(), "muso_" + Guid.NewGuid().ToString("N"), "Music");
-            string oldMusic = Environment.GetEnvironmentVariable("XDG_MUSIC_DIR");
-            Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", music);
-            Properties.Settings.Default.showSplash = false;
             bool welcome = false, browser = true;
-            Exception error = null;
-            Thread ui = new Thread(() =>
+            TestLibrary.RunForm(f =>
             {
-                try
-                {
-                    using (BrowserForm f = new BrowserForm(false))
-                    {
-                        f.Shown += (s, e) =>
-                        {
-                            welcome = f.Controls.Find("welcomePanel", true)[0].Visible;
-                            browser = f.Controls.Find("mainBrowserPanel", true)[0].Visible;
-                            f.Close();
-                        };
-                        Application.Run(f);
-                    }
-                }
-                catch (Exception ex) { error = ex; }
+                welcome = f.Controls.Find("welcomePanel", true)[0].Visible;
+                browser = f.Controls.Find("mainBrowserPanel", true)[0].Visible;
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            bool ended = ui.Join(TimeSpan.FromMinutes(2));
-            Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", oldMusic);
-
-            Assert.True(ended);
-            Assert.Null(error);
             Assert.True(welcome);
             Assert.False(browser);
             Assert.True(File.Exists(MyMusic.dbLocation));

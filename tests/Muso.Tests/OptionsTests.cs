@@ -148,6 +148,8 @@ namespace Muso.Tests
             {
                 BookmarkDB.BookmarkRow r = bt.NewBookmarkRow();
                 r.Description = d;
+                r.PageType = 3;     // web bookmarks, as AddWebBookmark makes them
+                r.p3Url = "http://127.0.0.1/" + d;
                 r.orderNo = bt.Count;
                 bt.AddBookmarkRow(r);
             }

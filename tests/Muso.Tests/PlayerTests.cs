@@ -29,45 +29,6 @@ namespace Muso.Tests
         }
 
         /// <summary>
-        /// An MPEG-1 layer 3 file of silent frames (about 26 ms each) with the given tags.
-        /// </summary>
-        internal static string MakeMp3(string folder, string name, string artist, string album, string title, uint track, int frames, uint disc = 0, string groupHeader = null)
-        {
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name);
-            byte[] frame = new byte[417];
-            frame[0] = 0xFF; frame[1] = 0xFB; frame[2] = 0x90; frame[3] = 0x00;
-            using (FileStream fs = File.Create(path))
-                for (int i = 0; i < frames; i++)
-                    fs.Write(frame, 0, frame.Length);
-            using (TagLib.File f = TagLib.File.Create(path))
-            {
-                f.Tag.Performers = new[] { artist };
-                f.Tag.Album = album;
-                f.Tag.Title = title;
-                f.Tag.Track = track;
-                f.Tag.Disc = disc;
-                f.Save();
-            }
-            if (groupHeader != null)
-            {
-                TagLibWrapper.TagWrapper w = new TagLibWrapper.TagWrapper(path);
-                string changes = "";
-                w.SetExtendedTag("GROUPHEADING", groupHeader, ref changes);
-                w.Save();
-            }
-            return path;
-        }
-
-        internal static void WaitFor(Func<bool> done, int ms = 10000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done() && DateTime.Now < end)
-                Thread.Sleep(50);
-            Assert.True(done(), "timed out");
-        }
-
-        /// <summary>
         /// Imports the folder with the folder scanner, collates, and gives the album of that name.
         /// </summary>
         internal static Album ImportAlbum(string folder, string albumName)
@@ -77,7 +38,7 @@ namespace Muso.Tests
                 MyMusic.Equivalences = new Equivalences();
             Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(folder), false) },
                 false, false, ".mp3", false, false, false, 0, new ImportActions()));
-            WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
+            TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
             MyMusic.CollateAlbums(1, 0);
             return MyMusic._albums.Values.Single(a => a.Name == albumName);
         }
@@ -87,7 +48,7 @@ namespace Muso.Tests
         {
             string folder = Path.Combine(Home, "Music", "Eta", "Squeeze Album");
             for (uint n = 1; n <= 3; n++)
-                MakeMp3(folder, n + ".mp3", "Eta", "Squeeze Album", "Song " + n, n, 4);
+                TestLibrary.MakeMp3(folder, n + ".mp3", "Eta", "Squeeze Album", "Song " + n, n, 4);
             Album album = ImportAlbum(folder, "Squeeze Album");
             Track[] tracks = album.Tracks();
 
@@ -110,15 +71,15 @@ namespace Muso.Tests
             try
             {
                 player.PlayAlbum(album.Id, false, false, false);
-                WaitFor(() => added.Count == 3);
+                TestLibrary.WaitFor(() => added.Count == 3);
                 Assert.Equal(new[] { "Playing Song 1", "Queued Song 2", "Queued Song 3" }, added.ToArray());
                 LmsServer.Player den = lms.Players[0];
                 Assert.Equal(new[] { "1.mp3", "2.mp3", "3.mp3" }, den.Playlist.Select(u => u.Substring(u.LastIndexOf('/') + 1)).ToArray());
                 Assert.Equal("play", den.Mode);
 
-                WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[0].FullPath)));
+                TestLibrary.WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[0].FullPath)));
                 player.Forward();
-                WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[1].FullPath)));
+                TestLibrary.WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[1].FullPath)));
                 Assert.Contains(HTMLGenerator.musoPath(tracks[0].FullPath), played);
                 Assert.Same(tracks[1], Helper.GetTrackFromPath(playing.Last()));
             }
@@ -132,8 +93,8 @@ namespace Muso.Tests
         public void Embedded_player_plays_the_album_on_to_the_next_track_at_the_end_of_one()
         {
             string folder = Path.Combine(Home, "Music", "Theta", "Embedded Album");
-            MakeMp3(folder, "1.mp3", "Theta", "Embedded Album", "First", 1, 20);
-            MakeMp3(folder, "2.mp3", "Theta", "Embedded Album", "Second", 2, 200);
+            TestLibrary.MakeMp3(folder, "1.mp3", "Theta", "Embedded Album", "First", 1, 20);
+            TestLibrary.MakeMp3(folder, "2.mp3", "Theta", "Embedded Album", "Second", 2, 200);
             Album album = ImportAlbum(folder, "Embedded Album");
             Track[] tracks = album.Tracks();
 
@@ -146,11 +107,11 @@ namespace Muso.Tests
             try
             {
                 player.PlayAlbum(album.Id, false, false, false);
-                WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[0].FullPath)));
+                TestLibrary.WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[0].FullPath)));
                 Assert.Equal(PlayerState.PlayerState_PlayingEnabled, player.PlayStatus());
                 // the first track lasts about half a second; the control then ends it and the
                 // player opens the second
-                WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[1].FullPath)));
+                TestLibrary.WaitFor(() => playing.Contains(HTMLGenerator.musoPath(tracks[1].FullPath)));
                 Assert.Equal(HTMLGenerator.musoPath(tracks[1].FullPath), control.URL);
 
                 player.Pause();
@@ -167,11 +128,11 @@ namespace Muso.Tests
         public void A_disc_or_a_track_group_plays_its_own_tracks_in_album_order()
         {
             string folder = Path.Combine(Home, "Music", "Iota", "Grouped Album");
-            MakeMp3(folder, "a.mp3", "Iota", "Grouped Album", "Allegro", 1, 2, 1, "Suite::Allegro");
-            MakeMp3(folder, "b.mp3", "Iota", "Grouped Album", "Adagio", 2, 2, 1, "Suite::Adagio");
-            MakeMp3(folder, "c.mp3", "Iota", "Grouped Album", "Encore", 3, 2, 1, "Encore");
-            MakeMp3(folder, "d.mp3", "Iota", "Grouped Album", "Finale", 2, 2, 2, "=Hidden \"Part\"");
-            MakeMp3(folder, "e.mp3", "Iota", "Grouped Album", "Opening", 1, 2, 2, "=Hidden \"Part\"");
+            TestLibrary.MakeMp3(folder, "a.mp3", "Iota", "Grouped Album", "Allegro", 1, 2, 1, "Suite::Allegro");
+            TestLibrary.MakeMp3(folder, "b.mp3", "Iota", "Grouped Album", "Adagio", 2, 2, 1, "Suite::Adagio");
+            TestLibrary.MakeMp3(folder, "c.mp3", "Iota", "Grouped Album", "Encore", 3, 2, 1, "Encore");
+            TestLibrary.MakeMp3(folder, "d.mp3", "Iota", "Grouped Album", "Finale", 2, 2, 2, "=Hidden \"Part\"");
+            TestLibrary.MakeMp3(folder, "e.mp3", "Iota", "Grouped Album", "Opening", 1, 2, 2, "=Hidden \"Part\"");
             Album album = ImportAlbum(folder, "Grouped Album");
 
             Assert.Equal(new[] { "Opening", "Finale" }, Player.DiskTracks(album.Id, 2).Select(t => t.Name));

@@ -57,7 +57,7 @@ namespace Muso.Tests
         {
             string folder = Path.Combine(Home, "Music", "Kappa", "Remote Album");
             for (uint n = 1; n <= 3; n++)
-                PlayerTests.MakeMp3(folder, n + ".mp3", "Kappa", "Remote Album", "Tune " + n, n, 400);
+                TestLibrary.MakeMp3(folder, n + ".mp3", "Kappa", "Remote Album", "Tune " + n, n, 400);
             Album album = PlayerTests.ImportAlbum(folder, "Remote Album");
             Track[] tracks = album.Tracks();
 
@@ -78,18 +78,18 @@ namespace Muso.Tests
 
                     wc.DownloadString(b + "ClickedAlbum?aid=" + Uri.EscapeDataString(album.Id));
                     Assert.Equal("Playing Remote Album", wc.DownloadString(b + "ConfirmAdd?btn=play"));
-                    PlayerTests.WaitFor(() => control.URL == HTMLGenerator.musoPath(tracks[0].FullPath));
-                    PlayerTests.WaitFor(() => MusoServer.currentTrack == tracks[0]);
+                    TestLibrary.WaitFor(() => control.URL == HTMLGenerator.musoPath(tracks[0].FullPath));
+                    TestLibrary.WaitFor(() => MusoServer.currentTrack == tracks[0]);
 
                     Post(b + "NextTrack");
-                    PlayerTests.WaitFor(() => control.URL == HTMLGenerator.musoPath(tracks[1].FullPath));
-                    PlayerTests.WaitFor(() => wc.DownloadString(b + "GetNPHTML").Contains("Tune 2"));
+                    TestLibrary.WaitFor(() => control.URL == HTMLGenerator.musoPath(tracks[1].FullPath));
+                    TestLibrary.WaitFor(() => wc.DownloadString(b + "GetNPHTML").Contains("Tune 2"));
                     Assert.Same(album, MusoServer.currentAlbum);
 
                     wc.DownloadString(b + "SetRating?rtype=0&star=4");
                     Assert.Equal(8, tracks[1].Rating);
                     Post(b + "Pause");
-                    PlayerTests.WaitFor(() => player.PlayStatus() == PlayerState.PlayerState_Paused);
+                    TestLibrary.WaitFor(() => player.PlayStatus() == PlayerState.PlayerState_Paused);
                 }
             }
             finally
