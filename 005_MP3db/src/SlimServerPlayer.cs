@@ -166,7 +166,7 @@ namespace MP3db
         {
             lock (mySS)
             {
-                mySS.jump(seconds);
+                mySS.jumpTo(seconds);
             }
         }
 
