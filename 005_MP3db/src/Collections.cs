@@ -445,6 +445,12 @@ namespace MP3db {
 				case GroupField.GroupBySoloist:
 					myComparer = new ArtistComparer();
 					break;
+				case GroupField.GroupTitle:
+					myComparer = new GroupTitleComparer();
+					break;
+				case GroupField.GroupCount:
+					myComparer = new AlbumCountComparer();
+					break;
 			}
 			this.InnerList.Sort(myComparer);
 		}

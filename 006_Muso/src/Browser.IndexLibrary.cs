@@ -181,7 +181,7 @@ namespace Muso {
 						} else if (part.StartsWith("Decade")) {
 							// "Decade:1960's" becomes 1960 and matches any Year whose last digit
 							// is dropped to give 1960.
-							sb.Append("Year-(Year%10) = " + part.Replace("Decade:", "").Replace("'s", ""));
+							sb.Append("Year-(Year%10) = " + part.Replace("Decade:", "").Replace("''s", ""));
 						} else if (part.StartsWith("Genre:")) {
 							// Genre: and Period: parts must be keys of presetLookup, otherwise the
 							// indexer throws and the outer catch leaves the previous RowFilter in
@@ -267,6 +267,7 @@ namespace Muso {
 				if (filetypes != null && filetypes.Count > 0) {
 					srch += " and (";
 					foreach (Object fType in filetypes) {
+						if (excluded_filetypes != null && excluded_filetypes.Contains(fType)) continue;
 						// File types are matched as path suffixes, for example ".flac".
 						srch += "FullPath LIKE '%" + fType.ToString() + "' OR ";
 					}
