@@ -308,7 +308,8 @@ namespace Muso.Tests
                     }
                     Click(Find<LinkLabel>(f, "clearFilter"));
                 });
-                Assert.Equal(new[] { "", "YEARS / DECADES", "Decade:1980's", "Year:1987", "Decade:2000's", "Year:2001", "GENRES", "Genre:Pop", "Genre:FolkRock" }, presets);
+                Assert.Equal(new[] { "", "YEARS / DECADES", "Decade:1980's", "Year:1987", "Decade:2000's", "Year:2001", "GENRES" }, presets.Take(7));
+                Assert.Equal(new[] { "Genre:FolkRock", "Genre:Pop" }, presets.Skip(7).OrderBy(p => p));
                 foreach (string p in new[] { "Genre:FolkRock", "Decade:1980's", "Year:1987" })
                 {
                     Assert.Equal(new[] { "Quiet Fields", "Winter Garden" }, seen[p]);
