@@ -10,8 +10,11 @@ namespace Muso.Properties {
         public Settings() {
             this.SettingsSaving += (sender, e) => {
                 foreach (SettingsPropertyValue v in PropertyValues)
+                {
+                    object value = v.PropertyValue;     // a value not read yet learns here whether it is the default
                     if (v.UsingDefaultValue)
-                        v.PropertyValue = v.PropertyValue;
+                        v.PropertyValue = value;
+                }
             };
         }
     }
