@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using CatGen;
+using MP3db;
 using Xunit;
 
 namespace Muso.Tests
 {
+    [Collection("MP3db")]
     public class CatGenTests : IDisposable
     {
         readonly string root = "MusoCatGenTest" + Guid.NewGuid().ToString("N");
@@ -20,7 +25,8 @@ namespace Muso.Tests
         public void Dispose()
         {
             Directory.Delete(work, true);
-            Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), root), true);
+            if (Directory.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), root)))
+                Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), root), true);
         }
 
         string Cover(GenerateCatalog cat, string name)
@@ -65,6 +71,31 @@ namespace Muso.Tests
             GenerateCatalog cat = new GenerateCatalog(root, false, false, false);
             Exception ex = Assert.Throws<Exception>(() => cat.ProcessXml(false, false, false, true, true, true, false, false, false, "My Music", "Default", false));
             Assert.Contains(cat.XmlPath, ex.Message);
+        }
+    
+        [Fact]
+        public void CatalogOptionsMakesTheCatalogOfTheAlbumsTheFilterLetsThrough()
+        {
+            string music = Path.Combine(work, "music");
+            TestLibrary.MakeMp3(Path.Combine(music, "ABBA", "Arrival"), "1.mp3", "ABBA", "Arrival", "Dancing Queen", 1, 2);
+            TestLibrary.MakeMp3(Path.Combine(music, "Nina Simone", "Pastel Blues"), "1.mp3", "Nina Simone", "Pastel Blues", "Sinnerman", 1, 2);
+            MyMusic.ShowSplash = false;
+            MyMusic.InitDb(1, 0, true, false, null, null);
+            if (MyMusic.Equivalences == null)
+                MyMusic.Equivalences = new Equivalences();
+            Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(music), false) },
+                false, false, ".mp3", false, false, false, 0, new ImportActions()));
+            TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
+            MyMusic.CollateAlbums(1, 0);
+
+            CatalogOptions options = new CatalogOptions(new HTMLGenerator("Light"), "Nina", null, 0);
+            ((CheckBox)options.Controls.Find("openCatalog", true)[0]).Checked = false;
+            typeof(CatalogOptions).GetMethod("btnGenerate_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(options, new object[] { null, EventArgs.Empty });
+
+            string html = File.ReadAllText(options.Controls.Find("status", true)[0].Text);
+            Assert.Contains("Pastel Blues", html);
+            Assert.Contains("Sinnerman", html);
+            Assert.DoesNotContain("Arrival", html);
         }
     }
 }
