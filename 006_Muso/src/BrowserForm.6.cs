@@ -269,7 +269,8 @@ namespace Muso
             this.mainBrowserPanel.Visible = (num == 1);
             this.secondBrowser.Visible = (num == 2);
             this.webview2panel.Visible = (num == 3);
-            this.thirdBrowser.Visible = (num == 3);
+            // WebView2 paints through user32, which Mono lacks: there only its fallback panel shows.
+            this.thirdBrowser.Visible = (num == 3) && Type.GetType("Mono.Runtime") == null;
             this.npBrowser.Visible = (num == 4);
 
             MyMusic.TimeLineVisible = MyMusic.TimeLine && !(WindowState == FormWindowState.Minimized);
