@@ -24,7 +24,8 @@ namespace Muso
 		{
 			try
 			{
-				FileInfo p = new FileInfo(Context.Parameters["assemblypath"]);
+				// Mono's installutil gives the installer no context: the assembly is then its own path.
+				FileInfo p = new FileInfo(Context != null ? Context.Parameters["assemblypath"] : GetType().Assembly.Location);
 				IniReader ir = new IniReader(Path.Combine(p.DirectoryName, "muso.ini"));
 				// An empty string is both the fallback for a missing key and the test, so a
 				// missing or blank sharedFolder gets the default while any configured value is
