@@ -817,6 +817,7 @@
             this.diag.Name = "diag";
             this.serverStatus.Text = "Remote";
             this.serverStatus.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
+            this.serverStatus.CheckOnClick = true;
             this.serverStatus.Name = "serverStatus";
             this.serverStatus.Click += this.serverStatus_Click;
             this.themeSeparator.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;

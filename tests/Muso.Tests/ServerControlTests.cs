@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using AxWMPLib;
 using MP3db;
 using MusoServer = ServerControl.MusoServer;
@@ -116,6 +118,32 @@ namespace Muso.Tests
             {
                 MusoServer.Close();
             }
+        }
+
+        [Fact]
+        public void The_remote_button_starts_the_server_at_the_address_shown_and_stops_it_again()
+        {
+            int port = FreePort();
+            Muso.Properties.Settings.Default.remotePort = port;
+            string b = "http://127.0.0.1:" + port + "/";
+
+            TestLibrary.RunForm(f =>
+            {
+                FieldInfo field(string name) => typeof(BrowserForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                ToolStripButton button = (ToolStripButton)field("serverStatus").GetValue(f);
+                ToolStripMenuItem address = (ToolStripMenuItem)field("rcAddress").GetValue(f);
+
+                button.PerformClick();
+                Assert.True(button.Checked);
+                Assert.Equal("http://" + Environment.MachineName + ".local:" + port + "/", address.Text);
+                using (WebClient wc = new WebClient())
+                    Assert.Contains("<script>", wc.DownloadString(b));
+
+                button.PerformClick();
+                Assert.False(button.Checked);
+                Assert.Equal("", address.Text);
+                Assert.Throws<WebException>(() => new WebClient().DownloadString(b + "GetPlayers"));
+            });
         }
     }
 }
