@@ -616,7 +616,16 @@ namespace Muso
 
 		private void pivot_Click(object sender, EventArgs e)
 		{
-			gotoPivot();
+			try
+			{
+				gotoPivot();
+			}
+			catch (System.IO.FileNotFoundException ex)
+			{
+				// Without WPF (Mono) PivotWindow cannot load; the program carries on without it.
+				LogDebug.WriteLine("Pivot View: " + ex.Message);
+				MessageBox.Show(ex.Message, "Pivot View");
+			}
 		}
 
 		private void allToolStripMenuItem1_Click(object sender, EventArgs e)
