@@ -16,7 +16,8 @@ namespace MP3db
     {
         public enum AlbumCategory
         {
-            Album, Audiobook, Compilation, Composition, ConcertProgram, Consolidated, FeaturedArtists, Full, FullAlbum,
+            // Callers name a qualifying full album Album, Full and FullAlbum: one category.
+            Audiobook, Compilation, Composition, ConcertProgram, Consolidated, FeaturedArtists, FullAlbum, Album = FullAlbum, Full = FullAlbum,
             InWork, MixedAlbum, NonAlbum, NonQualifyingAlbum, Original, Review, SingleArtist, StudioAlbum
         }
         public enum AttributeType { Secondary, Band, Conductor }

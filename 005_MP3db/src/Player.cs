@@ -115,11 +115,11 @@ namespace MP3db
         /// <summary>
         /// A track group is the album's tracks whose group header (the part before "::") gives the
         /// group id, compared as the album page writes it: without quotes, backslashes and
-        /// surrounding "=".
+        /// surrounding "=". The pivot view passes the whole header, so its part before "::" is taken too.
         /// </summary>
         public static Track[] TrackGroupTracks(string albumID, string groupId)
         {
-            string id = groupKey(groupId);
+            string id = groupKey(HTMLGenerator.GroupHeaderPrefix(groupId));
             return AlbumTracks(albumID).Where(t => id != "" && groupKey(HTMLGenerator.GroupHeaderPrefix(t.GroupHeader)) == id).ToArray();
         }
 

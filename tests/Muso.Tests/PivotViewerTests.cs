@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using MP3db;
 using PivotViewer;
 using Xunit;
 
@@ -5,6 +9,7 @@ namespace Muso.Tests
 {
     // The pivot window itself is WPF and does not run under Mono; these are the rules its
     // letter facet and artist labels rest on.
+    [Collection("MP3db")]
     public class PivotViewerTests
     {
         [Fact]
@@ -21,6 +26,21 @@ namespace Muso.Tests
         {
             Assert.Equal("Ann + Bob", "Ann; Bob".OutputTitledArtists());
             Assert.Equal("(compilations)", "".OutputTitledArtists());
+        }
+
+        [Fact]
+        public void A_group_header_clicked_in_the_detail_pane_queues_the_tracks_of_its_group()
+        {
+            // The pane shows the whole header ("prefix :: suffix"); the album page passes the prefix.
+            string folder = Path.Combine(Path.GetTempPath(), "pivot_" + Guid.NewGuid().ToString("N"), "Opera");
+            TestLibrary.MakeMp3(folder, "1.mp3", "Xi", "Opera", "Overture", 1, 4, groupHeader: "Act 1 :: Anna");
+            TestLibrary.MakeMp3(folder, "2.mp3", "Xi", "Opera", "Aria", 2, 4, groupHeader: "Act 1 :: Anna");
+            TestLibrary.MakeMp3(folder, "3.mp3", "Xi", "Opera", "Finale", 3, 4, groupHeader: "Act 2 :: Bob");
+            Album album = PlayerTests.ImportAlbum(folder, "Opera");
+
+            Track[] pane = Player.TrackGroupTracks(album.Id, album.Tracks()[0].GroupHeader.Trim('='));
+            Assert.Equal(new[] { "Overture", "Aria" }, pane.Select(t => t.Name));
+            Assert.Equal(pane, Player.TrackGroupTracks(album.Id, "Act 1"));
         }
     }
 }
