@@ -35,7 +35,9 @@ namespace CustomControlLibrary
                 // disposed as soon as it is written.
                 using (var copyImage = new Bitmap(ii))
                 {
-                    copyImage.Save(filePath, imageFormat);
+                    // through a managed stream, which maps a Windows-style path under Mono as GDI+ does not
+                    using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Create))
+                        copyImage.Save(fs, imageFormat);
                 }
             }
             catch (Exception ex)

@@ -327,8 +327,10 @@ namespace MP3db
             sb.AppendFormat("<title>{0}</title>\n", HttpUtility.HtmlEncode(artist));
             sb.Append("<link rel=\"stylesheet\" type=\"text/css\" href=\"base.css\">\n<link rel=\"stylesheet\" type=\"text/css\" href=\"album.css\">\n<link rel=\"stylesheet\" type=\"text/css\" href=\"artist.css\">\n");
             sb.Append("<script type=\"text/javascript\" src=\"generic.js\"></script>\n<script type=\"text/javascript\" src=\"mark.js\"></script>\n</head>\n");
-            sb.Append("<body onload=\"window.external.ArtistLoaded();\">\n<div id=\"scroll_area\">\n");
+            sb.AppendFormat("<body onload=\"window.external.GetArtistDetail('{0}');window.external.ArtistLoaded();\">\n<div id=\"scroll_area\">\n", HttpUtility.HtmlEncode(artist.Replace("\\", "\\\\").Replace("'", "\\'")));
             sb.AppendFormat("<div class='artistHeader'>{0}</div>\n", HttpUtility.HtmlEncode(artist));
+            ReferenceDB.ArtistRow arow = MyMusic.FindArtist(MyMusic.ArtistKey(artist, false));
+            sb.AppendFormat("<div id='notes' class='notes' contenteditable='true' onblur='window.external.ChangedNotes(this.innerHTML);'>{0}</div>\n", arow == null || arow.IsNotesNull() ? "" : arow.Notes);
             sb.Append("<div id='sortBar'>Sort:");
             string[] names = { "Year", "Name", "Score", "Added" };
             for (int i = 0; i < names.Length; i++)
@@ -337,6 +339,7 @@ namespace MP3db
             int albumNo = 0;
             foreach (Album a in albums)
                 sb.Append(MakeTracks(a, artist, ++albumNo));
+            sb.Append("<div id='artistInfo'></div><div id='otherAlbums2'></div><div id='otherNames'></div>\n");
             sb.Append("</div>\n</body>\n</html>\n");
 
             CopyUtility.CopyStringToFolder(htmlFolder, embedTheme(HTMLEncodeSpecialChars(sb.ToString())), "artist.html", true);

@@ -243,7 +243,7 @@ namespace MP3db
                         gr.DrawImage(bkg, destRect, 0, 0, bkg.Width, bkg.Height, GraphicsUnit.Pixel);
 
                     Image thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
-                    thbm.Save(thumbName, ImageFormat.Png);
+                    thbm.SaveCopy(thumbName, ImageFormat.Png);
                     return thumbName;
                 }
             }
@@ -306,7 +306,7 @@ namespace MP3db
                         g, destRect);
 
                     Image thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
-                    thbm.Save(thumbName, ImageFormat.Png);
+                    thbm.SaveCopy(thumbName, ImageFormat.Png);
                     return thumbName;
                 }
             }
@@ -681,7 +681,7 @@ namespace MP3db
                         // If one file cannot be saved, the error is logged and the other ratings
                         // are still written.
                         try {
-                            stargif.Save(Path.Combine(htmlFolder, "star" + i.ToString() + ".png"), ImageFormat.Png);
+                            stargif.SaveCopy(Path.Combine(htmlFolder, "star" + i.ToString() + ".png"), ImageFormat.Png);
                         }
                         catch (Exception Err)
                         {

@@ -853,7 +853,7 @@ namespace Muso
                         System.Drawing.Image img = null;
                         if (fn.StartsWith("file:"))
                         {
-                            img = CustomControlLibrary.Imaging.FromFile(fn.Replace("file:///", "").Replace("file:", ""));
+                            img = CustomControlLibrary.Imaging.FromFile(new Uri(fn).LocalPath);
                         }
                         else
                         {

@@ -4,6 +4,7 @@ var albumId = '';
 
 function OnLoad(id, animation) {
     albumId = id;
+    window.external.GetAlbumDetail(id, -1, 1);
 }
 
 // Album tags: the image id is tagN.

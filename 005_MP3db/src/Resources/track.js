@@ -6,6 +6,7 @@ var trackId = 0;
 function OnLoad(album, track, animation, nowPlaying) {
     albumId = album;
     trackId = track;
+    window.external.GetAlbumDetail(album, track, 1);
 }
 
 // Track tags: the image id is tagN.
