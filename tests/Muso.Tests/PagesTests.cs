@@ -63,24 +63,33 @@ namespace Muso.Tests
         }
 
         /// <summary>
-        /// What the page's OnLoad asks for: the details the form's generator hands back, pumped on
-        /// the window's thread until the last one.
+        /// What the page's OnLoad asks for: the details the form's generator hands back, until the
+        /// last one.
         /// </summary>
         static List<DivContentEventArgs> AlbumDetail(BrowserForm f, string albumId)
         {
             HTMLGenerator hgen = (HTMLGenerator)typeof(BrowserForm).GetField("hgen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
             List<DivContentEventArgs> parts = new List<DivContentEventArgs>();
-            DivContentHandler h = (s, e) => parts.Add(e);
+            DivContentHandler h = (s, e) => { lock (parts) parts.Add(e); };
             hgen.DivContentFetched += h;
+            // Mono's WinForms posts a worker's progress to the first UI thread of the process,
+            // which an earlier test's window may have been: here it goes to the pool instead
+            SynchronizationContext ui = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
             f.GetAlbumDetail(albumId, -1, 1);
+            SynchronizationContext.SetSynchronizationContext(ui);
             DateTime end = DateTime.Now.AddSeconds(20);
-            while (!parts.Any(p => p.htmlTag == "DONE") && DateTime.Now < end)
+            while (DateTime.Now < end)
             {
+                lock (parts)
+                    if (parts.Any(p => p.htmlTag == "DONE"))
+                        break;
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
             hgen.DivContentFetched -= h;
-            return parts;
+            lock (parts)
+                return parts.ToList();
         }
 
         [Fact]
@@ -101,7 +110,9 @@ namespace Muso.Tests
                     string id = MyMusic._albums.Values.Single(a => a.Name == "Twin").Id;
                     f.GoAlbum(id);
                     page = File.ReadAllText(Path.Combine(HTMLGenerator.htmlFolder, "album.html"));
-                    tracks = AlbumDetail(f, id).Single(p => p.htmlTag == "tracks").htmContent;
+                    List<DivContentEventArgs> parts = AlbumDetail(f, id);
+                    tracks = parts.FirstOrDefault(p => p.htmlTag == "tracks")?.htmContent;
+                    Assert.True(tracks != null, string.Join(" | ", parts.Select(p => p.htmlTag + ": " + p.htmContent)));
                 });
 
                 Assert.Contains("Twin", page);
