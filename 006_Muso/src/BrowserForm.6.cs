@@ -587,9 +587,7 @@ namespace Muso
 
         private void Track_ColumnChanged(object sender, DataColumnChangeEventArgs e)
         {
-            // A new row still being filled in (an import) gets its key when the albums are collated.
-            if (e.Row.RowState != DataRowState.Detached)
-                DetectChangeRowAlbumKey((MusicDB.TrackRow)e.Row);
+            DetectChangeRowAlbumKey((MusicDB.TrackRow)e.Row);
         }
 
         void mdbView_CellDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
