@@ -166,9 +166,9 @@ namespace Muso
                 // and the completion code would run more than once.
                 iTunes.ScanWorker.ProgressChanged -= ScanWorker_ProgressChanged;
                 iTunes.ScanWorker.RunWorkerCompleted -= iTunesScanWorker_RunWorkerCompleted;
-                processStart("Scanning iTunes Database ...", ProgressBarStyle.Marquee, iTunes.ScanWorker);
                 iTunes.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 iTunes.ScanWorker.RunWorkerCompleted += iTunesScanWorker_RunWorkerCompleted;
+                processStart("Scanning iTunes Database ...", ProgressBarStyle.Marquee, iTunes.ScanWorker);
             }
             else
             {
@@ -316,9 +316,9 @@ namespace Muso
                 // Same reason as for the iTunes worker: removing first keeps exactly one handler
                 // of each kind attached.
                 MP3Scanner.ScanWorker.RunWorkerCompleted -= FileScanWorker_RunWorkerCompleted;
-                processStart(title, ProgressBarStyle.Marquee, MP3Scanner.ScanWorker);
                 MP3Scanner.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 MP3Scanner.ScanWorker.RunWorkerCompleted += FileScanWorker_RunWorkerCompleted;
+                processStart(title, ProgressBarStyle.Marquee, MP3Scanner.ScanWorker);
             }
             else
             {
@@ -482,9 +482,9 @@ namespace Muso
                 // of each kind attached.
                 SqueezeCenterSQLite.ScanWorker.ProgressChanged -= ScanWorker_ProgressChanged;
                 SqueezeCenterSQLite.ScanWorker.RunWorkerCompleted -= ScanWorker_RunWorkerCompleted;
-                processStart("Scanning LMS Database ...", ProgressBarStyle.Marquee, SqueezeCenterSQLite.ScanWorker);
                 SqueezeCenterSQLite.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 SqueezeCenterSQLite.ScanWorker.RunWorkerCompleted += ScanWorker_RunWorkerCompleted;
+                processStart("Scanning LMS Database ...", ProgressBarStyle.Marquee, SqueezeCenterSQLite.ScanWorker);
             }
             else
             {
