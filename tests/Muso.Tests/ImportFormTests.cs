@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -48,6 +49,22 @@ namespace Muso.Tests
         }
 
         /// <summary>
+        /// The workers are static and the program has one window: a test's window leaves them
+        /// without its handlers, as if it had never been, for the next test's window.
+        /// </summary>
+        static void Detach(BrowserForm f)
+        {
+            foreach (BackgroundWorker w in new[] { MP3Scanner.ScanWorker, iTunes.ScanWorker, SqueezeCenterSQLite.ScanWorker })
+            {
+                if (w == null)
+                    continue;
+                w.ProgressChanged -= (ProgressChangedEventHandler)Delegate.CreateDelegate(typeof(ProgressChangedEventHandler), f, "ScanWorker_ProgressChanged");
+                foreach (string h in new[] { "FileScanWorker_RunWorkerCompleted", "iTunesScanWorker_RunWorkerCompleted", "ScanWorker_RunWorkerCompleted" })
+                    w.RunWorkerCompleted -= (RunWorkerCompletedEventHandler)Delegate.CreateDelegate(typeof(RunWorkerCompletedEventHandler), f, h);
+            }
+        }
+
+        /// <summary>
         /// Lets the form run (progress, completion handler, reload) until the import is over.
         /// </summary>
         static void WaitImport(BrowserForm f)
@@ -58,7 +75,6 @@ namespace Muso.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
-            if (Field<bool>(f, "importing")) foreach (StatusHistory h in Field<List<StatusHistory>>(f, "statusHistory")) Console.WriteLine("H: " + h.text);
             Assert.False(Field<bool>(f, "importing"), "the import did not end");
         }
 
@@ -80,7 +96,7 @@ namespace Muso.Tests
         /// A server library database with the tables the importer reads: one album, its tracks by
         /// URL, and their TrackStat rating and play count.
         /// </summary>
-        static void MakeLmsDb(string db, string[] files, string[] titles, int[] ratings, int[] plays)
+        static void MakeLmsDb(string db, string[] files, string[] titles, int[] ratings, int[] plays, long lastPlayed)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(db));
             File.Delete(db);
@@ -106,13 +122,14 @@ namespace Muso.Tests
                     {
                         cmd.CommandText = "INSERT INTO tracks VALUES (@id, @url, @title, @id, 1, 60, 2001, 1000, 320000, 44100, 16, 0, 0, 0, 1, 1);" +
                             "INSERT INTO contributor_track VALUES (1, 1, @id); INSERT INTO genre_track VALUES (1, @id);" +
-                            "INSERT INTO track_statistics VALUES (@url, @rating, @plays, 0);";
+                            "INSERT INTO track_statistics VALUES (@url, @rating, @plays, @played);";
                         cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@id", i + 1);
                         cmd.Parameters.AddWithValue("@url", new Uri(files[i]).AbsoluteUri);
                         cmd.Parameters.AddWithValue("@title", titles[i]);
                         cmd.Parameters.AddWithValue("@rating", ratings[i]);
                         cmd.Parameters.AddWithValue("@plays", plays[i]);
+                        cmd.Parameters.AddWithValue("@played", lastPlayed);
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -134,6 +151,7 @@ namespace Muso.Tests
             TestLibrary.RunForm(f =>
             {
                 PostsToThisThread();
+                f.FormClosed += (o, e) => Detach(f);
                 Call(f, "DropFolders", (object)new[] { root });
                 WaitImport(f);
                 status = ImportStatus(f, "Completed Folder Scan");
@@ -165,6 +183,8 @@ namespace Muso.Tests
                 TestLibrary.RunForm(f =>
                 {
                     PostsToThisThread();
+                    f.FormClosed += (o, e) => Detach(f);
+                f.FormClosed += (o, e) => Detach(f);
                     for (int i = 0; i < 3; i++)
                     {
                         if (i == 2)
@@ -200,7 +220,7 @@ namespace Muso.Tests
             string folder = Path.Combine(Home, "Served", "Upsilon");
             string[] files = { TestLibrary.MakeMp3(folder, "1.mp3", "x", "x", "x", 1, 2), TestLibrary.MakeMp3(folder, "2.mp3", "x", "x", "x", 2, 2) };
             string db = Path.Combine(Home, "lms-127.0.0.1", "library.db");
-            MakeLmsDb(db, files, new[] { "Top", "Low" }, new[] { 100, 40 }, new[] { 7, 1 });
+            MakeLmsDb(db, files, new[] { "Top", "Low" }, new[] { 100, 40 }, new[] { 7, 1 }, 0);
             LmsServer.Program lms = new LmsServer.Program();
             Properties.Settings.Default.ssHost = "127.0.0.1";
             Properties.Settings.Default.ssPort = lms.Start(0);
@@ -213,13 +233,16 @@ namespace Muso.Tests
             TestLibrary.RunForm(f =>
             {
                 PostsToThisThread();
+                f.FormClosed += (o, e) => Detach(f);
                 Call(f, "importSSb_Click", f, EventArgs.Empty);
                 WaitImport(f);
                 imported = ImportStatus(f, "Completed LMS Scan");
                 top = Row(files[0]).Title + " " + Row(files[0]).Artist + " " + Row(files[0]).Album + " " + Row(files[0]).Genre + " " + Row(files[0]).Rating + " " + Row(files[0]).PlayCount;
 
-                // the server's titles change and its ratings move: TrackStat takes only the ratings
-                MakeLmsDb(db, files, new[] { "Top renamed", "Low renamed" }, new[] { 40, 100 }, new[] { 8, 2 });
+                // the server's titles change and its ratings move, played there since: TrackStat
+                // takes only the ratings and play counts
+                MakeLmsDb(db, files, new[] { "Top renamed", "Low renamed" }, new[] { 40, 100 }, new[] { 8, 2 },
+                    (long)(DateTime.UtcNow.AddHours(1) - new DateTime(1970, 1, 1)).TotalSeconds);
                 Call(f, "quickImportTrackstat_Click", f, EventArgs.Empty);
                 WaitImport(f);
                 trackStat = ImportStatus(f, "Completed LMS Scan");
@@ -250,6 +273,7 @@ namespace Muso.Tests
             TestLibrary.RunForm(f =>
             {
                 PostsToThisThread();
+                f.FormClosed += (o, e) => Detach(f);
                 Call(f, "importITb_Click", f, EventArgs.Empty);
                 WaitImport(f);
                 itunes = Field<ToolStripStatusLabel>(f, "StatusLabel").Text;
