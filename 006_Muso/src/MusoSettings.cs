@@ -40,8 +40,9 @@ namespace Muso
             try
             {
                 // The flag is saved as false after upgrading, so earlier-version values are pulled
-                // across only once per new version.
-                if (Properties.Settings.Default.UpgradeSettings)
+                // across only once per new version. Not under Mono, whose Upgrade blanks every
+                // string setting when there is no earlier version.
+                if (Properties.Settings.Default.UpgradeSettings && Type.GetType("Mono.Runtime") == null)
                 {
                     LogDebug.WriteLine("/// . Upgrade native Settings");
                     Properties.Settings.Default.Upgrade();
