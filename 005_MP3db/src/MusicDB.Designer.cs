@@ -917,6 +917,7 @@ namespace MP3db {
                 this.Columns.Add(this.columnFileName);
                 this.columnFullPath = new System.Data.DataColumn("FullPath", typeof(string), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnFullPath);
+                this.columnFullPath.DefaultValue = ((string)(""));
                 this.columnArtist = new System.Data.DataColumn("Artist", typeof(string), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnArtist);
                 this.columnAlbumArtist = new System.Data.DataColumn("AlbumArtist", typeof(string), null, System.Data.MappingType.Element);
@@ -927,6 +928,7 @@ namespace MP3db {
                 this.Columns.Add(this.columnTitle);
                 this.columnGenre = new System.Data.DataColumn("Genre", typeof(string), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnGenre);
+                this.columnGenre.DefaultValue = ((string)(""));
                 this.columnComment = new System.Data.DataColumn("Comment", typeof(string), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnComment);
                 this.columnComposer = new System.Data.DataColumn("Composer", typeof(string), null, System.Data.MappingType.Element);
