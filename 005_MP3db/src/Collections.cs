@@ -241,10 +241,14 @@ namespace MP3db {
 			NoGroupingFull, NoGroupingUnrated, NoGroupingPartiallyRated, NoGroupingFullyRated,
 			NoGroupingCompilations, NoGroupingPartialAlbums, NoGroupingNonAlbums, NoGroupingAll,
 			// names of the newer callers (006, 007)
-			NoGroupingAlbums, NoGroupingGallery, NoGroupingHierarchy, NoGroupingSortedByNewestAdded, NoGroupingSortedByPopular,
-			Artist, AlbumArtist, Genre, Year, MonthAdded, DatePurchased, LastPlayed, Composer, Band, Conductor, Soloist,
-			Label, RecordLabel, Rating, Popular, Search, Source, Type, AlbumGrp, Hierarchy, HIERARCHICAL, TRACK,
-			GroupCount, GroupDate, GroupTitle, IntKey, Key, SortIndex
+			NoGroupingAlbums, NoGroupingGallery, NoGroupingSortedByNewestAdded, NoGroupingSortedByPopular,
+			DatePurchased, LastPlayed,
+			Label, RecordLabel, Rating, Popular, Search, Source, Type, AlbumGrp, TRACK,
+			GroupCount, GroupDate, GroupTitle, IntKey, Key, SortIndex,
+			// the same groupings under the newer callers' names
+			Artist = GroupbyArtist, AlbumArtist = GroupbyArtist, Genre = GroupbyGenre, Year = GroupbyYear, MonthAdded = GroupbyMonthAdded,
+			Composer = GroupByComposer, Band = GroupByBand, Conductor = GroupByConductor, Soloist = GroupBySoloist,
+			Hierarchy = Hierarchical, HIERARCHICAL = Hierarchical, NoGroupingHierarchy = Hierarchical
 		}
 		private GroupField _groupField;
 		private Hashtable _groups;

@@ -378,6 +378,7 @@ namespace MP3db
                 { "Fully rated full albums", fullyRated, "FullyRated" }, { "All", all, "All" } };
             for (int r = 0; r < rows.GetLength(0); r++)
                 sb.AppendFormat("<tr><td><a href='#' onclick=\"window.external.clickStats('{2}'); return false;\">{0}</a></td><td>{1:N0}</td></tr>\n", rows[r, 0], rows[r, 1], rows[r, 2]);
+            sb.AppendFormat("<tr><td>Artists</td><td>{0:N0}</td></tr>\n", MyMusic._artistGroups.Count);
             sb.AppendFormat("<tr><td>Tracks</td><td>{0:N0}</td></tr>\n", MyMusic._tracks.Count);
             sb.AppendFormat("<tr><td>Playing time</td><td>{0:N0} days {1}</td></tr>\n", seconds / 86400, display_time((int)(seconds % 86400)));
             sb.AppendFormat("<tr><td>Size</td><td>{0:N1} GB</td></tr>\n", MyMusic._tracks.Values.Sum(t => t.Size) / 1073741824.0);
