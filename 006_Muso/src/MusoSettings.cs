@@ -40,9 +40,8 @@ namespace Muso
             try
             {
                 // The flag is saved as false after upgrading, so earlier-version values are pulled
-                // across only once per new version. Not under Mono, whose Upgrade blanks every
-                // string setting when there is no earlier version.
-                if (Properties.Settings.Default.UpgradeSettings && Type.GetType("Mono.Runtime") == null)
+                // across only once per new version.
+                if (Properties.Settings.Default.UpgradeSettings)
                 {
                     LogDebug.WriteLine("/// . Upgrade native Settings");
                     Properties.Settings.Default.Upgrade();
