@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using MP3db;
+using Xunit;
+
+namespace Muso.Tests
+{
+    /// <summary>
+    /// Browsing the library in the main window: album pages by grouping, genre modes, the trail
+    /// and bookmarks, over twelve albums (three genres, four years, two composers) imported by
+    /// the form's folder import.
+    /// </summary>
+    [Collection("MP3db")]
+    public class BrowseTests
+    {
+        static readonly string Root = Path.Combine(Environment.GetEnvironmentVariable("XDG_MUSIC_DIR"), "Browse");
+
+        static readonly string[,] Albums =
+        {
+            // artist, album, year, genre, composer
+            { "Alpha Band", "First Light", "1990", "Rock", null },
+            { "Alpha Band", "Second Wind", "2000", "Rock", null },
+            { "Beta Boys", "Beta Max", "2000", "Rock", null },
+            { "Beta Boys", "Beta Blues", "2010", "Rock", null },
+            { "Gamma Girls", "Gamma Rays", "2010", "Rock", null },
+            { "Gamma Girls", "Gamma Gold", "2020", "Rock", null },
+            { "Delta Trio", "Delta Nights", "1990", "Jazz", null },
+            { "Delta Trio", "Delta Days", "2000", "Jazz", null },
+            { "Epsilon Quartet", "Epsilon Live", "2010", "Jazz", null },
+            { "Epsilon Quartet", "Epsilon Studio", "2020", "Jazz", null },
+            { "Zeta Orchestra", "Bach Suites", "1990", "Classical", "Johann Sebastian Bach" },
+            { "Zeta Orchestra", "Mozart Symphonies", "2020", "Classical", "Wolfgang Amadeus Mozart" },
+        };
+
+        static BrowseTests()
+        {
+            for (int a = 0; a < Albums.GetLength(0); a++)
+                for (uint t = 1; t <= 4; t++)
+                    TestLibrary.MakeMp3(Path.Combine(Root, Albums[a, 0], Albums[a, 1]), t + ".mp3", Albums[a, 0], Albums[a, 1],
+                        Albums[a, 1] + " " + t, t, 2, 0, null, uint.Parse(Albums[a, 2]), Albums[a, 3], Albums[a, 4]);
+        }
+
+        static bool Imported;
+
+        static object Call(BrowserForm f, string method, params object[] args)
+        {
+            foreach (MethodInfo m in typeof(BrowserForm).GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance))
+                if (m.Name == method && m.GetParameters().Length == args.Length)
+                    return m.Invoke(f, args);
+            throw new MissingMethodException(method);
+        }
+
+        static T Field<T>(BrowserForm f, string name)
+        {
+            return (T)typeof(BrowserForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+        }
+
+        static void Click(BrowserForm f, string item)
+        {
+            Field<ToolStripItem>(f, item).PerformClick();
+        }
+
+        /// <summary>Opens the main window, imports the test library by the form's folder import and runs the try.</summary>
+        static void WithLibrary(Action<BrowserForm> tryIt)
+        {
+            TestLibrary.RunForm(f =>
+            {
+                // once for the class: the library stays in MyMusic and its saved file
+                if (!Imported)
+                {
+                    Properties.Settings.Default.fileTypes = ".mp3";
+                    Call(f, "ImportFS", false, 0, new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(Root), false) }, false);
+                    DateTime end = DateTime.Now.AddSeconds(60);
+                    while ((MP3Scanner.ScanWorker.IsBusy || Field<bool>(f, "importing")) && DateTime.Now < end)
+                        Application.DoEvents();
+                    Assert.False(Field<bool>(f, "importing"));
+                    Imported = true;
+                }
+                tryIt(f);
+            });
+        }
+
+        /// <summary>The options that show the classical and jazz mode buttons, as the user sets them.</summary>
+        static void WithModes(Action tryIt)
+        {
+            bool classical = Properties.Settings.Default.classicalSpecialized, jazz = Properties.Settings.Default.jazzCategory;
+            Properties.Settings.Default.classicalSpecialized = true;
+            Properties.Settings.Default.jazzCategory = true;
+            try { tryIt(); }
+            finally
+            {
+                Properties.Settings.Default.classicalSpecialized = classical;
+                Properties.Settings.Default.jazzCategory = jazz;
+            }
+        }
+
+        static string Page()
+        {
+            return File.ReadAllText(Path.Combine(HTMLGenerator.htmlFolder, "albums.html"));
+        }
+
+        static string Title()
+        {
+            return Regex.Match(Page(), "<div id=\"title\">(.*?)</div>").Groups[1].Value;
+        }
+
+        static List<string> Groups(string page)
+        {
+            List<string> groups = new List<string>();
+            foreach (Match m in Regex.Matches(page, "id='groupHeader_(\\d+)'[^>]*title='([^']*)'"))
+                groups.Add(m.Groups[2].Value);
+            return groups;
+        }
+
+        [Fact]
+        public void Browse_by_genre_gives_a_page_of_each_genre_whose_groups_hold_its_albums()
+        {
+            WithLibrary(f =>
+            {
+                Click(f, "byGenreToolStripMenuItem");
+                string page = Page();
+                Assert.Equal("Genres", Title());
+                Assert.Equal(new List<string> { "Classical", "Jazz", "Rock" }, Groups(page).FindAll(g => g == "Classical" || g == "Jazz" || g == "Rock"));
+                foreach (Match m in Regex.Matches(page, "id='groupHeader_(\\d+)'[^>]*title='([^']*)'"))
+                {
+                    // the page expands a group through the form's callback
+                    string content = f.ExpandGroup(int.Parse(m.Groups[1].Value));
+                    for (int a = 0; a < Albums.GetLength(0); a++)
+                        if (Albums[a, 3] == m.Groups[2].Value)
+                            Assert.Contains(Albums[a, 1], content);
+                        else
+                            Assert.DoesNotContain(Albums[a, 1], content);
+                }
+
+                Click(f, "byComposerToolStripMenuItem");
+                Assert.Equal("Composers", Title());
+                Assert.Equal(new List<string> { "Johann Sebastian Bach", "Wolfgang Amadeus Mozart" }, Groups(Page()));
+
+                Click(f, "byYearToolStripMenuItem");
+                // years run newest first
+                Assert.Equal(new List<string> { "2020", "2010", "2000", "1990" }, Groups(Page()).FindAll(g => g.Length == 4));
+            });
+        }
+
+        [Fact]
+        public void Genre_modes_narrow_the_albums_alone_or_together()
+        {
+            bool multiple = MyMusic.AllowMultipleModes;
+            try
+            {
+                WithModes(() => WithLibrary(f =>
+                {
+                    Click(f, "galleryViewToolStripMenuItem");
+                    Click(f, "oClassical");
+                    string page = Page();
+                    Assert.Contains("Bach Suites", page);
+                    Assert.Contains("Mozart Symphonies", page);
+                    Assert.DoesNotContain("First Light", page);
+                    Assert.DoesNotContain("Delta Nights", page);
+
+                    // one mode at a time: jazz replaces classical
+                    Click(f, "oJazz");
+                    page = Page();
+                    Assert.False(Field<ToolStripButton>(f, "oClassical").Checked);
+                    Assert.Contains("Delta Nights", page);
+                    Assert.DoesNotContain("Bach Suites", page);
+
+                    // with several modes allowed, classical joins jazz
+                    MyMusic.AllowMultipleModes = true;
+                    Click(f, "oClassical");
+                    page = Page();
+                    Assert.Contains("Delta Nights", page);
+                    Assert.Contains("Bach Suites", page);
+                    Assert.DoesNotContain("First Light", page);
+
+                    Click(f, "oClassical");
+                    Click(f, "oJazz");
+                    Assert.Contains("First Light", Page());
+                }));
+            }
+            finally
+            {
+                MyMusic.AllowMultipleModes = multiple;
+            }
+        }
+
+        [Fact]
+        public void Back_after_three_views_returns_to_the_second_and_forward_to_the_third()
+        {
+            WithLibrary(f =>
+            {
+                Click(f, "byArtistToolStripMenuItem1");
+                Click(f, "byGenreToolStripMenuItem");
+                Click(f, "byYearToolStripMenuItem");
+                Assert.Equal("Years", Title());
+
+                Click(f, "backButton");
+                Assert.Equal("Genres", Title());
+                Assert.Equal(MP3db.GroupCollection.GroupField.Genre, Field<MP3db.GroupCollection.GroupField>(f, "GroupBy"));
+
+                Click(f, "fwdButton");
+                Assert.Equal("Years", Title());
+            });
+        }
+
+        [Fact]
+        public void A_bookmark_reopens_its_grouping_mode_and_filter()
+        {
+            WithModes(() => WithLibrary(f =>
+            {
+                Click(f, "byGenreToolStripMenuItem");
+                Click(f, "oClassical");
+                typeof(BrowserForm).GetField("FilterText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, "Bach");
+                BookmarkDB.BookmarkRow mark = (BookmarkDB.BookmarkRow)Call(f, "CurrentBookMark", MyMusic.bookmarkDatabase, true);
+                MyMusic.bookmarkDatabase.Bookmark.AddBookmarkRow(mark);
+                MyMusic.SaveBookmarks();
+
+                Click(f, "oClassical");
+                typeof(BrowserForm).GetField("FilterText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, "");
+                Click(f, "byYearToolStripMenuItem");
+                Assert.Equal("Years", Title());
+
+                Call(f, "GoBookmark", mark, true, false);
+                Assert.Equal("Genres", Title());
+                Assert.True(Field<ToolStripButton>(f, "oClassical").Checked);
+                Assert.True(MyMusic.ModeC);
+                Assert.Equal("Bach", f.Controls.Find("filter", true)[0].Text);
+                Assert.Equal(new List<string> { "Classical" }, Groups(Page()));
+            }));
+        }
+    }
+}
