@@ -64,24 +64,27 @@ namespace Muso.Tests
             Field<ToolStripItem>(f, item).PerformClick();
         }
 
-        /// <summary>Opens the main window, imports the test library by the form's folder import and runs the try.</summary>
+        /// <summary>
+        /// Imports the test library once for the class by the folder import the form runs
+        /// (MP3Scanner, saved as the form saves an import), then opens the main window over it.
+        /// The scan runs before the window: a second UI thread in one process gets no completion
+        /// of a worker started on it under Mono.
+        /// </summary>
         static void WithLibrary(Action<BrowserForm> tryIt)
         {
-            TestLibrary.RunForm(f =>
+            if (!Imported)
             {
-                // once for the class: the library stays in MyMusic and its saved file
-                if (!Imported)
-                {
-                    Properties.Settings.Default.fileTypes = ".mp3";
-                    Call(f, "ImportFS", false, 0, new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(Root), false) }, false);
-                    DateTime end = DateTime.Now.AddSeconds(60);
-                    while ((MP3Scanner.ScanWorker.IsBusy || Field<bool>(f, "importing")) && DateTime.Now < end)
-                        Application.DoEvents();
-                    Assert.False(Field<bool>(f, "importing"));
-                    Imported = true;
-                }
-                tryIt(f);
-            });
+                MyMusic.InitDb(1, 0, true, false, null, null);
+                if (MyMusic.Equivalences == null)
+                    MyMusic.Equivalences = new Equivalences();
+                Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(Root), false) },
+                    false, false, ".mp3", false, false, false, 0, new ImportActions()));
+                TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy, 60000);
+                Assert.Equal(48, MyMusic.SongsAdded);
+                MyMusic.SaveMusicDB(true);
+                Imported = true;
+            }
+            TestLibrary.RunForm(tryIt);
         }
 
         /// <summary>The options that show the classical and jazz mode buttons, as the user sets them.</summary>
