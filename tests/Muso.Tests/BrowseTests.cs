@@ -72,6 +72,14 @@ namespace Muso.Tests
         /// </summary>
         static void WithLibrary(Action<BrowserForm> tryIt)
         {
+            string before = Environment.GetEnvironmentVariable("XDG_MUSIC_DIR");
+            Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", Path.Combine(Root, "Library"));  // a library of its own
+            try { OpenLibrary(tryIt); }
+            finally { Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", before); }
+        }
+
+        static void OpenLibrary(Action<BrowserForm> tryIt)
+        {
             if (!Imported)
             {
                 MyMusic.InitDb(1, 0, true, false, null, null);
