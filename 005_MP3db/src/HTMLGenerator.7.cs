@@ -19,8 +19,9 @@ namespace MP3db
     public partial class HTMLGenerator
     {
         public static string musoFolder = MyMusic.SharedMusoFolder;
-        public static string htmlFolder = Path.Combine(MyMusic.SharedMusoFolder, @"html\");
-        public static string themesFolder = Path.Combine(MyMusic.SharedMusoFolder, @"themes\");
+        // With the platform's separator at the end, since callers add file names to them directly.
+        public static string htmlFolder = Path.Combine(MyMusic.SharedMusoFolder, "html") + Path.DirectorySeparatorChar;
+        public static string themesFolder = Path.Combine(MyMusic.SharedMusoFolder, "themes") + Path.DirectorySeparatorChar;
         public static string ssHost = "127.0.0.1";
         public static string fileSpec = "folder.jpg cover.jpg front.jpg";
         public static string fileSpecDisk = "disc.jpg disk.jpg cd.jpg";
