@@ -106,14 +106,7 @@ namespace Muso.Tests
                 using (SqliteCommand cmd = c.CreateCommand())
                 {
                     cmd.CommandText =
-                        "CREATE TABLE tracks (id INTEGER, url TEXT, title TEXT, tracknum INTEGER, disc INTEGER, secs REAL, year INTEGER, filesize INTEGER, bitrate INTEGER, samplerate INTEGER, samplesize INTEGER, timestamp INTEGER, added_time INTEGER, updated_time INTEGER, album INTEGER, audio INTEGER);" +
-                        "CREATE TABLE albums (id INTEGER, title TEXT, compilation INTEGER, discc INTEGER);" +
-                        "CREATE TABLE contributors (id INTEGER, name TEXT);" +
-                        "CREATE TABLE contributor_track (role INTEGER, contributor INTEGER, track INTEGER);" +
-                        "CREATE TABLE genres (id INTEGER, name TEXT);" +
-                        "CREATE TABLE genre_track (genre INTEGER, track INTEGER);" +
-                        "CREATE TABLE comments (track INTEGER, value TEXT);" +
-                        "CREATE TABLE track_statistics (url TEXT, rating INTEGER, playcount INTEGER, lastplayed INTEGER);" +
+                        ImportTests.LmsTables +
                         "INSERT INTO albums VALUES (1, 'Served', 0, 1);" +
                         "INSERT INTO contributors VALUES (1, 'Upsilon');" +
                         "INSERT INTO genres VALUES (1, 'Zydeco');";

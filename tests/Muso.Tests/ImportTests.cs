@@ -15,6 +15,17 @@ namespace Muso.Tests
     [Collection("MP3db")]
     public class ImportTests
     {
+        /// <summary>The tables and columns of the server's library database that the importer reads.</summary>
+        internal const string LmsTables =
+            "CREATE TABLE tracks (id INTEGER, url TEXT, title TEXT, tracknum INTEGER, disc INTEGER, secs REAL, year INTEGER, filesize INTEGER, bitrate INTEGER, samplerate INTEGER, samplesize INTEGER, timestamp INTEGER, added_time INTEGER, updated_time INTEGER, album INTEGER, audio INTEGER);" +
+            "CREATE TABLE albums (id INTEGER, title TEXT, compilation INTEGER, discc INTEGER);" +
+            "CREATE TABLE contributors (id INTEGER, name TEXT);" +
+            "CREATE TABLE contributor_track (role INTEGER, contributor INTEGER, track INTEGER);" +
+            "CREATE TABLE genres (id INTEGER, name TEXT);" +
+            "CREATE TABLE genre_track (genre INTEGER, track INTEGER);" +
+            "CREATE TABLE comments (track INTEGER, value TEXT);" +
+            "CREATE TABLE track_statistics (url TEXT, rating INTEGER, playcount INTEGER, lastplayed INTEGER);";
+
         static readonly string Home = Path.Combine(Path.GetTempPath(), "import_" + Guid.NewGuid().ToString("N"));
 
         static ImportTests()
@@ -147,14 +158,7 @@ namespace Muso.Tests
                 using (SqliteCommand cmd = c.CreateCommand())
                 {
                     cmd.CommandText =
-                        "CREATE TABLE tracks (id INTEGER, url TEXT, title TEXT, tracknum INTEGER, disc INTEGER, secs REAL, year INTEGER, filesize INTEGER, bitrate INTEGER, samplerate INTEGER, samplesize INTEGER, timestamp INTEGER, added_time INTEGER, updated_time INTEGER, album INTEGER, audio INTEGER);" +
-                        "CREATE TABLE albums (id INTEGER, title TEXT, compilation INTEGER, discc INTEGER);" +
-                        "CREATE TABLE contributors (id INTEGER, name TEXT);" +
-                        "CREATE TABLE contributor_track (role INTEGER, contributor INTEGER, track INTEGER);" +
-                        "CREATE TABLE genres (id INTEGER, name TEXT);" +
-                        "CREATE TABLE genre_track (genre INTEGER, track INTEGER);" +
-                        "CREATE TABLE comments (track INTEGER, value TEXT);" +
-                        "CREATE TABLE track_statistics (url TEXT, rating INTEGER, playcount INTEGER, lastplayed INTEGER);" +
+                        LmsTables +
                         "INSERT INTO albums VALUES (1, 'Server Album', 0, 1);" +
                         "INSERT INTO contributors VALUES (1, 'Omicron'), (2, 'Pi');" +
                         "INSERT INTO contributor_track VALUES (1, 1, 10), (2, 2, 10);" +
