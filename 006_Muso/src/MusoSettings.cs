@@ -47,8 +47,6 @@ namespace Muso
                     LogDebug.WriteLine("/// . Upgrade native Settings");
                     Properties.Settings.Default.Upgrade();
                     Properties.Settings.Default.UpgradeSettings = false;
-                    // Mono saves a setting still at its default as empty: each is set to itself so it is written
-                    foreach (SettingsProperty p in Properties.Settings.Default.Properties) Properties.Settings.Default[p.Name] = Properties.Settings.Default[p.Name];
                     Properties.Settings.Default.Save();
                     LogDebug.WriteLine("/// . Upgraded native Settings");
                 }
