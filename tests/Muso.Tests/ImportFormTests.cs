@@ -256,6 +256,38 @@ namespace Muso.Tests
         }
 
         [Fact]
+        public void An_iTunes_library_file_is_imported_and_its_star_playlists_exported_to_iTunes()
+        {
+            string folder = Path.Combine(Home, "iTunes", "Omega");
+            string[] files = { TestLibrary.MakeMp3(folder, "1.mp3", "x", "x", "x", 1, 2), TestLibrary.MakeMp3(folder, "2.mp3", "x", "x", "x", 2, 2) };
+            Func<int, string> entry = i => "<key>" + i + "</key><dict><key>Name</key><string>Song " + i + "</string><key>Artist</key><string>Omega</string>" +
+                "<key>Album</key><string>Plist</string><key>Rating</key><integer>" + (i == 0 ? 100 : 40) + "</integer><key>Play Count</key><integer>" + (i + 5) +
+                "</integer><key>Location</key><string>" + new Uri(files[i]).AbsoluteUri.Replace("file:///", "file://localhost/") + "</string></dict>";
+            Properties.Settings.Default.xmlPath = Path.Combine(Home, "iTunes", "iTunes Music Library.xml");
+            File.WriteAllText(Properties.Settings.Default.xmlPath, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Tracks</key><dict>" +
+                entry(0) + entry(1) + "</dict><key>Playlists</key><array/></dict></plist>");
+
+            string status = null, row = null;
+            TestLibrary.RunForm(f =>
+            {
+                PostsToThisThread();
+                f.FormClosed += (o, e) => Detach(f);
+                Call(f, "importITb_Click", f, EventArgs.Empty);
+                WaitImport(f);
+                status = ImportStatus(f, "Completed iTunes Scan");
+                row = Row(files[0]).Title + " " + Row(files[0]).Album + " " + Row(files[0]).Rating + " " + Row(files[0]).PlayCount;
+                Call(f, "allToolStripMenuItem_Click", f, EventArgs.Empty);
+            });
+
+            Assert.Equal("Completed iTunes Scan: 2 songs parsed, 2 new songs added, 0 songs updated, 0 errors", status);
+            Assert.Equal("Song 0 Plist 10 5", row);
+            iTunesLib.IITTrackCollection list = new iTunesLib.iTunesApp().LibrarySource.Playlists.get_ItemByName("muso 5 stars").Tracks;
+            List<string> exported = Enumerable.Range(1, list.Count).Select(i => list[i].Location).ToList();
+            Assert.Contains(HTMLGenerator.musoPath(files[0]), exported);
+            Assert.DoesNotContain(HTMLGenerator.musoPath(files[1]), exported);
+        }
+
+        [Fact]
         public void A_missing_iTunes_file_or_server_database_is_told_in_the_status_line()
         {
             Properties.Settings.Default.xmlPath = Path.Combine(Home, "nowhere", "iTunes Music Library.xml");
