@@ -1428,7 +1428,7 @@
             this.lnkCancel.Text = "Cancel";
             this.lnkCancel.Name = "lnkCancel";
             this.lnkCancel.LinkClicked += this.lnkCancel_LinkClicked;
-            this.writeApply.Location = new System.Drawing.Point(164, 30);
+            this.writeApply.Location = new System.Drawing.Point(130, 30);
             this.writeApply.AutoSize = true;
             this.writeApply.Text = "Save && Write Tags";
             this.writeApply.Visible = false;
