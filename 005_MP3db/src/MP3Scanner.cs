@@ -198,6 +198,7 @@ namespace MP3db
                     continue;
                 }
                 TotalScanned++;
+                bw.ReportProgress(TotalScanned % 100, TotalScanned + " files");
                 string[] keys = fi.FullName.GetKeysFromPath();
                 MusicDB.TrackRow row = MyMusic.MusicDatabase.Track.FindByLastFolderFileName(keys[0], keys[1]);
                 if (quickCheck && row != null && !row.IsUpdatedNull() && fi.LastWriteTime <= row.Updated)
@@ -233,7 +234,6 @@ namespace MP3db
                     return;
                 }
                 addFile(job, ft, log);
-                bw.ReportProgress(TotalScanned % 100, ft.File.FullName);
             }
 
             foreach (DirectoryInfo sub in dir.GetDirectories().OrderBy(d => d.Name))

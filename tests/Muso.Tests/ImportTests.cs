@@ -113,6 +113,23 @@ namespace Muso.Tests
         }
 
         [Fact]
+        public void Folder_scan_shows_the_count_of_files_read_in_its_progress()
+        {
+            Init();
+            string folder = Path.Combine(Home, "Music", "Counted", "Xi", "C");
+            TestLibrary.MakeMp3(folder, "1.mp3", "Xi", "C", "C1", 1, 2);
+            TestLibrary.MakeMp3(folder, "2.mp3", "Xi", "C", "C2", 2, 2);
+            Scan(folder, false);
+            var shown = new System.Collections.Concurrent.ConcurrentBag<object>();
+            System.ComponentModel.ProgressChangedEventHandler h = (o, e) => shown.Add(e.UserState);
+            MP3Scanner.ScanWorker.ProgressChanged += h;
+            // a quick scan that skips both files still counts them
+            Scan(folder, true);
+            TestLibrary.WaitFor(() => shown.Contains("2 files"));
+            MP3Scanner.ScanWorker.ProgressChanged -= h;
+        }
+
+        [Fact]
         public void iTunes_import_reads_the_library_file()
         {
             Init();
