@@ -426,15 +426,18 @@ namespace MP3db {
 			IComparer myComparer = null;
 			switch (groupField) {
 				case GroupField.GroupbyArtist:
+				case GroupField.SortIndex:
 					myComparer = new ArtistComparer();
 					break;
 				case GroupField.GroupbyGenre:
 					myComparer = new GenreComparer();
 					break;
 				case GroupField.GroupbyYear:
+				case GroupField.IntKey:
 					myComparer = new YearComparer();
 					break;
 				case GroupField.GroupbyMonthAdded:
+				case GroupField.GroupDate:
 					myComparer = new MonthComparer();
 					break;
 				case GroupField.GroupByComposer:

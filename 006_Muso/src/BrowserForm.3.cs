@@ -1079,11 +1079,12 @@ namespace Muso
         #endregion
 
         /// <summary>
-        /// Overload chain: the missing flags default to false.
+        /// Overload chain: the missing flags default to false, but regen to true: the callers
+        /// that leave it out (a tree node selected, the tag panel closed) need the page rewritten.
         /// </summary>
         private void showAlbums(
             MP3db.GroupCollection.GroupField? forceGroup = null,
-            bool regen = false,
+            bool regen = true,
             bool keepPage = false)
         {
             showAlbums(forceGroup, regen, keepPage, false);

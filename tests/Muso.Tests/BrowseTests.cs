@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -242,6 +244,24 @@ namespace Muso.Tests
                 Assert.Equal("Bach", f.Controls.Find("filter", true)[0].Text);
                 Assert.Equal(new List<string> { "Classical" }, Groups(Page()));
             }));
+        }
+
+        [Fact]
+        public void Hierarchy_tree_of_genres_then_years_shows_the_albums_of_the_node_picked()
+        {
+            WithLibrary(f =>
+            {
+                Click(f, "byGenreToolStripMenuItem");  // the view the tree opens from
+                Call(f, "linkBrowseHierarchical", new List<string> { "GENRE", "YEAR_" }, new List<string>(), true);
+                TreeView tree = Field<TreeView>(f, "winTreeView1");
+                Assert.Equal(new[] { "Classical", "Jazz", "Rock" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
+                Hashtable ids = Field<Hashtable>(f, "_treeNodeIndexes");
+                TreeNode rock = tree.Nodes[2];
+                f.expandNode((int)ids[rock]);
+                f.selectNode((int)ids[rock.Nodes.Cast<TreeNode>().Single(n => n.Name == "2010")]);
+                Assert.Equal(new List<string> { "Beta Blues", "Gamma Rays" },
+                    Regex.Matches(Page(), "class='albumName'[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value).ToList());
+            });
         }
     }
 }
