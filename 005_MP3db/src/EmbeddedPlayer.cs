@@ -128,7 +128,19 @@ namespace MP3db
         }
 
         #region Transport
-        public override void Play() { ui(() => wmp.Ctlcontrols.play()); }
+        public override void Play()
+        {
+            lock (playlist)
+            {
+                // a queue only enqueued to (a loaded playlist) has no entry open yet
+                if (current < 0 && playlist.Count > 0)
+                {
+                    playEntry(0);
+                    return;
+                }
+            }
+            ui(() => wmp.Ctlcontrols.play());
+        }
         public override void Pause() { ui(() => wmp.Ctlcontrols.pause()); }
         public override void Stop() { ui(() => wmp.Ctlcontrols.stop()); }
 

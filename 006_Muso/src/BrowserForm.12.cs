@@ -266,7 +266,8 @@ namespace Muso
                     string musopath1 = MP3db.HTMLGenerator.scPath(path);
                     if (mySS.IsConnected)
                     {
-                        string ss = string.Format("musicfolder 0 999 url:{0}", musopath1);
+                        // escaped like every path the server is sent: a space would end the term
+                        string ss = string.Format("musicfolder 0 999 url:{0}", myFormatting.SQEncode(musopath1));
                         LogDebug.WriteLine(ss);
                         LogDebug.WriteLine(mySS.Send(ss));
                     }

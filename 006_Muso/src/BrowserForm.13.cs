@@ -52,9 +52,9 @@ namespace Muso
 				o.Click += bp_clicked;
 				root.DropDownItems.Add(o);
 				root.DropDownItems.Add("--");
-				foreach (DataRowView t in MyMusic.TagDatabase.Tags.OrderBy(x => x.TagName).AsDataView())
+				// the rows themselves: Mono's AsDataView throws PlatformNotSupportedException
+				foreach (TagDB.TagsRow tr in MyMusic.TagDatabase.Tags.OrderBy(x => x.TagName))
 				{
-					TagDB.TagsRow tr = (TagDB.TagsRow)t.Row;
 					if (tr.TagInUse)
 					{
 						ToolStripMenuItem mi = new ToolStripMenuItem("#" + tr.TagName);

@@ -11,7 +11,8 @@ namespace Muso.Tests
 {
     /// <summary>
     /// Playing from the main window through the embedded player stand-in: the queue panel, the
-    /// now-playing line, playlists kept as .m3u files and the play count of a finished track.
+    /// now-playing line, playlists kept as .m3u files and the play count of a finished track; the
+    /// tag playlists menu, and the rescan a tag write asks of a Squeezebox (the LMS stand-in).
     /// </summary>
     [Collection("MP3db")]
     public class PlayTests
@@ -105,6 +106,67 @@ namespace Muso.Tests
                 Pump(() => Field<Label>(f, "npTrack").Text == "Kappa - Last");
                 Assert.Equal(0, tracks[1].PlayCount);
             });
+        }
+
+        [Fact]
+        public void A_queue_only_enqueued_to_starts_on_Play_and_a_rated_track_keeps_its_rating_when_it_starts()
+        {
+            string folder = Path.Combine(Home, "Music", "Kappa", "Rated Album");
+            TestLibrary.MakeMp3(folder, "1.mp3", "Kappa", "Rated Album", "Unrated", 1, 20);
+            TestLibrary.MakeMp3(folder, "2.mp3", "Kappa", "Rated Album", "Four Stars", 2, 400);
+            PlayerTests.ImportAlbum(folder, "Rated Album").Tracks()[1].Rating = 8;
+            MyMusic.SaveMusicDB(true);
+            Properties.Settings.Default.currentPlayer = "EMBEDDEDPLAYER";
+            Properties.Settings.Default.currentPlayerName = "Embedded Player";
+            TestLibrary.RunForm(f =>
+            {
+                Track[] tracks = MyMusic._albums.Values.Single(a => a.Name == "Rated Album").Tracks();
+                // as Load Playlist queues the tracks of a file
+                foreach (Track t in tracks)
+                    f.PlayTrack(t.TrackDatabaseID, true);
+                Pump(() => Queue(f).Length == 2);
+                Call(f, "pPlay_Click");
+                // the first ends by itself; the rating panel then goes from its 0 to the second's 8
+                Pump(() => Field<Label>(f, "npTrack").Text == "Kappa - Four Stars");
+                Assert.Equal(8, tracks[1].Rating);
+            });
+        }
+
+        [Fact]
+        public void The_tag_playlists_menu_lists_the_tags_in_use()
+        {
+            TestLibrary.RunForm(f =>
+            {
+                ToolStripMenuItem m = Field<ToolStripMenuItem>(f, "tagbasedPlaylistsToolStripMenuItem");
+                typeof(BrowserForm).GetMethod("tagbasedPlaylistsToolStripMenuItem_DropDownOpening", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { m, EventArgs.Empty });
+                Assert.Contains("#Party", m.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            });
+        }
+
+        [Fact]
+        public void Tags_written_for_an_album_on_the_Squeezebox_ask_the_server_to_rescan_its_folder()
+        {
+            PlayAlbumFolder("Rescan Album", 1, 2);
+            LmsServer.Program lms = new LmsServer.Program("Den");
+            Properties.Settings.Default.ssHost = "127.0.0.1";
+            Properties.Settings.Default.ssPort = lms.Start(0);
+            Properties.Settings.Default.currentPlayer = "SQUEEZEBOX";
+            Properties.Settings.Default.currentPlayerName = "Den";
+            try
+            {
+                TestLibrary.RunForm(f =>
+                {
+                    // what the write leaves for its completion: the album and one file changed
+                    typeof(BrowserForm).GetField("tagsAlbum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, MyMusic._albums.Values.Single(a => a.Name == "Rescan Album"));
+                    typeof(BrowserForm).GetField("changedCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, 1);
+                    typeof(BrowserForm).GetMethod("ew_RunWorkerCompleted2", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, new System.ComponentModel.RunWorkerCompletedEventArgs(null, null, false) });
+                });
+            }
+            finally
+            {
+                Properties.Settings.Default.currentPlayer = "EMBEDDEDPLAYER";
+            }
+            Assert.Equal(new[] { Path.Combine(Home, "Music", "Kappa", "Rescan Album") }, lms.Rescans);
         }
 
         [Fact]
