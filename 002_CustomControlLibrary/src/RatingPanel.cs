@@ -27,17 +27,15 @@ namespace CustomControlLibrary
         }
 
         /// <summary>
-        /// Setting a different value repaints and raises RatingChanged.
+        /// Setting the value repaints; only a click raises RatingChanged.
         /// </summary>
         public short Rating
         {
             get { return _rating; }
             set
             {
-                if (_rating == value) return;
                 _rating = value;
                 Invalidate();
-                RatingChanged?.Invoke(this, new RatingEventArgs(value));
             }
         }
 
@@ -53,6 +51,8 @@ namespace CustomControlLibrary
             // count the half stars up to and including the one clicked
             int halves = (int)Math.Ceiling((e.X - Inset) / (StarSize / 2.0));
             Rating = (short)Math.Max(0, Math.Min(10, halves));
+            // reported even when unchanged: a click on the rating a track has takes half a star off
+            RatingChanged?.Invoke(this, new RatingEventArgs(Rating));
         }
 
         protected override void OnPaint(PaintEventArgs e)

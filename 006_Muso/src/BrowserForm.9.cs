@@ -377,9 +377,7 @@ namespace Muso
 
 		private void npRating_RatingChanged(object sender, RatingEventArgs e)
 		{
-			// The panel also reports the ratings set on it from code (showNPTrack, TrackStat,
-			// SetRating), which are the playing track's own: only a different one is the user's.
-			if (playingTrack != null && e.Rating != playingTrack.Rating)
+			if (playingTrack != null)
 			{
 				// The rating control reports half-star steps, while the database keeps whole
 				// stars; (r + 1) / 2 rounds a half star up, so 7 becomes 4 stars and 8 also

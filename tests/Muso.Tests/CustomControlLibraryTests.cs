@@ -97,9 +97,11 @@ namespace Muso.Tests
 
             rp.ClickAt(2 + 2 * 16 + 4);     // left half of the third star
             rp.ClickAt(2 + 2 * 16 + 12);    // right half of the third star
+            rp.ClickAt(2 + 2 * 16 + 12);    // again: reported, so SetRating can take half a star off
+            rp.Rating = 4;                  // set by the program: not reported
             rp.ClickAt(rp.Width + 20);      // beyond the last star
 
-            Assert.Equal(new short[] { 5, 6, 10 }, reported);
+            Assert.Equal(new short[] { 5, 6, 6, 10 }, reported);
             Assert.Equal(10, rp.Rating);
         }
     }

@@ -131,10 +131,10 @@ namespace Muso.Tests
         /// <summary>
         /// A left click as the control's MouseClick event gives it.
         /// </summary>
-        static void Click(Control c)
+        static void Click(Control c, int x = 1)
         {
             typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 1, 0) });
         }
 
         static void Search(BrowserForm f, string text)
@@ -228,7 +228,7 @@ namespace Muso.Tests
                         Click(tag1);
                         seen["tag" + view] = shown();
                         Click(tag1);
-                        stars.Rating = 8;
+                        Click(stars, 64);   // the fourth star
                         seen["stars" + view] = shown();
                         ToggleFileType(f, ".wav");
                         seen["stars, no wav" + view] = shown();
@@ -240,7 +240,7 @@ namespace Muso.Tests
                             tracksHeading = Regex.Match(File.ReadAllText(Path.Combine(HTMLGenerator.htmlFolder, "album.html")), "<span class='leftTitle'>([^<]*)</span>").Groups[1].Value;
                         }
                         ToggleFileType(f, ".wav");
-                        stars.Rating = 0;
+                        Click(stars);
                         Click(Find<LinkLabel>(f, "clearFilter"));
                         seen["cleared" + view] = shown();
                     }
