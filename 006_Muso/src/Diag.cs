@@ -40,7 +40,14 @@ namespace Muso
 
             if (openFolder)
             {
-                Process.Start(sharedFolder);
+                try
+                {
+                    Process.Start(sharedFolder);
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    // Mono's shell opens files but not folders: the log is still written
+                }
             }
 
             try

@@ -1647,7 +1647,7 @@ namespace Muso.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("200")]
+        [global::System.Configuration.DefaultSettingValueAttribute("245")]
         public int splitterWidth {
             get {
                 return ((int)(this["splitterWidth"]));
