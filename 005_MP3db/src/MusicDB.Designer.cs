@@ -227,6 +227,10 @@ namespace MP3db {
         [System.Diagnostics.DebuggerStepThrough()]
         public partial class TrackDataTable : System.Data.TypedTableBase<TrackRow> {
             
+            private System.Data.DataColumn columnRating;
+            
+            private System.Data.DataColumn columnCollateType;
+            
             private System.Data.DataColumn columnTrackID;
             
             private System.Data.DataColumn columnLastFolder;
@@ -303,10 +307,6 @@ namespace MP3db {
             
             private System.Data.DataColumn columnYear;
             
-            private System.Data.DataColumn columnRating;
-            
-            private System.Data.DataColumn columnCollateType;
-            
             private System.Data.DataColumn columnPlayCount;
             
             private System.Data.DataColumn columnBitrate;
@@ -367,6 +367,18 @@ namespace MP3db {
             public int Count {
                 get {
                     return this.Rows.Count;
+                }
+            }
+            
+            internal System.Data.DataColumn RatingColumn {
+                get {
+                    return this.columnRating;
+                }
+            }
+            
+            internal System.Data.DataColumn CollateTypeColumn {
+                get {
+                    return this.columnCollateType;
                 }
             }
             
@@ -598,18 +610,6 @@ namespace MP3db {
                 }
             }
             
-            internal System.Data.DataColumn RatingColumn {
-                get {
-                    return this.columnRating;
-                }
-            }
-            
-            internal System.Data.DataColumn CollateTypeColumn {
-                get {
-                    return this.columnCollateType;
-                }
-            }
-            
             internal System.Data.DataColumn PlayCountColumn {
                 get {
                     return this.columnPlayCount;
@@ -719,6 +719,8 @@ namespace MP3db {
             }
             
             public TrackRow AddTrackRow(
+                        short Rating, 
+                        short CollateType, 
                         string LastFolder, 
                         string FileName, 
                         string FullPath, 
@@ -756,8 +758,6 @@ namespace MP3db {
                         short TrackNumber, 
                         short TotalTracks, 
                         short Year, 
-                        short Rating, 
-                        short CollateType, 
                         int PlayCount, 
                         int Bitrate, 
                         int Samplerate, 
@@ -775,6 +775,8 @@ namespace MP3db {
                         bool Bonus) {
                 TrackRow rowTrackRow = ((TrackRow)(this.NewRow()));
                 rowTrackRow.ItemArray = new object[] {
+                        Rating,
+                        CollateType,
                         null,
                         LastFolder,
                         FileName,
@@ -813,8 +815,6 @@ namespace MP3db {
                         TrackNumber,
                         TotalTracks,
                         Year,
-                        Rating,
-                        CollateType,
                         PlayCount,
                         Bitrate,
                         Samplerate,
@@ -851,6 +851,8 @@ namespace MP3db {
             }
             
             internal void InitVars() {
+                this.columnRating = this.Columns["Rating"];
+                this.columnCollateType = this.Columns["CollateType"];
                 this.columnTrackID = this.Columns["TrackID"];
                 this.columnLastFolder = this.Columns["LastFolder"];
                 this.columnFileName = this.Columns["FileName"];
@@ -889,8 +891,6 @@ namespace MP3db {
                 this.columnTrackNumber = this.Columns["TrackNumber"];
                 this.columnTotalTracks = this.Columns["TotalTracks"];
                 this.columnYear = this.Columns["Year"];
-                this.columnRating = this.Columns["Rating"];
-                this.columnCollateType = this.Columns["CollateType"];
                 this.columnPlayCount = this.Columns["PlayCount"];
                 this.columnBitrate = this.Columns["Bitrate"];
                 this.columnSamplerate = this.Columns["Samplerate"];
@@ -909,6 +909,10 @@ namespace MP3db {
             }
             
             private void InitClass() {
+                this.columnRating = new System.Data.DataColumn("Rating", typeof(short), null, System.Data.MappingType.Element);
+                this.Columns.Add(this.columnRating);
+                this.columnCollateType = new System.Data.DataColumn("CollateType", typeof(short), null, System.Data.MappingType.Element);
+                this.Columns.Add(this.columnCollateType);
                 this.columnTrackID = new System.Data.DataColumn("TrackID", typeof(int), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnTrackID);
                 this.columnLastFolder = new System.Data.DataColumn("LastFolder", typeof(string), null, System.Data.MappingType.Element);
@@ -987,10 +991,6 @@ namespace MP3db {
                 this.Columns.Add(this.columnTotalTracks);
                 this.columnYear = new System.Data.DataColumn("Year", typeof(short), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnYear);
-                this.columnRating = new System.Data.DataColumn("Rating", typeof(short), null, System.Data.MappingType.Element);
-                this.Columns.Add(this.columnRating);
-                this.columnCollateType = new System.Data.DataColumn("CollateType", typeof(short), null, System.Data.MappingType.Element);
-                this.Columns.Add(this.columnCollateType);
                 this.columnPlayCount = new System.Data.DataColumn("PlayCount", typeof(int), null, System.Data.MappingType.Element);
                 this.Columns.Add(this.columnPlayCount);
                 this.columnBitrate = new System.Data.DataColumn("Bitrate", typeof(int), null, System.Data.MappingType.Element);
@@ -1087,6 +1087,34 @@ namespace MP3db {
             internal TrackRow(System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableTrack = ((TrackDataTable)(this.Table));
+            }
+            
+            public short Rating {
+                get {
+                    try {
+                        return ((short)(this[this.tableTrack.RatingColumn]));
+                    }
+                    catch (System.InvalidCastException e) {
+                        throw new System.Data.StrongTypingException("StrongTyping_CananotAccessDBNull", e);
+                    }
+                }
+                set {
+                    this[this.tableTrack.RatingColumn] = value;
+                }
+            }
+            
+            public short CollateType {
+                get {
+                    try {
+                        return ((short)(this[this.tableTrack.CollateTypeColumn]));
+                    }
+                    catch (System.InvalidCastException e) {
+                        throw new System.Data.StrongTypingException("StrongTyping_CananotAccessDBNull", e);
+                    }
+                }
+                set {
+                    this[this.tableTrack.CollateTypeColumn] = value;
+                }
             }
             
             public int TrackID {
@@ -1606,34 +1634,6 @@ namespace MP3db {
                 }
             }
             
-            public short Rating {
-                get {
-                    try {
-                        return ((short)(this[this.tableTrack.RatingColumn]));
-                    }
-                    catch (System.InvalidCastException e) {
-                        throw new System.Data.StrongTypingException("StrongTyping_CananotAccessDBNull", e);
-                    }
-                }
-                set {
-                    this[this.tableTrack.RatingColumn] = value;
-                }
-            }
-            
-            public short CollateType {
-                get {
-                    try {
-                        return ((short)(this[this.tableTrack.CollateTypeColumn]));
-                    }
-                    catch (System.InvalidCastException e) {
-                        throw new System.Data.StrongTypingException("StrongTyping_CananotAccessDBNull", e);
-                    }
-                }
-                set {
-                    this[this.tableTrack.CollateTypeColumn] = value;
-                }
-            }
-            
             public int PlayCount {
                 get {
                     try {
@@ -1842,6 +1842,22 @@ namespace MP3db {
                 set {
                     this[this.tableTrack.BonusColumn] = value;
                 }
+            }
+            
+            public bool IsRatingNull() {
+                return this.IsNull(this.tableTrack.RatingColumn);
+            }
+            
+            public void SetRatingNull() {
+                this[this.tableTrack.RatingColumn] = System.Convert.DBNull;
+            }
+            
+            public bool IsCollateTypeNull() {
+                return this.IsNull(this.tableTrack.CollateTypeColumn);
+            }
+            
+            public void SetCollateTypeNull() {
+                this[this.tableTrack.CollateTypeColumn] = System.Convert.DBNull;
             }
             
             public bool IsFullPathNull() {
@@ -2122,22 +2138,6 @@ namespace MP3db {
             
             public void SetYearNull() {
                 this[this.tableTrack.YearColumn] = System.Convert.DBNull;
-            }
-            
-            public bool IsRatingNull() {
-                return this.IsNull(this.tableTrack.RatingColumn);
-            }
-            
-            public void SetRatingNull() {
-                this[this.tableTrack.RatingColumn] = System.Convert.DBNull;
-            }
-            
-            public bool IsCollateTypeNull() {
-                return this.IsNull(this.tableTrack.CollateTypeColumn);
-            }
-            
-            public void SetCollateTypeNull() {
-                this[this.tableTrack.CollateTypeColumn] = System.Convert.DBNull;
             }
             
             public bool IsPlayCountNull() {

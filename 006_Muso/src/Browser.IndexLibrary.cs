@@ -399,12 +399,16 @@ namespace Muso {
 				// Zero-padded indexes sort as text in display order, so assigning DisplayIndex in
 				// ascending order does not push columns already placed.
 				Array.Sort(a);									// sorted in display order
+				// Mono's DisplayIndex does not move the other columns along: two columns share the
+				// index and its sort puts them either way. There each column goes to the end in
+				// turn, then the columns not listed, which .NET leaves after the listed ones.
+				bool mono = Type.GetType("Mono.Runtime") != null;
 				for (int b = 0; b < a.Length; b++) {
 					string[] col = a[b].Split(new Char[] { ',' });
 					string colName = col[3];
 					LogDebug.WriteLine(". {0}: #{1} w={2} vis={3}", colName, col[0], col[1], col[2]);
 
-					mdbView.Columns[colName].DisplayIndex = int.Parse(col[0]);
+					mdbView.Columns[colName].DisplayIndex = mono ? mdbView.Columns.Count : int.Parse(col[0]);
 					mdbView.Columns[colName].Width = int.Parse(col[1]);
 					// The visibility of Custom and mb_ columns is never restored from settings
 					// here. Rating and Tags1 are also hidden when ratings or tags are switched
@@ -416,6 +420,9 @@ namespace Muso {
 						mdbView.Columns[colName].Visible = visib;
 					}
 				}
+				for (int u = mono ? mdbView.Columns.Count - a.Length : 0; u > 0; u--)
+					foreach (DataGridViewColumn c in mdbView.Columns)
+						if (c.DisplayIndex == 0) { c.DisplayIndex = mdbView.Columns.Count; break; }
 
 				if (!String.IsNullOrEmpty(Properties.Settings.Default.DataGridViewSortColumn) && Properties.Settings.Default.DataGridViewSortOrder != null) {
 					if (Properties.Settings.Default.DataGridViewSortOrder == SortOrder.Ascending.ToString()) {

@@ -509,6 +509,9 @@ namespace Muso
             albumView.CellMouseDoubleClick += new DataGridViewCellMouseEventHandler(albumView_CellMouseDoubleClick);
 
             currentView = new DataView(MyMusic.MusicDatabase.Track);
+            // Mono's grid makes its generated columns anew when its handle is made (at its first
+            // show), which undid the column settings below: the handle is made before binding.
+            _ = mdbView.Handle;
             mdbView.DataSource = currentView;
 
             mdbView.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(mdbView_EditingControlShowing);
@@ -696,9 +699,9 @@ namespace Muso
                             if (row[e.ColumnIndex, DataRowVersion.Original].ToString() != row[e.ColumnIndex, DataRowVersion.Current].ToString())
                             {
                                 // The column index is used against both the grid row and the
-                                // DataTable. This assumes the DataTable's bound columns occupy the
-                                // grid's leading positions. The StarGridColumn and
-                                // CollateGridColumn are added before the DataSource is set.
+                                // DataTable: the StarGridColumn and CollateGridColumn, added before
+                                // the DataSource is set, stand where the table has its first two
+                                // columns, Rating and CollateType.
                                 mdbView.Rows[e.RowIndex].Cells[e.ColumnIndex].ToolTipText = "Double-click to revert to: " + row[e.ColumnIndex, DataRowVersion.Original].ToString();
 
                                 e.PaintBackground(e.ClipBounds, true);

@@ -1423,12 +1423,12 @@
             this.lnkSave.Text = "Save";
             this.lnkSave.Name = "lnkSave";
             this.lnkSave.LinkClicked += this.lnkSave_LinkClicked;
-            this.lnkCancel.Location = new System.Drawing.Point(84, 30);
+            this.lnkCancel.Location = new System.Drawing.Point(44, 30);
             this.lnkCancel.AutoSize = true;
             this.lnkCancel.Text = "Cancel";
             this.lnkCancel.Name = "lnkCancel";
             this.lnkCancel.LinkClicked += this.lnkCancel_LinkClicked;
-            this.writeApply.Location = new System.Drawing.Point(164, 30);
+            this.writeApply.Location = new System.Drawing.Point(94, 30);
             this.writeApply.AutoSize = true;
             this.writeApply.Text = "Save && Write Tags";
             this.writeApply.Visible = false;

@@ -154,6 +154,42 @@ namespace Muso.Tests
         }
 
         [Fact]
+        public void The_default_layout_shows_its_columns_in_its_order_and_the_grid_keeps_its_own_columns_hidden()
+        {
+            MakeLibrary();
+            TestLibrary.RunForm(f =>
+            {
+                Settle(f);
+                Call(f, "goDB");
+                Call(f, "RestoreDBViewState", true);        // Columns, Restore Default Layout
+                DataGridView grid = Grid(f);
+                Assert.Equal(new[] { "TrackNumber", "Title", "Album", "AlbumArtist", "Artist", "Composer", "Rating", "Genre", "Year", "Duration", "DateAdded", "Tags1" },
+                    grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.Name));
+                Assert.Equal("Tags", grid.Columns["Tags1"].HeaderText);
+                Leave(f);
+            });
+        }
+
+        [Fact]
+        public void A_click_on_the_fourth_star_rates_the_track_and_a_click_on_its_year_changes_nothing()
+        {
+            MakeLibrary();
+            TestLibrary.RunForm(f =>
+            {
+                Settle(f);
+                Call(f, "goDB");
+                DataGridView grid = Grid(f);
+                int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRowView)r.DataBoundItem)["Title"].ToString() == "Quiet").Index;
+                MouseEventArgs m = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+                Call(f, "trackView_CellMouseClick", grid, new DataGridViewCellMouseEventArgs(grid.Columns["Rating"].Index, row, 50, 5, m));
+                Call(f, "trackView_CellMouseClick", grid, new DataGridViewCellMouseEventArgs(grid.Columns["Year"].Index, row, 10, 5, m));
+                Assert.Equal(8, ByTitle("Quiet").Rating);
+                Assert.Equal(1991, ByTitle("Quiet").Year);
+                Leave(f);
+            });
+        }
+
+        [Fact]
         public void Replace_changes_only_the_selected_rows_and_only_where_the_case_matches()
         {
             MakeLibrary();
