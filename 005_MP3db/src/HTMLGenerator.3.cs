@@ -36,9 +36,10 @@ namespace MP3db {
             returnIndex = new SortedList();
             returnIndex2 = new SortedList();
 
-            // NoGrouping variants and Hierarchical list albums directly; every other GroupBy value
-            // renders collapsible group headers instead.
-            if (this.GroupBy == GroupCollection.GroupField.NoGrouping || this.GroupBy == GroupCollection.GroupField.Hierarchical || this.GroupBy.ToString().StartsWith("NoGrouping")) {
+            // NoGrouping variants, Hierarchical and Popular (the view before any grouping is
+            // chosen) list albums directly; every other GroupBy value renders collapsible group
+            // headers instead.
+            if (this.GroupBy == GroupCollection.GroupField.NoGrouping || this.GroupBy == GroupCollection.GroupField.Hierarchical || this.GroupBy == GroupCollection.GroupField.Popular || this.GroupBy.ToString().StartsWith("NoGrouping")) {
                 _groupTracks = null;
                 _queuedGroupTracks = null;
 

@@ -288,6 +288,9 @@ namespace Muso
 					tsmi.DropDownOpening += mi_cascade;
 					tsmi.DropDownItemClicked += mi_DropDownItemClicked;
 					tsmi.MouseUp += mi_MouseUp;
+					// Mono's menu item reports no mouse release once its submenu is open, only the click
+					if (Type.GetType("Mono.Runtime") != null)
+						tsmi.Click += (o, e) => mi_MouseUp(o, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
 					// The parent item is kept in Tag so mi_MouseUp can rebuild the chosen path
 					// from leaf to root.
 					tsmi.Tag = parent;
