@@ -247,6 +247,17 @@ namespace Muso.Tests
         }
 
         [Fact]
+        public void The_view_before_any_grouping_is_chosen_lists_every_album()
+        {
+            WithLibrary(f =>
+            {
+                typeof(BrowserForm).GetField("GroupBy", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, MP3db.GroupCollection.GroupField.Popular);
+                Call(f, "showAlbums", null, true, false);   // as a tag pinned then asks for the page
+                Assert.Equal(12, Regex.Matches(Page(), "class='albumName'").Count);
+            });
+        }
+
+        [Fact]
         public void Hierarchy_tree_of_genres_then_years_shows_the_albums_of_the_node_picked()
         {
             WithLibrary(f =>
