@@ -214,7 +214,7 @@ namespace Muso
 					if (action == 1)
 						foreach (String folder in folders)
 						{
-							if (exists.DirectoryExists(folder)) Process.Start(folder);
+							if (exists.DirectoryExists(folder)) DefaultPlayer.Open(folder, "open");
 						}
 						
 				}
@@ -225,7 +225,7 @@ namespace Muso
 					if (action == 1)
 					{
 						if (exists.DirectoryExists(folder)) 
-							Process.Start(a.RootFolder());
+							DefaultPlayer.Open(a.RootFolder(), "open");	// Mono's shell opens no folder
 						else
 							MessageBox.Show("Could not navigate to album folder " + folder, "Folder inaccessible", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}

@@ -40,14 +40,8 @@ namespace Muso
 
             if (openFolder)
             {
-                try
-                {
-                    Process.Start(sharedFolder);
-                }
-                catch (System.ComponentModel.Win32Exception)
-                {
-                    // Mono's shell opens files but not folders: the log is still written
-                }
+                // through xdg-open off Windows: Mono's shell opens files but not folders
+                MP3db.DefaultPlayer.Open(sharedFolder, "open");
             }
 
             try
