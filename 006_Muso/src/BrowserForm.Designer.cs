@@ -1092,6 +1092,7 @@
             this.linkLabel1.MouseLeave += this.linkLeave;
             this.linkLabel2.Location = new System.Drawing.Point(8, 111);
             this.linkLabel2.AutoSize = true;
+            this.linkLabel2.Visible = false;   // the library has no Source grouping
             this.linkLabel2.Text = "Sources";
             this.linkLabel2.Name = "linkLabel2";
             this.linkLabel2.LinkClicked += this.linkLabel2_LinkClicked;
@@ -1100,6 +1101,7 @@
             this.linkLabel2.MouseLeave += this.linkLeave;
             this.linkLabel3.Location = new System.Drawing.Point(8, 126);
             this.linkLabel3.AutoSize = true;
+            this.linkLabel3.Visible = false;   // the library has no Type grouping
             this.linkLabel3.Text = "Types";
             this.linkLabel3.Name = "linkLabel3";
             this.linkLabel3.LinkClicked += this.linkLabel3_LinkClicked;
