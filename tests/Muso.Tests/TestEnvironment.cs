@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 
+// Mono's WinForms is not safe for controls made on two threads at once: the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
     [AttributeUsage(AttributeTargets.Method, Inherited = false)]
