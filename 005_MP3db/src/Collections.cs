@@ -243,12 +243,17 @@ namespace MP3db {
 			// names of the newer callers (006, 007)
 			NoGroupingAlbums, NoGroupingGallery, NoGroupingSortedByNewestAdded, NoGroupingSortedByPopular,
 			DatePurchased, LastPlayed,
-			Label, RecordLabel, Rating, Popular, Search, Source, Type, AlbumGrp, TRACK,
+			Label, RecordLabel, Rating, Search, Source, Type, AlbumGrp, TRACK,
 			GroupCount, GroupDate, GroupTitle, IntKey, Key, SortIndex,
 			// the same groupings under the newer callers' names
 			Artist = GroupbyArtist, AlbumArtist = GroupbyArtist, Genre = GroupbyGenre, Year = GroupbyYear, MonthAdded = GroupbyMonthAdded,
 			Composer = GroupByComposer, Band = GroupByBand, Conductor = GroupByConductor, Soloist = GroupBySoloist,
-			Hierarchy = Hierarchical, HIERARCHICAL = Hierarchical, NoGroupingHierarchy = Hierarchical
+			// a value with several names prints as the last one declared (Mono), and the callers read
+			// a name starting with NoGrouping as a list without grouping: that name is not last here
+			NoGroupingHierarchy = Hierarchical, Hierarchy = Hierarchical, HIERARCHICAL = Hierarchical,
+			// the view before any grouping is chosen: the GroupBy setting's -1 (never saved), and
+			// below Hierarchical, as the groupings whose filter panel is enabled
+			Popular = -1
 		}
 		private GroupField _groupField;
 		private Hashtable _groups;

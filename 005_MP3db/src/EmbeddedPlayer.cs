@@ -132,8 +132,11 @@ namespace MP3db
         {
             lock (playlist)
             {
-                // a queue only enqueued to (a loaded playlist) has no entry open yet
-                if (current < 0 && playlist.Count > 0)
+                // an empty queue plays nothing; a queue only enqueued to (a loaded playlist) has no
+                // entry open yet
+                if (playlist.Count == 0)
+                    return;
+                if (current < 0)
                 {
                     playEntry(0);
                     return;

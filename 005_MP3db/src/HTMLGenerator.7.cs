@@ -261,7 +261,7 @@ namespace MP3db
             string thumb = a.NewThumbnailFileName(thumbSize);
             if (!File.Exists(thumb))
                 thumb = GenerateTextThumbnail(a);
-            body.AppendFormat("<div class='album' id='{0}' onclick=\"window.external.GetAlbumDetail('{1}', -1, 0);\" onmouseover='hiliteDiv(this);' onmouseout='dehiliteDiv(this);'>",
+            body.AppendFormat("<div class='album' id='{0}' onclick=\"window.external.GoAlbum('{1}');\" onmouseover=\"hiliteDiv(this);window.external.setAlbum('{1}');\" onmouseout='dehiliteDiv(this);window.external.unsetAlbum();'>",
                 WebUtility.HtmlEncode(a.Id), WebUtility.HtmlEncode(a.Id.Replace("\\", "\\\\").Replace("'", "\\'")));
             body.AppendFormat("<div class='albumCover'><img src='{0}' /></div>", thumb == "" ? "" : "file:///" + thumb.Replace("\\", "/").Replace(" ", "%20"));
             body.AppendFormat("<div class='albumName'>{0}</div><div class='year'>{1}</div><div class='albumArtists'>{2}</div>",

@@ -479,6 +479,11 @@ namespace Muso
 					LogDebug.WriteLine("Revert to savepoint error " + re.Message);
 					MessageBox.Show("Sorry, there was a problem reverting to the selected savepoint, please capture and send a diagnostic log to support if this happens again", "Revert Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}  
+				// the rollback puts a new library in place: the grid and its handlers move to it
+				currentView = new DataView(MyMusic.MusicDatabase.Track);
+				mdbView.DataSource = currentView;
+				MyMusic.MusicDatabase.Track.ColumnChanged += Track_ColumnChanged;
+				MyMusic.MusicDatabase.Track.RowDeleted += Track_RowDeleted;
 				doReload(true);
 				Cursor.Current = Cursors.Default;
 			}

@@ -620,9 +620,10 @@ namespace Muso
 			{
 				gotoPivot();
 			}
-			catch (System.IO.FileNotFoundException ex)
+			catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
 			{
-				// Without WPF (Mono) PivotWindow cannot load; the program carries on without it.
+				// Without WPF (Mono) PivotWindow cannot load (the first try finds no file, later ones
+				// no type); the program carries on without it.
 				LogDebug.WriteLine("Pivot View: " + ex.Message);
 				MessageBox.Show(ex.Message, "Pivot View");
 			}

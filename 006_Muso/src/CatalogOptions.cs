@@ -62,7 +62,7 @@ namespace Muso
                 theme.Text = t;
 
                 status.Text = html;
-                if (openCatalog.Checked) Process.Start(html);
+                if (openCatalog.Checked) DefaultPlayer.Open(html, "open");
             }
             catch (Exception ex)
             {

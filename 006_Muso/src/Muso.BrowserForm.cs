@@ -169,6 +169,9 @@ namespace Muso
                 iTunes.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 iTunes.ScanWorker.RunWorkerCompleted += iTunesScanWorker_RunWorkerCompleted;
                 processStart("Scanning iTunes Database ...", ProgressBarStyle.Marquee, iTunes.ScanWorker);
+                // a worker that ended at once has run its completion (processEnd) while processStart
+                // pumped messages, before the panel was shown
+                if (!iTunes.ScanWorker.IsBusy) processEnd();
             }
             else
             {
@@ -319,6 +322,7 @@ namespace Muso
                 MP3Scanner.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 MP3Scanner.ScanWorker.RunWorkerCompleted += FileScanWorker_RunWorkerCompleted;
                 processStart(title, ProgressBarStyle.Marquee, MP3Scanner.ScanWorker);
+                if (!MP3Scanner.ScanWorker.IsBusy) processEnd();
             }
             else
             {
@@ -485,6 +489,7 @@ namespace Muso
                 SqueezeCenterSQLite.ScanWorker.ProgressChanged += ScanWorker_ProgressChanged;
                 SqueezeCenterSQLite.ScanWorker.RunWorkerCompleted += ScanWorker_RunWorkerCompleted;
                 processStart("Scanning LMS Database ...", ProgressBarStyle.Marquee, SqueezeCenterSQLite.ScanWorker);
+                if (!SqueezeCenterSQLite.ScanWorker.IsBusy) processEnd();
             }
             else
             {

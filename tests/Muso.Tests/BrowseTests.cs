@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -127,6 +129,33 @@ namespace Muso.Tests
             foreach (Match m in Regex.Matches(page, "id='groupHeader_(\\d+)'[^>]*title='([^']*)'"))
                 groups.Add(m.Groups[2].Value);
             return groups;
+        }
+
+        /// <summary>
+        /// Runs the window.external calls of a page's handler, as the page would.
+        /// </summary>
+        static void External(BrowserForm f, string handler)
+        {
+            foreach (Match m in Regex.Matches(handler, @"window\.external\.(\w+)\(([^)]*)\)"))
+                Call(f, m.Groups[1].Value, Regex.Matches(m.Groups[2].Value, @"'((?:\\.|[^'])*)'|-?\d+").Cast<Match>()
+                    .Select(a => a.Groups[1].Success ? (object)Regex.Unescape(a.Groups[1].Value) : int.Parse(a.Value)).ToArray());
+        }
+
+        static HtmlAgilityPack.HtmlDocument Html(string file)
+        {
+            HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
+            doc.Load(Path.Combine(HTMLGenerator.htmlFolder, file));
+            return doc;
+        }
+
+        /// <summary>
+        /// Whether the album menu opens (on the album last pointed at) and the album it names.
+        /// </summary>
+        static string AlbumMenu(BrowserForm f)
+        {
+            CancelEventArgs e = new CancelEventArgs();
+            Call(f, "albumMenu_Opening", null, e);
+            return e.Cancel ? null : Field<ToolStripMenuItem>(f, "menuTitle").Text;
         }
 
         [Fact]
@@ -272,6 +301,57 @@ namespace Muso.Tests
                 f.selectNode((int)ids[rock.Nodes.Cast<TreeNode>().Single(n => n.Name == "2010")]);
                 Assert.Equal(new List<string> { "Beta Blues", "Gamma Rays" },
                     Regex.Matches(Page(), "class='albumName'[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value).ToList());
+            });
+        }
+
+        [Fact]
+        public void A_chosen_hierarchy_comes_back_through_Back_and_its_bookmark_keeps_its_levels()
+        {
+            WithLibrary(f =>
+            {
+                Click(f, "byGenreToolStripMenuItem");
+                Call(f, "linkBrowseHierarchical", new List<string> { "GENRE" }, new List<string>(), true);
+                BookmarkDB.BookmarkRow mark = (BookmarkDB.BookmarkRow)Call(f, "CurrentBookMark", MyMusic.bookmarkDatabase, false);
+                Assert.Equal("GENRE", mark.hierLevels);
+                Click(f, "byArtistToolStripMenuItem1");
+                Click(f, "backButton");
+                Assert.Equal(MP3db.GroupCollection.GroupField.Hierarchical, Field<MP3db.GroupCollection.GroupField>(f, "GroupBy"));
+                Assert.Equal(new[] { "Classical", "Jazz", "Rock" }, Field<TreeView>(f, "winTreeView1").Nodes.Cast<TreeNode>().Select(n => n.Name));
+            });
+        }
+
+        [Fact]
+        public void An_album_card_gives_the_album_menu_under_the_mouse_and_opens_the_album_page_on_a_click()
+        {
+            WithLibrary(f =>
+            {
+                Click(f, "galleryViewToolStripMenuItem");
+                HtmlAgilityPack.HtmlNode card = Html("albums.html").DocumentNode.SelectSingleNode("//div[@class='album']");
+                string id = WebUtility.HtmlDecode(card.Id);
+                Assert.Null(AlbumMenu(f));
+                External(f, WebUtility.HtmlDecode(card.GetAttributeValue("onmouseover", "")));
+                Assert.Equal(MyMusic._albums[id].Name, AlbumMenu(f));
+                External(f, WebUtility.HtmlDecode(card.GetAttributeValue("onmouseout", "")));
+                Assert.Null(AlbumMenu(f));
+                External(f, WebUtility.HtmlDecode(card.GetAttributeValue("onclick", "")));
+                Assert.Equal(id, Field<string>(f, "b2_id"));
+            });
+        }
+
+        [Fact]
+        public void The_album_and_track_pages_ask_for_their_details_on_load_and_the_cover_gives_the_album_menu()
+        {
+            WithLibrary(f =>
+            {
+                Album album = MyMusic._albums.Values.Single(a => a.Name == "First Light");
+                f.GoAlbum(album.Id);
+                HtmlAgilityPack.HtmlDocument page = Html("album.html");
+                Assert.Contains("OnLoad(\"" + album.Id + "\",", page.DocumentNode.SelectNodes("//script").Select(n => n.InnerText).Last());
+                External(f, page.GetElementbyId("cover").GetAttributeValue("onmouseover", ""));
+                Assert.Equal("First Light", AlbumMenu(f));
+
+                Field<HTMLGenerator>(f, "hgen").TrackHTML(album.Tracks()[0], false);
+                Assert.Contains("OnLoad(\"" + album.Id + "\"," + album.Tracks()[0].TrackDatabaseID, Html("np.html").DocumentNode.SelectNodes("//script").Select(n => n.InnerText).Last());
             });
         }
     }

@@ -88,8 +88,8 @@ namespace Muso.Tests
             TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
             MyMusic.CollateAlbums(1, 0);
 
+            // "Open the catalog when done" as it comes: the catalog goes to the default program
             CatalogOptions options = new CatalogOptions(new HTMLGenerator("Light"), "Nina", null, 0);
-            ((CheckBox)options.Controls.Find("openCatalog", true)[0]).Checked = false;
             typeof(CatalogOptions).GetMethod("btnGenerate_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(options, new object[] { null, EventArgs.Empty });
 
             string html = File.ReadAllText(options.Controls.Find("status", true)[0].Text);

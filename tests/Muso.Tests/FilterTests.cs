@@ -184,12 +184,15 @@ namespace Muso.Tests
             try
             {
                 string[] page = null, cleared = null, grid = null, gridCleared = null;
-                bool tracksLink = false;
+                bool tracksLink = false, filterPanel = false;
+                Properties.Settings.Default.GroupBy = -1;   // a first run: no grouping chosen yet
                 TestLibrary.RunForm(f =>
                 {
-                    Search(f, "Ada Lind");
+                    Find<ComboBox>(f, "filter").Text = "Ada Lind";
+                    Call(f, "filter_Validating", f, new System.ComponentModel.CancelEventArgs());  // Enter in the box
                     page = Page();
                     tracksLink = Find<Control>(f, "browseTracks").Visible;
+                    filterPanel = ((Control)Field(f, "filterlpanel")).Enabled;
                     Click(Find<LinkLabel>(f, "clearFilter"));
                     cleared = Page();
                     OpenGrid(f);
@@ -200,6 +203,7 @@ namespace Muso.Tests
                 });
                 Assert.Equal(new[] { "Harbour Songs", "Northern Lights" }, page);
                 Assert.True(tracksLink);
+                Assert.True(filterPanel);
                 Assert.Equal(All, cleared);
                 Assert.Equal(8, grid.Length);
                 Assert.All(grid, r => Assert.True(r.StartsWith("Harbour Songs/") || r.StartsWith("Northern Lights/")));

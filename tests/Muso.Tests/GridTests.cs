@@ -247,10 +247,16 @@ namespace Muso.Tests
                 Assert.Equal(new[] { "WARNING" }, asked);
                 Assert.Equal(6, MyMusic.MusicDatabase.Track.Count);
                 File.Delete(older);
+
+                // the grid shows the savepoint's rows, and an edit there is saved
+                OpenAndSelect(f, "Second")[0].Year = 1999;
+                Call(f, "btnSave_Click", null, EventArgs.Empty);
+                Leave(f);
             });
 
             MyMusic.InitDb(1, 0, true, false, null, null);
             Assert.Equal("Live Again", ByTitle("Second").Album);
+            Assert.Equal(1999, ByTitle("Second").Year);
         }
 
         [Fact]

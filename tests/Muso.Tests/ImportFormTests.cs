@@ -288,13 +288,14 @@ namespace Muso.Tests
         }
 
         [Fact]
-        public void A_missing_iTunes_file_or_server_database_is_told_in_the_status_line()
+        public void Imports_that_end_at_once_are_told_in_the_status_line_and_leave_no_progress_panel()
         {
             Properties.Settings.Default.xmlPath = Path.Combine(Home, "nowhere", "iTunes Music Library.xml");
             Properties.Settings.Default.ssHost = "";
             Properties.Settings.Default.DbPath = Path.Combine(Home, "nowhere", "library.db");
             Properties.Settings.Default.tagMaster = false;
-            string itunes = null, lms = null;
+            string itunes = null, lms = null, empty = null;
+            List<bool> panel = new List<bool>();
             TestLibrary.RunForm(f =>
             {
                 PostsToThisThread();
@@ -302,10 +303,19 @@ namespace Muso.Tests
                 Call(f, "importITb_Click", f, EventArgs.Empty);
                 WaitImport(f);
                 itunes = Field<ToolStripStatusLabel>(f, "StatusLabel").Text;
+                panel.Add(Field<Control>(f, "processPanel").Visible);
                 Call(f, "importSSb_Click", f, EventArgs.Empty);
                 WaitImport(f);
                 lms = Field<ToolStripStatusLabel>(f, "StatusLabel").Text;
+                panel.Add(Field<Control>(f, "processPanel").Visible);
+                // a folder holding no music
+                Call(f, "DropFolders", (object)new[] { Directory.CreateDirectory(Path.Combine(Home, "Empty")).FullName });
+                WaitImport(f);
+                empty = ImportStatus(f, "Completed Folder Scan");
+                panel.Add(Field<Control>(f, "processPanel").Visible);
             });
+            Assert.Equal(new[] { false, false, false }, panel);
+            Assert.StartsWith("Completed Folder Scan: 0 songs parsed", empty);
             Assert.StartsWith("iTunes import failed: ", itunes);
             Assert.Contains("iTunes Music Library.xml", itunes);
             Assert.StartsWith("LMS import failed: ", lms);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using MP3db;
 using Xunit;
@@ -23,6 +25,19 @@ namespace Muso.Tests
             Assert.True(welcome);
             Assert.False(browser);
             Assert.True(File.Exists(MyMusic.dbLocation));
+        }
+
+        [Fact]
+        public void Pivot_View_without_WPF_tells_why_on_every_click_and_the_program_carries_on()
+        {
+            List<string> told = null;
+            TestLibrary.RunForm(f => told = GridTests.Answering(DialogResult.OK, () =>
+            {
+                ToolStripItem pivot = (ToolStripItem)typeof(BrowserForm).GetField("pivot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                pivot.PerformClick();
+                pivot.PerformClick();
+            }));
+            Assert.Equal(new[] { "Pivot View", "Pivot View" }, told);
         }
     }
 }

@@ -76,6 +76,8 @@ namespace Muso.Tests
                 pman.WritePlaylist((List<Track>)typeof(BrowserForm).GetMethod("playlistTracks", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null), m3u);
                 Call(f, "qClear");
                 Assert.Empty(Queue(f));
+                Call(f, "pPlay_Click");     // nothing queued: nothing plays
+                Assert.Equal(WMPLib.WMPPlayState.wmppsStopped, Field<AxWMPLib.AxWindowsMediaPlayer>(f, "axWindowsMediaPlayer1").playState);
                 foreach (Track t in pman.ReadPlaylist(m3u))
                     f.PlayTrack(t.TrackDatabaseID, true);
                 Pump(() => Queue(f).Length == 3);
