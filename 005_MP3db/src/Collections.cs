@@ -248,8 +248,9 @@ namespace MP3db {
 			// the same groupings under the newer callers' names
 			Artist = GroupbyArtist, AlbumArtist = GroupbyArtist, Genre = GroupbyGenre, Year = GroupbyYear, MonthAdded = GroupbyMonthAdded,
 			Composer = GroupByComposer, Band = GroupByBand, Conductor = GroupByConductor, Soloist = GroupBySoloist,
-			// a value with several names prints as the last one declared (Mono), and the callers read
-			// a name starting with NoGrouping as a list without grouping: that name is not last here
+			// a value with several names prints as one of them, chosen by their order here; the callers
+			// read a name starting with NoGrouping as a list without grouping, and in this order value
+			// 10 prints as a hierarchy name
 			NoGroupingHierarchy = Hierarchical, Hierarchy = Hierarchical, HIERARCHICAL = Hierarchical,
 			// the view before any grouping is chosen: the GroupBy setting's -1 (never saved), and
 			// below Hierarchical, as the groupings whose filter panel is enabled
