@@ -665,7 +665,8 @@ namespace Muso
 			if (Properties.Settings.Default.currentPlayer != "SQUEEZEBOX")
 			{
 				//if standalone player was not running, try starting it and connecting
-				if (Player == null || !Player.IsConnected())
+				// (through the file association, which Shlwapi gives on Windows only)
+				if ((Player == null || !Player.IsConnected()) && Environment.OSVersion.Platform == PlatformID.Win32NT)
 				{
 					//open the file here using the associated appkication - AIMP - to make sure it is running before the pwin loads
 					string connect = FileAssociation.Get(".mp3");

@@ -86,6 +86,27 @@ namespace Muso.Tests
         }
 
         [Fact]
+        public void Playing_before_any_player_is_chosen_says_that_no_player_is_connected()
+        {
+            PlayAlbumFolder("Unplayed Album", 1, 2);
+            Properties.Settings.Default.currentPlayer = "";
+            Properties.Settings.Default.currentPlayerName = "";
+            try
+            {
+                TestLibrary.RunForm(f =>
+                {
+                    f.PlayAlbum(MyMusic._albums.Values.Single(a => a.Name == "Unplayed Album").Id, 0);
+                    Assert.Equal("Cannot queue album : no player connected", Field<ToolStripStatusLabel>(f, "StatusLabel").Text);
+                });
+            }
+            finally
+            {
+                Properties.Settings.Default.currentPlayer = "EMBEDDEDPLAYER";
+                Properties.Settings.Default.currentPlayerName = "Embedded Player";
+            }
+        }
+
+        [Fact]
         public void A_track_played_to_its_end_counts_a_play_and_one_skipped_early_does_not()
         {
             string folder = Path.Combine(Home, "Music", "Kappa", "Count Album");
