@@ -21,6 +21,7 @@ namespace CatGen
       string _sharedCatalogParent;
       string catalogThemesFolder;
       bool OptimiseForWeb;
+      Hashtable _copiedLocalImages = new Hashtable();
 
       public GenerateCatalog(string sharedMusicRootFolderName, bool CopyLocalImages, bool CopyWebImages, bool optimiseForWeb)
       {
@@ -54,9 +55,9 @@ namespace CatGen
                }
             }
 
-            foreach (string dir in Directory.GetDirectories(root, "*", SearchOption.AllDirectories))
+            foreach (string dir in Directory.GetDirectories(root, "*", SearchOption.TopDirectoryOnly))
             {
-               Directory.Delete(dir);
+               Directory.Delete(dir, true);
             }
 
             if (CopyLocalImages)
@@ -125,10 +126,18 @@ namespace CatGen
                if (_copyLocalImages)
                {
                   // Copy Local Files instead of referencing from original location
-                  string newFileName = RemoveAccents(fi.Name);
-                  if (!File.Exists(Path.Combine(_imgRoot, newFileName)))
+                  string newFileName = (string)_copiedLocalImages[fi.FullName];
+                  if (newFileName == null)
                   {
+                     string baseName = RemoveAccents(fi.Name);
+                     newFileName = baseName;
+                     int n = 1;
+                     while (File.Exists(Path.Combine(_imgRoot, newFileName)))
+                     {
+                        newFileName = Path.GetFileNameWithoutExtension(baseName) + "_" + n++ + Path.GetExtension(baseName);
+                     }
                      File.Copy(link, Path.Combine(_imgRoot, newFileName));
+                     _copiedLocalImages[fi.FullName] = newFileName;
                   }
 
                   LogDebug.WriteLine(@"imgUrl:: copied local file {0} to {1}/{2}", link, _imgRoot, newFileName);
