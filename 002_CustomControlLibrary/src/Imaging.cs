@@ -322,13 +322,16 @@ namespace CustomControlLibrary
         {
             // The source is always an 80x80 thumbnail with the aspect ratio kept and the default
             // white background.
-            Image img = GenerateThumbnail(Image.FromFile(localPath), new Size(80, 80), true, null);
+            Image source = Image.FromFile(localPath);
+            Image img = GenerateThumbnail(source, new Size(80, 80), true, null);
+            source.Dispose();
             Graphics g = Graphics.FromImage(img);
             // The overlay is drawn unscaled at the top-left, so its own pixel size decides how
             // much of the thumbnail it covers.
             DrawImage(g, Properties.Resources.tplay, 0, 0); //The video overlay.
             g.Dispose();
             img.SaveCopy(savePath);
+            img.Dispose();
         } 
 
         /// <summary>
@@ -1086,7 +1089,9 @@ namespace CustomControlLibrary
             Stream stream = client.OpenRead(url);
             // The Bitmap reads the picture while the stream is open. The stream is closed only
             // afterward.
-            Bitmap bitmap = new Bitmap(stream);
+            Bitmap loaded = new Bitmap(stream);
+            Bitmap bitmap = new Bitmap(loaded);
+            loaded.Dispose();
             stream.Close();
             return bitmap;
         }
