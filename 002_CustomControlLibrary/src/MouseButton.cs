@@ -91,6 +91,7 @@ namespace CustomControlLibrary {
 		protected override void OnMouseDown(MouseEventArgs e) 
 		{
 			this.Image = image3;
+			base.OnMouseDown(e);
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e) 
@@ -98,6 +99,7 @@ namespace CustomControlLibrary {
 			// On release the hover picture returns, since the pointer is assumed still over the
 			// button.
 			this.Image = image2;
+			base.OnMouseUp(e);
 		}
 
 		protected override void Dispose( bool disposing )
