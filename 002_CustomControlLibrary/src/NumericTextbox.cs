@@ -67,7 +67,7 @@ namespace CustomControlLibrary
                 }
                 // Throws FormatException for text such as "-" or "1.5", and OverflowException
                 // beyond int range; a string of spaces is not treated as empty.
-                return int.Parse(this.Text.Replace("...", ""));
+                return int.Parse(this.Text.Replace("...", ""), NumberStyles.Integer | NumberStyles.AllowThousands);
             }
         }
 
