@@ -232,8 +232,8 @@ namespace CustomControlLibrary
             get
             {
                 // Width is measured caption width plus 30, height fixed at 22; useFont is never
-                // assigned here, so it is measured with a null font.
-                return new Size((int)this.CreateGraphics().MeasureString(this.Text, useFont).Width + 30, 22);
+                // assigned here, so the default control font is measured in its place.
+                return new Size((int)this.CreateGraphics().MeasureString(this.Text, useFont ?? Control.DefaultFont).Width + 30, 22);
             }
         }
 
