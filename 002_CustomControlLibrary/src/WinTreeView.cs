@@ -105,7 +105,7 @@ namespace CustomControlLibrary
                 }
                 // A trailing "(...)" is treated as a count badge, so "Orders (12)" draws "Orders"
                 // plus a badge reading "12"; text starting with "(" is left as plain text.
-                if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("("))
+                if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(") && e.Node.Text.Contains("("))
                 {
                     int p2 = e.Node.Text.LastIndexOf(")");
                     int p1 = e.Node.Text.LastIndexOf("(");
