@@ -244,7 +244,7 @@ namespace CustomControlLibrary
 
 
 				// Note we match the last )
-				if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(")) // 'Grantchester (8)
+				if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(") && e.Node.Text.Contains("(")) // 'Grantchester (8)
 				{
 					// Bracket number
 					int p1 = e.Node.Text.LastIndexOf(")");
