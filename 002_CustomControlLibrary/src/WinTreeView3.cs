@@ -189,7 +189,7 @@ namespace CustomControlLibrary
             }
 
             // Star Ratings. Node text will read "Song Title (Rating)"
-            if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("("))
+            if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(") && e.Node.Text.Contains("("))
             {
                 // Despite the names, startRating is the closing parenthesis and endRating the
                 // opening one. For "Song (8)", endRating = 5, startRating = 7, and the rating is
@@ -354,6 +354,7 @@ namespace CustomControlLibrary
                 if ((ModifierKeys & Keys.Shift) == 0 && (ModifierKeys & Keys.Control) == 0)
                 {
                     SelectedNodes.Clear();
+                    SelectedNodes.Add(e.Node);
                 }
 
                 // only support multiselect at the same level of the tree
