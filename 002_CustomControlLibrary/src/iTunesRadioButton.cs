@@ -196,8 +196,8 @@ namespace CustomControlLibrary
 			{
 				// Width is the bold text width plus 40, so the button fits its text once selected.
 				// selectedFont is only set during OnPaint, so this is read with whatever font the
-				// last paint left.
-				return new Size((int)(CreateGraphics().MeasureString(Text, selectedFont).Width+40),22);
+				// last paint left, or a bold copy of Font before the first paint.
+				return new Size((int)(CreateGraphics().MeasureString(Text, selectedFont ?? new Font(Font, FontStyle.Bold)).Width+40),22);
 			}
 		}
 
