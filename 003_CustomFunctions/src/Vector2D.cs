@@ -14,7 +14,7 @@ namespace CustomFunctions
         {
             get
             {
-                return Math.Atan(Y / X);
+                return Math.Atan2(Y, X);
             }
         }
         public double Magnitude
@@ -33,14 +33,14 @@ namespace CustomFunctions
 
         public Vector2D(double angle)
         {
-            if (angle == HalfPi)
+            if (angle == HalfPi || angle == Math.PI / 2)
             {
                 X = 0;
                 Y = 1;
                 return;
             }
 
-            else if (angle == ThreeHalvesPi)
+            else if (angle == ThreeHalvesPi || angle == 3 * Math.PI / 2)
             {
                 X = 0;
                 Y = -1;
