@@ -357,7 +357,7 @@ namespace MP3db
                         string name = de.Value.ToString();
                         if (int.TryParse(de.Key.ToString().Substring(0, 3), out pc))
                         {
-                            name = de.Key.ToString().Substring(3);
+                            name = de.Value.ToString();
                         }
                         ReferenceDB.SimilarArtistRow srow = MyMusic.FindSimilarArtist(artistKey, name);
                         if (srow == null)
@@ -410,7 +410,7 @@ namespace MP3db
         private static SortedList GetLastFMSimilarArtists(string artistName, int pcMatch) //throws Exception
         {
             string queryUrl = String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getsimilar&artist={0}&api_key={1}",
-                artistName.Replace(" & ", " and ").Replace("&", "+"), api_key);
+                Uri.EscapeDataString(artistName.Replace(" & ", " and ")), api_key);
             string error = "";
             string xmlString = WebStuff.GetWebContent(queryUrl, out error);
             if (error != "")
@@ -1355,8 +1355,8 @@ namespace MP3db
         private static void GetLastFMAlbumData(string artistName, string albumName, out string albumSummary, out string albumInfo, out string smallImageUrl, out string largeImageUrl) //throws Exception
         {
             string queryUrl = String.Format("http://ws.audioscrobbler.com/2.0/?method=album.getinfo&artist={0}&album={1}&api_key={2}",
-                artistName.Replace(" & ", " and ").Replace("&", "+"),
-                ExtensionMethods.StripTrailingBrackets(albumName).Replace(" & ", " and ").Replace("&", "+"), api_key);
+                Uri.EscapeDataString(artistName.Replace(" & ", " and ")),
+                Uri.EscapeDataString(ExtensionMethods.StripTrailingBrackets(albumName).Replace(" & ", " and ")), api_key);
             string error = "";
             string xmlString = WebStuff.GetWebContent(queryUrl, out error);
             if (error != "") throw new Exception(error);
@@ -1549,7 +1549,7 @@ namespace MP3db
         private static void GetLastFMArtistData(string artistName, out string artistSummary, out string artistInfo, out string smallImageUrl, out string mediumImageUrl, out string largeImageUrl) //throws Exception
         {
             artistName = RoleAttributes.Strip(artistName);
-            string queryUrl = String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key={1}", artistName, api_key);
+            string queryUrl = String.Format("http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key={1}", Uri.EscapeDataString(artistName), api_key);
             string error = "";
             string xmlString = WebStuff.GetWebContent(queryUrl, out error);
             if (error != "") throw new Exception(error);
