@@ -20,9 +20,10 @@ namespace MP3db
         private static Album PseudoGroupAlbum(Album p, Track t)
         {
             string header = HTMLGenerator.GroupHeaderPrefix(t.GroupHeader);
-            // The cache is keyed only on the header text, so a second album sharing a header gets
-            // the first album's pseudo album, and a null album still gets a cached result.
-            if (header == lastHeaderSearched && lastPseudoReturned != null)
+            // The cache is keyed on the header text and on the cached pseudo album holding this
+            // exact track, so a null album still gets a cached result for a track already in it.
+            if (header == lastHeaderSearched && lastPseudoReturned != null
+                && lastPseudoReturned.Tracks().Any(T => (object)T == (object)t))
             { return lastPseudoReturned; }
             if (p == null)
             { return null; }
