@@ -93,25 +93,25 @@ namespace MP3db {
 			set { _alsoContributedTo = value; }
 		}
 		/// <summary>
-		/// Counts only the albums matching the current mode flags; an album counts when any one
-		/// flag equals its matching property.
+		/// Counts only the albums matching the current mode flags; an album counts when any flag
+		/// that is on has its matching property set.
 		/// </summary>
 		public void ModeCount(out int acount, out int ocount, out int ccount) {
 			acount = 0;
 			ocount = 0;
 			ccount = 0;
 			foreach (Album a in _albums) {
-				if (MyMusic.ModeC == a.IsClassical || MyMusic.ModeJ == a.IsJazz || MyMusic.ModeA == a.IsAudiobook || MyMusic.ModeR == a.IsRockPop) {
+				if ((MyMusic.ModeC && a.IsClassical) || (MyMusic.ModeJ && a.IsJazz) || (MyMusic.ModeA && a.IsAudiobook) || (MyMusic.ModeR && a.IsRockPop)) {
 					acount++;
 				}
 			}
 			foreach (Album a in _otherAlbums) {
-				if (MyMusic.ModeC == a.IsClassical || MyMusic.ModeJ == a.IsJazz || MyMusic.ModeA == a.IsAudiobook || MyMusic.ModeR == a.IsRockPop) {
+				if ((MyMusic.ModeC && a.IsClassical) || (MyMusic.ModeJ && a.IsJazz) || (MyMusic.ModeA && a.IsAudiobook) || (MyMusic.ModeR && a.IsRockPop)) {
 					ocount++;
 				}
 			}
 			foreach (Album a in _alsoContributedTo) {
-				if (MyMusic.ModeC == a.IsClassical || MyMusic.ModeJ == a.IsJazz || MyMusic.ModeA == a.IsAudiobook || MyMusic.ModeR == a.IsRockPop) {
+				if ((MyMusic.ModeC && a.IsClassical) || (MyMusic.ModeJ && a.IsJazz) || (MyMusic.ModeA && a.IsAudiobook) || (MyMusic.ModeR && a.IsRockPop)) {
 					ccount++;
 				}
 			}
