@@ -247,7 +247,7 @@ namespace MP3db {
 
             string pdfs = ""; foreach (var pdf in a.Pdfs) {
                 FileInfo fi = new FileInfo(pdf);
-                pdfs += String.Format("<br><a href=\"#\" class='externalLink' onClick=\"return window.external.ClickLinkExternal('{0}')\">{1}</a>", pdf.Replace("\\", "\\\\"), fi.Name.Replace(".pdf", " (PDF)"));
+                pdfs += String.Format("<br><a href=\"#\" class='externalLink' onClick=\"return window.external.ClickLinkExternal('{0}')\">{1}</a>", pdf.Replace("\\", "\\\\").Replace("'", "\\'"), fi.Name.Replace(".pdf", " (PDF)"));
             }
             LogDebug.WriteLine(". 5");
 
