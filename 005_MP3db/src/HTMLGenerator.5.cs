@@ -172,6 +172,7 @@ namespace MP3db
 								if (ot.TrackID != track.TrackDatabaseID)
 								{
 									Track tt = MyMusic._tracks.ContainsKey(ot.TrackID) ? MyMusic._tracks[ot.TrackID] : null;
+									if (tt == null) continue;
 									string artist = MyMusic.IsClassicalGenre(ot.Genre) ? MyMusic.ComposerName(ot.Composer) : ot.Artist;
 									if (string.IsNullOrEmpty(artist) && !string.IsNullOrEmpty(ot.AlbumArtist)) artist = ot.AlbumArtist;
 									om += "<div>";
