@@ -43,7 +43,7 @@ namespace Muso {
 					// literal readable whatever the user's culture is.
 					srch = "Updated >= " + String.Format(DateTimeFormatInfo.InvariantInfo, "#{0}#", StartImport);
 				} else if (newFiles.Checked && newFiles.Enabled) {
-					srch = "Updated > '" + DateTime.Now.AddDays(-1).ToShortDateString() + "'";
+					srch = "Updated > " + String.Format(DateTimeFormatInfo.InvariantInfo, "#{0}#", DateTime.Now.AddDays(-1).Date);
 				}
 				
 				if (justViewed.Checked && justViewed.Enabled) {
@@ -139,12 +139,12 @@ namespace Muso {
 						srch += " and (1=0 ";
 						// 65536 is 2^16, the divider for bit 16, where this loop starts.
 						int divider = 65536;
-						for (int b = 16; b <= 31; b++) {
+						for (int b = 16; b <= 30; b++) {
 							if (tagsApplied[b])
 								srch += String.Format(" or Convert(((Tags1+2147483648) - (Tags1+2147483648) % {0})/{0},'System.Int32') % 2 = 1", divider);
 							divider *= 2;
 						}
-						if (tagsApplied[32]) {
+						if (tagsApplied[31]) {
 							srch += " or Tags1 < 0";
 						}
 						srch += ")";
