@@ -251,7 +251,7 @@ namespace Muso
 												// "Custom7" gives 7, then "CUS07". This keeps every
 												// id five characters long, like the fixed ones.
 												int n = int.Parse(CustomTagField.Replace("Custom", ""));
-												string caption = (row.CustomTagHeader == "") ? CustomTagField : "by " + row.CustomTagHeader + " (" + CustomTagField + ")";
+												string caption = (row.IsCustomTagHeaderNull() || row.CustomTagHeader == "") ? CustomTagField : "by " + row.CustomTagHeader + " (" + CustomTagField + ")";
 												attachItem(mi, cms, "CUS" + n.ToString("00"), caption);
 											}
 										}
