@@ -99,7 +99,7 @@ namespace Muso
 
                                     if (id == "CLASH") stringValue = t.ClassicalCountries;
                                     else if (id == "CLASP") stringValue = t.ClassicalPeriods;
-                                    else if (id == "MONTH") { stringValue = t.TrackRow.IsNull(colName) ? "" : t.TrackRow[colName].ToString(); stringValue = DateTime.Parse(stringValue).ToString("MMMM yyyy"); }
+                                    else if (id == "MONTH") { stringValue = t.TrackRow.IsNull(colName) ? "" : t.TrackRow[colName].ToString(); if (!string.IsNullOrEmpty(stringValue)) stringValue = DateTime.Parse(stringValue).ToString("MMMM yyyy"); }
                                     else stringValue = t.TrackRow.IsNull(colName) ? "" : t.TrackRow[colName].ToString();
 
                                     // special case - custom fields with blanks
@@ -308,11 +308,11 @@ namespace Muso
 
                     if (myFilter == "CLASH")
                     {
-                        if (!MyMusic.ItemInItems(check.Name, t.ClassicalCountries)) trackfilter = true;
+                        if (check.Name.ToUpper() != "ALL" && !MyMusic.ItemInItems(check.Name, t.ClassicalCountries)) trackfilter = true;
                     }
                     else if (myFilter == "CLASP")
                     {
-                        if (!MyMusic.ItemInItems(t.ClassicalPeriods,check.Name)) trackfilter = true;
+                        if (check.Name.ToUpper() != "ALL" && !MyMusic.ItemInItems(check.Name, t.ClassicalPeriods)) trackfilter = true;
                     }
                     else if (myFilter == "MONTH" || myFilter == "ALBAR" || myFilter == "SCORE" || myFilter == "FTBIT") {}
                     else
