@@ -781,7 +781,7 @@ namespace Muso
             {
                 return;
             }
-            if (!urlAddress.Text.StartsWith("http://") && !urlAddress.Text.StartsWith("file://"))
+            if (!urlAddress.Text.StartsWith("http://") && !urlAddress.Text.StartsWith("https://") && !urlAddress.Text.StartsWith("file://"))
             {
                 urlAddress.Text = "http://" + urlAddress.Text;
             }
