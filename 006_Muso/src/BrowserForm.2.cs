@@ -367,7 +367,7 @@ namespace Muso
                                             {
                                                 tag_gif.Tag = "ON";
                                             }
-                                            else if (hiliteTag == r.TagNo - 1)
+                                            else if (hiliteTag == r.TagNo)
                                             {
                                                 tag_gif.Tag = "PIN";
                                                 pinTag = p;
