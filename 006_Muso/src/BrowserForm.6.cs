@@ -754,11 +754,12 @@ namespace Muso
                                     if (cf.StartsWith("Custom"))
                                     {
                                         mdbView.Columns[cf].Visible = true;
-                                        if (ct.CustomTagHeader != "") mdbView.Columns[cf].HeaderText = ct.CustomTagHeader + " (" + cf + ")";
+                                        string hdr = ct.IsCustomTagHeaderNull() ? "" : ct.CustomTagHeader;
+                                        if (hdr != "") mdbView.Columns[cf].HeaderText = hdr + " (" + cf + ")";
 
                                         // add to transfer page as well
-                                        fromColumn.Items.Add(ct.CustomTagHeader + " (" + cf + ")");
-                                        toColumn.Items.Add(ct.CustomTagHeader + " (" + cf + ")");
+                                        fromColumn.Items.Add(hdr + " (" + cf + ")");
+                                        toColumn.Items.Add(hdr + " (" + cf + ")");
 
                                     }
                                 }
