@@ -741,7 +741,7 @@ namespace Muso
 		{
 			processEnd();
 
-			int[] chs = (int[])e.Result;
+			int[] chs = e.Cancelled ? new int[] { 0, 0, 0, 0 } : (int[])e.Result;
 			// The result array holds scanned, total, updated and errors, in the order ew_DoWork
 			// builds it. When nothing was updated and nothing failed, the message depends only on
 			// whether the run was cancelled.
@@ -834,6 +834,7 @@ namespace Muso
 				// always finishes before the loop stops.
 				if (expWorker.CancellationPending)
 				{
+					e.Cancel = true;
 					break;
 				}
 				oggCnt++;
@@ -870,8 +871,8 @@ namespace Muso
 			expLog.WriteLine(String.Format("{0} update errors", errors));
 			TimeSpan t = DateTime.Now - start;
 			expLog.WriteLine("Total time " + t.ToString());
-			// e.Cancel is only set by the DoWork code itself and nothing shown sets it; stopping
-			// on CancellationPending leaves it false, so the final 100% report still runs.
+			// e.Cancel is set when the loop stops on CancellationPending, so the final 100% report
+			// runs only for a run that was not cancelled.
 			if (e.Cancel)
 			{
 				expLog.WriteLine("(cancelled)");
