@@ -24,11 +24,13 @@ namespace Muso
             set
             {
                 _isActive = value;
-                // The table is rebuilt from scratch, so turning the flag off removes "Muso_Debug"
+                // The stored table is updated in place, so turning the flag off removes "Muso_Debug"
                 // entirely rather than storing a zero.
-                var ht = new Hashtable();
+                var ht = AppStorageUser.GetHashtable("xSettings");
                 if (_isActive)
-                    ht.Add("Muso_Debug", 1);
+                    ht["Muso_Debug"] = 1;
+                else
+                    ht.Remove("Muso_Debug");
                 AppStorageUser.SetHashtable("xSettings", ht);
             }
         }
