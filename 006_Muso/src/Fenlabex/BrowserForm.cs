@@ -333,7 +333,7 @@ namespace Muso
                     // An empty prefix still clears the group header on every selected track, but
                     // no title text is removed.
                     tr.GroupHeader = prefixGroup.Text;
-                    if (prefixGroup.Text != "")
+                    if (prefixGroup.Text != "" && !tr.IsTitleNull())
                     {
                         // Replace removes the prefix wherever it appears in the title, not only at
                         // the start.
