@@ -334,18 +334,18 @@ namespace Muso
 
         /// <summary>
         /// Opens a folder picker for the mapping row when its "BB" button column is clicked. Header
-        /// clicks arrive with RowIndex -1 and are not filtered here.
+        /// clicks arrive with RowIndex -1 and are ignored.
         /// </summary>
         private void eq_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             DataGridView grid = (DataGridView)sender;
 
-            if (grid.Columns[e.ColumnIndex].Name == "BB")
+            if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Name == "BB")
             {
-                // A null scPrefix or musoPrefix cell throws at ToString.
-                vistaFolderBrowserDialog1.Description = "Find " + grid.Rows[e.RowIndex].Cells["scPrefix"].Value.ToString();
+                // A null scPrefix or musoPrefix cell is read as an empty string.
+                vistaFolderBrowserDialog1.Description = "Find " + Convert.ToString(grid.Rows[e.RowIndex].Cells["scPrefix"].Value);
 
-                string existingPath = grid.Rows[e.RowIndex].Cells["musoPrefix"].Value.ToString();
+                string existingPath = Convert.ToString(grid.Rows[e.RowIndex].Cells["musoPrefix"].Value);
                 // The literal "<host>" in a stored path is replaced with the current server host
                 // text before checking that the folder exists. For example, with host "nas",
                 // "\\<host>\music" becomes "\\nas\music". The picker opens at that folder only
