@@ -120,8 +120,8 @@ namespace Muso
             if (processBusy())
                 return;
 
-            // importing is set here and cleared only in bg_RunWorkerCompleted. If no album needs a
-            // cover the worker never starts, so the flag stays set after this call returns.
+            // importing is set here and cleared in bg_RunWorkerCompleted. If no album needs a
+            // cover the worker never starts, so the flag is cleared at the end of this call.
             importing = true;
 
             LogDebug.WriteLine("FINDARTWORK " );
@@ -198,6 +198,8 @@ namespace Muso
                 bg.ProgressChanged += bg_ProgressChanged;
                 bg.RunWorkerAsync();
             }
+            else if (!bg.IsBusy)
+                importing = false;
             LogDebug.WriteLine("FINDARTWORK end");
         }
 
@@ -243,14 +245,17 @@ namespace Muso
                             // The found thumbnails rotate through four picture boxes. The 1st, 5th
                             // and 9th go to pictureBox1, the 2nd and 6th to pictureBox2, and so
                             // on, so the last four finds stay on show.
-                            if (len % 4 == 1)
-                                pictureBox1.Image = x;
-                            else if (len % 4 == 2)
-                                pictureBox2.Image = x;
-                            else if (len % 4 == 3)
-                                pictureBox3.Image = x;
-                            else
-                                pictureBox4.Image = x;
+                            this.Invoke((Action)(() =>
+                            {
+                                if (len % 4 == 1)
+                                    pictureBox1.Image = x;
+                                else if (len % 4 == 2)
+                                    pictureBox2.Image = x;
+                                else if (len % 4 == 3)
+                                    pictureBox3.Image = x;
+                                else
+                                    pictureBox4.Image = x;
+                            }));
                         }
                         n++;
                         bg.ReportProgress(n * 100 / blanks);
