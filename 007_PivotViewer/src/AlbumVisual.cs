@@ -401,8 +401,8 @@ namespace PivotViewer
 
         /// <summary>
         /// The current Offset is folded into pt so the next SetMoveTo starts where the cover is
-        /// shown. For example, pt (100,50) with Offset (20,-10) becomes (120,40). There is no
-        /// repaint.
+        /// shown. For example, pt (100,50) with Offset (20,-10) becomes (120,40), and the cover
+        /// is repainted there.
         /// </summary>
         public void HaltAnimation()
         {
@@ -411,6 +411,7 @@ namespace PivotViewer
                 Vector v0 = this.Offset;
                 this.Offset = new Vector(0, 0);
                 pt = new Point(pt.X + v0.X, pt.Y + v0.Y);
+                DoPaint();
                 if (indexNo == debugAlbum)
                 {
                     LogDebug.WriteLine("Halted #{0} animation at {1}", indexNo, pt);
