@@ -270,7 +270,7 @@ namespace PivotViewer
                 }
                 popAlbums = albumCollection.Count;
                 popAlbum = 0;
-                popStage = 2;
+                popStage = (popAlbums == 0) ? 3 : 2;
             }
             else if (popStage == 2)
             {
@@ -1493,8 +1493,8 @@ namespace PivotViewer
                 }
 
                 int z = 0;
-                bool isFirstBandEmpty = (bNames[0].ToString() == "");
-                bool isLastBandEmpty = (bNames[bCollections.Count - 1].ToString() == "");
+                bool isFirstBandEmpty = (bNames.Count > 0 && bNames[0].ToString() == "");
+                bool isLastBandEmpty = (bNames.Count > 0 && bNames[bCollections.Count - 1].ToString() == "");
 
                 // One band is held back for albums with an empty band value when they sort first
                 // or last. That leaves at most 9 bands for valued albums in that case.
@@ -1821,7 +1821,7 @@ namespace PivotViewer
                 if (a.Rating == 0)
                     return "";
                 else
-                    return Math.Round(a.Rating, 1).ToString();
+                    return Math.Round(a.Rating, 1).ToString(CultureInfo.InvariantCulture);
             }
             if (this.sortBy.Text == "Artist")
             {
@@ -1876,6 +1876,7 @@ namespace PivotViewer
                 // An empty group label starts a new summary, holding msg alone, and resets the
                 // per-group count.
                 groupCount = 0;
+                lastGroup = "";
                 this.filterSummary.Text = groupLabel + msg;
                 return;
             }
@@ -2538,14 +2539,14 @@ namespace PivotViewer
         #region Album_Handlers
         private void queueBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (Player != null)
-                Player.PlayAlbum(this.selectedAlbum.Album.Id, true, Keyboard.Modifiers == ModifierKeys.Alt, Keyboard.Modifiers == ModifierKeys.Shift);
+            if (Player != null && this.detailAlbum != null)
+                Player.PlayAlbum(this.detailAlbum.Album.Id, true, Keyboard.Modifiers == ModifierKeys.Alt, Keyboard.Modifiers == ModifierKeys.Shift);
         }
 
         private void playBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (Player != null)
-                Player.PlayAlbum(this.selectedAlbum.Album.Id, false, Keyboard.Modifiers == ModifierKeys.Alt, Keyboard.Modifiers == ModifierKeys.Shift);
+            if (Player != null && this.detailAlbum != null)
+                Player.PlayAlbum(this.detailAlbum.Album.Id, false, Keyboard.Modifiers == ModifierKeys.Alt, Keyboard.Modifiers == ModifierKeys.Shift);
         }
 
         #endregion
