@@ -100,8 +100,8 @@ namespace ServerControl
 			switch (e.Mode)
 			{
 				case PowerModes.Resume:
-					// PlayerName is set to "" on suspend whenever a player exists, so this
-					// reconnect runs only when no player was held at suspend.
+					// PlayerName is kept on suspend for a player other than the main one, so this
+					// reconnect restores that player.
 					if (!string.IsNullOrEmpty(PlayerName) && Player != MainPlayer)
 					{
 						// Waits five seconds after resume before reconnecting, giving the player
@@ -114,15 +114,16 @@ namespace ServerControl
 				case PowerModes.Suspend:
 					if (Player != null)
 					{
-						// Clearing the name here means the resume branch will not reconnect the
-						// player that was just dropped.
-						PlayerName = "";
+						// The name is cleared only for the main player, so the resume branch can
+						// reconnect a player that was just dropped.
 						Player.TrackPlaying -= new TrackPlayingHandler(player_TrackPlaying);
 						if (Player != MainPlayer)
 						{
 							LogDebug.WriteLine("::Player Disconnect");
 							Player.Dispose();
 						}
+						else
+							PlayerName = "";
 						Player = null;
 					}
 					break;
@@ -181,9 +182,11 @@ namespace ServerControl
 				LogDebug.WriteLine("::Connect Player (remote) " + name);
 				if (Player != null)
 				{
-					// The TrackPlaying handler is removed before the player is dropped so that a
+					// The handlers are removed before the player is dropped so that a
 					// disposed or replaced player cannot keep writing currentTrack.
 					Player.TrackPlaying -= new TrackPlayingHandler(player_TrackPlaying);
+					Player.TrackPlayed -= new TrackPlayedHandler(Player_TrackPlayed);
+					Player.PlayerError -= new PlayerErrorHandler(Player_PlayerError);
 
 					// MainPlayer was handed in from outside and is never disposed here; only
 					// players created by ConnectPlayer are.
