@@ -1605,7 +1605,9 @@ namespace MP3db
         {
             WebClient wClient = new WebClient();
             Stream sm = wClient.OpenRead(url);
-            Bitmap bm = new Bitmap(sm);
+            Bitmap loaded = new Bitmap(sm);
+            Bitmap bm = new Bitmap(loaded);
+            loaded.Dispose();
             sm.Close();
             return bm;
         }

@@ -976,7 +976,9 @@ namespace Muso
             WebClient wc = new WebClient();
             // The stream is not closed if Bitmap throws; the exception goes to the caller's catch.
             Stream image = wc.OpenRead(url);
-            Bitmap bitmap = new Bitmap(image);
+            Bitmap loaded = new Bitmap(image);
+            Bitmap bitmap = new Bitmap(loaded);
+            loaded.Dispose();
             image.Close();
             return bitmap;
         }
