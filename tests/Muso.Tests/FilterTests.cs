@@ -98,6 +98,7 @@ namespace Muso.Tests
             TrackOf("Night Market", 2).SetTagNo(1, true);
             TrackOf("Paper Boats", 4).SetTagNo(1, true);
             TrackOf("Night Market", 3).SetTagNo(17, true);
+            TrackOf("Low Tide", 2).SetTagNo(32, true);
             MyMusic.SaveMusicDB(true);
             made = true;
             return before;
@@ -248,6 +249,11 @@ namespace Muso.Tests
                         Click(Find<LinkLabel>(f, "clearFilter"));
                         seen["cleared" + view] = shown();
                     }
+                    // tag 32 is the sign bit of Tags1
+                    typeof(BrowserForm).GetField("tagsApplied", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, Tags(32));
+                    Find<CheckBox>(f, "filtered").Checked = true;
+                    Call(f, "queryDB");
+                    seen["tag32"] = Grid(f);
                 });
                 Assert.Equal(new[] { "Night Market", "Paper Boats" }, seen["tag0"]);
                 Assert.Equal(new[] { "Night Market/Song 1", "Night Market/Song 2", "Paper Boats/Song 4" }, seen["tag1"]);
@@ -260,6 +266,7 @@ namespace Muso.Tests
                 Assert.Equal("1 Tracks", tracksHeading);
                 Assert.Equal(All, seen["cleared0"]);
                 Assert.Equal(50, seen["cleared1"].Length);
+                Assert.Equal(new[] { "Low Tide/Song 2" }, seen["tag32"]);
             }
             finally { Leave(before); }
         }
