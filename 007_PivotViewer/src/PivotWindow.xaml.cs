@@ -40,7 +40,7 @@ namespace PivotViewer
         private double canvasMargin = 8;
         private const int maxBands = 10;
         private BandVisual[] allBands = new BandVisual[maxBands];
-        private int visibleBounds = 0;
+        private int visibleBands = 0;
 
         private Hashtable allVisuals = new Hashtable();
         /// <summary>
@@ -1744,8 +1744,8 @@ namespace PivotViewer
                 }
             }
             // In grid mode currentBand stays 0, so this is 1. After animation, only the first
-            // visibleBounds bands are made opaque again.
-            visibleBounds = ++currentBand;
+            // visibleBands bands are made opaque again.
+            visibleBands = ++currentBand;
 
             bool isHideStage = false;
             if (!onlyReorder)
@@ -2199,7 +2199,7 @@ namespace PivotViewer
                     this.drawingSurface.NotifyLayoutChange(scale, offsetX, offsetY);
 
                     if (graph)
-                        for (int a = 0; a < visibleBounds; a++)
+                        for (int a = 0; a < visibleBands; a++)
                             allBands[a].Opacity = 1;
                 }
                 else if (animateStage == AnimateStage.ZoomIn || animateStage == AnimateStage.ZoomOut)
