@@ -389,7 +389,7 @@ namespace PivotViewer
                         }
                         else if (visual is AlbumVisual)
                         {
-                            hilitedBand = (BandVisual)allBands[((AlbumVisual)visual).Band];
+                            hilitedBand = allBands[((AlbumVisual)visual).Band];
                         }
                     }
                 }
@@ -1515,7 +1515,7 @@ namespace PivotViewer
                     if (bNames[z].ToString() == "")
                         currentBand = isFirstBandEmpty ? 0 : prevBand + 1;
                     else
-                        currentBand = (int)(z / bandSize) + (isFirstBandEmpty ? 1 : 0);
+                        currentBand = z / bandSize + (isFirstBandEmpty ? 1 : 0);
                     if (currentBand >= maxBands)
                         currentBand = maxBands - 1;
                     else if (currentBand < 0)
@@ -1686,7 +1686,7 @@ namespace PivotViewer
                         if (currentBand != prevBand)
                         {
                             LogDebug.WriteLine("***************************************** (new band)");
-                            BandVisual b = ((BandVisual)allBands[currentBand]);
+                            BandVisual b = allBands[currentBand];
 
                             // move individual albums in set
                             prev_band_x = currentBand * grp_width + pad;
