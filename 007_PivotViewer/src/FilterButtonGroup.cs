@@ -108,8 +108,7 @@ namespace PivotViewer
         {
             get
             {
-                Comparison<FilterButton> comparer = bComparer;
-                _tickedButtons.Sort(comparer);
+                _tickedButtons.Sort(bComparer);
                 return _tickedButtons;
             }
         }

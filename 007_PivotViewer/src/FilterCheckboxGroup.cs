@@ -177,10 +177,9 @@ namespace PivotViewer
         {
             get
             {
-                System.Comparison<FilterCheckbox> _cb = cbComparer;
                 // This sorts the shared list in place, so the order seen through TickedBoxes
                 // changes too.
-                _tickedBoxes.Sort(_cb);
+                _tickedBoxes.Sort(cbComparer);
                 return _tickedBoxes;
             }
         }
