@@ -173,7 +173,7 @@ namespace Muso
                     // && binds tighter than ||, so this reads status 0, or status -1 together with
                     // Retry. Albums that failed before are retried only when the caller asks for
                     // it.
-                    if (status == 0 || status == -1 && Retry)
+                    if (status == CoverCachingStatus.NotCached || status == -1 && Retry)
                     {
                         blanks++;
                         ac.Add(al);
@@ -220,7 +220,7 @@ namespace Muso
                     // and a cover may have been cached since then. Only albums still at status 0,
                     // or at -1 when Retry is set, are fetched.
                     int status = AlbumDataManager.CoverCached(al);
-                    if (status == 0 || status == -1 && Retry)
+                    if (status == CoverCachingStatus.NotCached || status == -1 && Retry)
                     {
                         LogDebug.WriteLine(". album#" + n + " " + al.TitledArtists + " - " + al.Name);
                         // The label leaves out whichever part is empty. Artist "X" with album "Y"
@@ -288,7 +288,7 @@ namespace Muso
 
             importing = false;
 
-            Thread.Sleep(APPCOMMAND_MEDIA_REWIND);
+            Thread.Sleep(50);
             // The handlers are detached so that the next FindArtwork call, which attaches them
             // again, leaves exactly one of each on bg.
             bg.DoWork -= bg_DoWork;
@@ -896,9 +896,9 @@ namespace Muso
         {
             // Notes are saved to the album, the artist or the current track's lyrics depending on
             // which page is open. Any other page stores nothing, though CheckSave still runs.
-            if (_curBrowser == 2 && _curPage.p2Type == 0)
+            if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
                 AlbumDataManager.SetAlbumNote(_currentAlbumID, htmlText);
-            else if (_curBrowser == 2 && _curPage.p2Type == 1)
+            else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
                 AlbumDataManager.SetArtistNote(_curPage.p2Id, htmlText);
             else if (_curBrowser == 4)
                 _currentTrack.Lyrics = htmlText;

@@ -81,7 +81,7 @@ namespace Muso
 
         private void pictureBox1_Click(object sender, EventArgs e)
         {
-            showBrowser(0);
+            showBrowser((int)BrowserPage.Welcome);
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -888,7 +888,7 @@ namespace Muso
             {
                 if (s._tracks.ContainsKey(r.p4TrackId))
                 {
-                    showBrowser(4);
+                    showBrowser((int)BrowserPage.NowPlaying);
                     Track t = s._tracks[r.p4TrackId];
                     if (addToTrail)
                     {
@@ -1034,11 +1034,11 @@ namespace Muso
             }
             // p2Type 0 is an album page and 1 an artist page, matching the b2pageType values used
             // elsewhere.
-            if (_curBrowser == 2 && _curPage.p2Type == 0)
+            if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
             {
                 artists = s._albums[_currentAlbumID].TitledArtists;
             }
-            else if (_curBrowser == 2 && _curPage.p2Type == 1)
+            else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
             {
                 artists = _curPage.p2Id;
             }
@@ -1060,13 +1060,13 @@ namespace Muso
             {
                 hgen.ResetWiz();
             }
-            if (_curBrowser == 2 && _curPage.p2Type == 0)
+            if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
             {
                 var album1 = s._albums[_currentAlbumID];
                 artists = album1.TitledArtists;
                 classical = album1.IsClassical;
             }
-            else if (_curBrowser == 2 && _curPage.p2Type == 1)
+            else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
             {
                 artists = artistKey;
             }

@@ -160,7 +160,7 @@ namespace Muso
                 CustomFunctions.LogDebug.WriteLine("showTrack: nav to " + link);
                 npBrowser.Url = new Uri(link);
 
-                showBrowser(4);
+                showBrowser((int)BrowserPage.NowPlaying);
             }
         }
 

@@ -49,7 +49,7 @@ namespace Muso
 		{
 			LogDebug.WriteLine("Help");
 			welcomePage.Navigate(new Uri(Path.Combine(HTMLGenerator.htmlFolder, "welcome.html")));
-			showBrowser(0);
+			showBrowser((int)BrowserPage.Welcome);
 		}
 
 		private void xMLToolStripMenuItem_Click(object sender, EventArgs e)
@@ -283,7 +283,7 @@ namespace Muso
 									if (fwdButton.Enabled)
 										fwdButton_Click(null, null);
 									return;
-								case 0x0C: //APPCOMMAND_MEDIA_PREVIOUSTRACK
+								case APPCOMMAND_MEDIA_PREVIOUSTRACK:
 									if (pBack.Enabled)
 										pBack_Click(null, null);
 									return;
@@ -291,7 +291,7 @@ namespace Muso
 									if (pFwd.Enabled)
 										pFwd_Click(null, null);
 									return;
-								case 0x0E: //APPCOMMAND_MEDIA_PLAY_PAUSE
+								case APPCOMMAND_MEDIA_PLAY_PAUSE:
 									if (Player.PlayStatus() == PlayerState.PlayerState_PlayingEnabled)
 									{
 										if (pPause.Enabled)
@@ -303,7 +303,7 @@ namespace Muso
 											pPlay_Click(null, null);
 									}
 									return;
-								case 0x0D: //APPCOMMAND_MEDIA_STOP
+								case APPCOMMAND_MEDIA_STOP:
 									if (pPause.Enabled)
 										pPause_Click(null, null);
 									return;
@@ -320,7 +320,7 @@ namespace Muso
 								case 0x1B: //APPCOMMAND_HELP
 									helpToolStripMenuItem2_Click(null, null);
 									return;
-								case 0x32: //APPCOMMAND_MEDIA_REWIND 
+								case APPCOMMAND_MEDIA_REWIND:
 									skipBack_Click(null, null);
 									return;
 								case 0x31: //APPCOMMAND_MEDIA_FAST_FORWARD 

@@ -135,7 +135,7 @@ namespace Muso
 						secondBrowser.Navigate(new Uri(localURL));
 					}
 					secondBrowser.Refresh();
-					showBrowser(2);
+					showBrowser((int)BrowserPage.Secondary);
 					b2_type = b2pageType.statsPage;
 					b2_id = "";
 					if (addToTrail)

@@ -563,7 +563,7 @@ namespace Muso
                     // Each star is taken as 15 pixels wide. The shown constant is added to the
                     // click X before dividing, so the boundary between two stars falls on the left
                     // star.
-                    int newValue = (e.X + APPCOMMAND_MEDIA_PREVIOUSTRACK) / 15;
+                    int newValue = (e.X + 12) / 15;
                     //setting between stars goes to the left star
                     if (e.X < 8)
                         newValue = 0;

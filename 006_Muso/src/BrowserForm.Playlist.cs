@@ -655,10 +655,10 @@ namespace Muso
             // Hit boxes are recomputed on every paint from the clip rectangle, centred
             // horizontally with minus left of centre and plus 2 pixels right of it, three quarters
             // down the label.
-            minusRect = new Rectangle(e.ClipRectangle.Width / 2 - APPCOMMAND_MEDIA_PLAY_PAUSE,
-                e.ClipRectangle.Height * 3 / 4 - 3, APPCOMMAND_MEDIA_PREVIOUSTRACK, APPCOMMAND_MEDIA_PREVIOUSTRACK);
+            minusRect = new Rectangle(e.ClipRectangle.Width / 2 - 14,
+                e.ClipRectangle.Height * 3 / 4 - 3, 12, 12);
             plusRect = new Rectangle(e.ClipRectangle.Width / 2 + 2,
-                e.ClipRectangle.Height * 3 / 4 - 3, APPCOMMAND_MEDIA_PREVIOUSTRACK, APPCOMMAND_MEDIA_PREVIOUSTRACK);
+                e.ClipRectangle.Height * 3 / 4 - 3, 12, 12);
             if (overLabel)
             {
                 e.Graphics.DrawImageUnscaled(Properties.Resources.subheading_collapse, minusRect);

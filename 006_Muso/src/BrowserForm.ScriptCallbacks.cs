@@ -168,7 +168,7 @@ namespace Muso
             
                 if (_curBrowser == 0)
                 {
-                    showBrowser(0);
+                    showBrowser((int)BrowserPage.Welcome);
                 }
                 else if (_curBrowser == 1)
                 {
@@ -192,15 +192,15 @@ namespace Muso
 
                     if (doFull)
                     {
-                        if (_curPage != null && _curPage.p2Type == 0 && MyMusic._albums.ContainsKey(_curPage.p2Id))
+                        if (_curPage != null && _curPage.p2Type == (int)b2pageType.albumPage && MyMusic._albums.ContainsKey(_curPage.p2Id))
                         {
                             showAlbum(_curPage.p2Id);
 						}
-                        else if (_curPage != null && _curPage.p2Type == 0 && _curPage.p2Id == "*")
+                        else if (_curPage != null && _curPage.p2Type == (int)b2pageType.albumPage && _curPage.p2Id == "*")
                         {
                             showAlbum("*");
                         }
-                        else if (_curPage != null && _curPage.p2Type == 1)
+                        else if (_curPage != null && _curPage.p2Type == (int)b2pageType.artistPage)
                         {
                             showArtist(_curPage.p2Id);
                         }
@@ -216,7 +216,7 @@ namespace Muso
                     {
                         secondBrowser.Refresh();
                     }
-                    showBrowser(2);
+                    showBrowser((int)BrowserPage.Secondary);
                 }
                 else if (_curBrowser == 3)
                 {
@@ -230,7 +230,7 @@ namespace Muso
                     {
                         showTrack(_currentTrack, _currentTrack != null && playingTrack != null && _currentTrack.TrackDatabaseID == playingTrack.TrackDatabaseID, "");
                     }
-                    showBrowser(4);
+                    showBrowser((int)BrowserPage.NowPlaying);
                 }
             }
 
@@ -516,7 +516,7 @@ namespace Muso
                 ShowStatus("Could not find album with ID " + albumID, null);
                 return;
             }
-            if (secondBrowser.Visible && _curPage.p2Type == 1)
+            if (secondBrowser.Visible && _curPage.p2Type == (int)b2pageType.artistPage)
             {
                 hiliteArtist = _curPage.p2Id;
             }
@@ -758,7 +758,7 @@ namespace Muso
                                 npBrowser.Document.InvokeScript("injectHTML", new object[] { "npstars" + st.TrackDatabaseID.ToString(), scontent, "inline" });
                             }
                         }
-                        if (_curBrowser == 2 && _curPage.p2Type == 0)
+                        if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
                         {
                             string albumKey = st.AlbumKey;
                             if (MyMusic._albums.ContainsKey(albumKey))
@@ -860,7 +860,7 @@ namespace Muso
             CustomFunctions.LogDebug.WriteLine("backButton_Click");
             if (welcomePanel.Visible)
             {
-                showBrowser(0);
+                showBrowser((int)BrowserPage.Welcome);
             }
             else if (dbPanel.Visible)
             {
@@ -893,13 +893,13 @@ namespace Muso
                         if (doBack.PageType == 4)
                         {
                             showTrack(_currentTrack, _currentTrack != null && playingTrack != null && _currentTrack.TrackDatabaseID == playingTrack.TrackDatabaseID, "");
-                            showBrowser(4);
+                            showBrowser((int)BrowserPage.NowPlaying);
                         }
-                        else if (doBack.p1GroupBy == 10 && doBack.hierLevels != String.Join("|", hierLevels.ToArray()))
+                        else if (doBack.p1GroupBy == (int)GroupCollection.GroupField.Hierarchical && doBack.hierLevels != String.Join("|", hierLevels.ToArray()))
                         {
                             GoBookmark(doBack, false, false);
                         }
-                        else if (doBack.p1GroupBy != 10 && doBack.p1GroupBy != 0 && !((GroupCollection.GroupField)doBack.p1GroupBy).ToString().StartsWith("NoGrouping") && doBack.p1GroupBy != (int)GroupBy)
+                        else if (doBack.p1GroupBy != (int)GroupCollection.GroupField.Hierarchical && doBack.p1GroupBy != (int)GroupCollection.GroupField.NoGrouping && !((GroupCollection.GroupField)doBack.p1GroupBy).ToString().StartsWith("NoGrouping") && doBack.p1GroupBy != (int)GroupBy)
                         {
                             GoBookmark(doBack, false, false);
                         }
@@ -939,7 +939,7 @@ namespace Muso
             }
             else if (mainBrowser.Visible)
             {
-                showBrowser(0);
+                showBrowser((int)BrowserPage.Welcome);
                 MP3db.BookmarkDB.BookmarkRow doBack3 = (MP3db.BookmarkDB.BookmarkRow)bTrail.Back();
                 GoBookmark(doBack3, false, false);
                 

@@ -92,7 +92,7 @@ namespace Muso
             // Cover size defaults to 180 when unsaved; the menu items are enabled only while the
             // size lies strictly inside the limits checked below.
             albumCoverSize = Properties.Settings.Default.CoverSize == -1 ? 180 : Properties.Settings.Default.CoverSize;
-            decreaseToolStripMenuItem.Enabled = albumCoverSize > APPCOMMAND_MEDIA_REWIND;
+            decreaseToolStripMenuItem.Enabled = albumCoverSize > 50;
             increaseToolStripMenuItem.Enabled = albumCoverSize < 300;
             hgen.RegisterThumbSize(albumCoverSize);
 
@@ -136,12 +136,12 @@ namespace Muso
                 selPlayerStrip.Location = new Point(afterDistance - LogicalToDeviceUnits(73), selPlayerStrip.Location.Y);
 
                 clearFilter.Location = new Point(afterDistance - clearFilter.Width - 8, clearFilter.Location.Y);
-                filter.Size = new Size(afterDistance - LogicalToDeviceUnits(APPCOMMAND_VOLUME_UP), filter.Height);
-                filter.Location = new Point(LogicalToDeviceUnits(APPCOMMAND_MEDIA_STOP), filter.Location.Y);
-                _pbar.Size = new Size(afterDistance - LogicalToDeviceUnits(APPCOMMAND_VOLUME_UP), _pbar.Height);
-                _pbar.Location = new Point(LogicalToDeviceUnits(APPCOMMAND_MEDIA_STOP), _pbar.Location.Y);
-                _pstatus2.Size = new Size(afterDistance - LogicalToDeviceUnits(APPCOMMAND_VOLUME_UP), _pstatus2.Height);
-                _pstatus2.Location = new Point(LogicalToDeviceUnits(APPCOMMAND_MEDIA_STOP), _pstatus2.Location.Y);
+                filter.Size = new Size(afterDistance - LogicalToDeviceUnits(10), filter.Height);
+                filter.Location = new Point(LogicalToDeviceUnits(13), filter.Location.Y);
+                _pbar.Size = new Size(afterDistance - LogicalToDeviceUnits(10), _pbar.Height);
+                _pbar.Location = new Point(LogicalToDeviceUnits(13), _pbar.Location.Y);
+                _pstatus2.Size = new Size(afterDistance - LogicalToDeviceUnits(10), _pstatus2.Height);
+                _pstatus2.Location = new Point(LogicalToDeviceUnits(13), _pstatus2.Location.Y);
                 npTrack.Size = new Size(afterDistance - LogicalToDeviceUnits(60), npTrack.Size.Height);
                 flowPanelLeft.ResumeLayout();
             }
@@ -327,7 +327,7 @@ namespace Muso
             itunesXmlPath = Properties.Settings.Default.xmlPath;
             // Animation speed: with effects on, navPanel uses the constant; otherwise 200.
             if (Properties.Settings.Default.AnimationEffects)
-                navPanel.Speed = APPCOMMAND_MEDIA_REWIND;
+                navPanel.Speed = 50;
             else
                 navPanel.Speed = 200;
             openLog = Properties.Settings.Default.openLog;
@@ -551,7 +551,7 @@ namespace Muso
             else if (change == DialogResult.Abort)
             {
                 // Reload external databases
-                showBrowser(0);
+                showBrowser((int) BrowserPage.Welcome);
             }
             else if (change == DialogResult.Ignore)
             {

@@ -118,13 +118,13 @@ namespace Muso
                     // The artist source depends on the page. An album page (p2Type 0) uses the
                     // album's titled artists, an artist page (p2Type 1) uses the page id, and
                     // browser 4 uses the current track.
-                    if (_curBrowser == 2 && _curPage.p2Type == 0)
+                    if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
                     {
                         albumID = MyMusic._albums[_currentAlbumID].TitledArtists;
                         e1.trackId = -1;
                         e1.albumId = _currentAlbumID;
                     }
-                    else if (_curBrowser == 2 && _curPage.p2Type == 1)
+                    else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
                     {
                         albumID = _curPage.p2Id;
                     }
@@ -165,7 +165,7 @@ namespace Muso
                             MP3db.AlbumDataManager.lastBgArtist = albumArtist;
                             // Artist pages go through the artist content handler, which is why
                             // e1's track and album fields are not needed there.
-                            if (_curBrowser == 2 && _curPage.p2Type == 1)
+                            if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
                             {
                                 ArtistDivContentEventArgs e2 = new ArtistDivContentEventArgs();
                                 e2.htmlTag = "bgpic";
@@ -224,7 +224,7 @@ namespace Muso
         {
             if (r.PageType == 1 && r.p1GroupBy == 0)
                 return Properties.Resources.p1;
-            if (r.PageType == 1 && r.p1GroupBy == 10)
+            if (r.PageType == 1 && r.p1GroupBy == (int)GroupCollection.GroupField.Hierarchical)
             {
                 return Properties.Resources.p5;
             }
@@ -233,9 +233,9 @@ namespace Muso
 
             if (r.PageType == 2 && r.p2Id == "*")
                 return Properties.Resources.music_16;
-            else if (r.PageType == 2 && r.p2Type == 0)
+            else if (r.PageType == 2 && r.p2Type == (int)b2pageType.albumPage)
                 return Properties.Resources.p21;
-            else if (r.PageType == 2 && r.p2Type == 1)
+            else if (r.PageType == 2 && r.p2Type == (int)b2pageType.artistPage)
                 return Properties.Resources.p22;
 
             if (r.PageType == 3)

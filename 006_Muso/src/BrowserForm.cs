@@ -674,7 +674,7 @@ namespace Muso
 			{
 				LogDebug.WriteLine("Navigate to Welcome Page ");
 				welcomePage.Navigate(new Uri(Path.Combine(MP3db.HTMLGenerator.htmlFolder, "welcome.html")));
-				showBrowser(0);
+				showBrowser((int)BrowserPage.Welcome);
 			}
 			else if (Muso.Properties.Settings.Default.ServerMode && Muso.Properties.Settings.Default.MinimizedServerMode)
 			{
