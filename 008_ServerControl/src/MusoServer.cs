@@ -61,10 +61,7 @@ namespace ServerControl
 			MoreNum = moreNum;
 			Mode = mode;
 			baseAddress = "http://" + Environment.MachineName + ":" + port + "/";
-			host = new WebServiceHost(typeof(WebApp), new Uri[]
-			{
-				new Uri(baseAddress)
-			});
+			host = new WebServiceHost(typeof(WebApp), new Uri(baseAddress));
 			// Replaces the default debug behaviour so that exception details are sent back to
 			// clients in faults.
 			host.Description.Behaviors.Remove(typeof(ServiceDebugBehavior));
@@ -208,9 +205,7 @@ namespace ServerControl
 				if (tP.Type.ToUpper() == "SQUEEZEBOX")
 				{
 					Player = new SlimServerPlayer();
-					LogDebug.WriteLine("::** Connect player {0}", new object[] {
-						tP.Name
-					});
+					LogDebug.WriteLine("::** Connect player {0}", tP.Name);
 					((SlimServerPlayer)Player).Connect(ssHost, ssPort, secUser, secPass, tP.Name, out sp);
 				}
 				else if (tP.Type.ToUpper() == "ITUNES")
@@ -310,9 +305,7 @@ namespace ServerControl
 			// and currentAlbum keep their last values for those.
 			if (e.Path != "" && e.Path != "<timeline>" && !e.Path.StartsWith("http"))
 			{
-				LogDebug.WriteLine("::PLAYING: {0}", new object[] {
-					e.Path
-				});
+				LogDebug.WriteLine("::PLAYING: {0}", e.Path);
 				currentTrack = Helper.GetTrackFromPath(e.Path);
 				if (currentTrack != null)
 				{
