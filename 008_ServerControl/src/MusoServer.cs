@@ -69,8 +69,7 @@ namespace ServerControl
 			{
 				IncludeExceptionDetailInFaults = true
 			});
-			WebHttpBinding binding = new WebHttpBinding();
-			host.AddServiceEndpoint(typeof(IWebAppContract), binding, "").Behaviors.Add(new WebHttpBehavior());
+			host.AddServiceEndpoint(typeof(IWebAppContract), new WebHttpBinding(), "").Behaviors.Add(new WebHttpBehavior());
 			host.Open();
 			LogDebug.WriteLine("::Server running @ " + baseAddress);
 			MusoServer.BuildPlayers();
