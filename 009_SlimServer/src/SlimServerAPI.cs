@@ -376,8 +376,7 @@ namespace SlimServer
         {
             try
             {
-                int num = int.Parse(Send("player count ?"));
-                return num;
+                return int.Parse(Send("player count ?"));
             }
             catch
             {
@@ -455,8 +454,7 @@ namespace SlimServer
         {
             try
             {
-                double d = double.Parse(Send(currentPlayer + " time ?"), provider);
-                return (int)d;
+                return (int)double.Parse(Send(currentPlayer + " time ?"), provider);
             }
             catch
             {
@@ -744,8 +742,7 @@ namespace SlimServer
             string filen = (IsCued(fileName)) ? CustomFunctions.myFormatting.SQEncode("file://" + fileName) : CustomFunctions.myFormatting.SQEncode(fileName);
 
             string cmd = currentPlayer + " playlist add " + filen;
-            string result = Send(cmd);
-            return result;
+            return Send(cmd);
         }
     }
 
