@@ -292,7 +292,7 @@ namespace SlimServer
         public void selectPlayer(String playerID)
         {
             prntDebug("*** Setting current player to " + playerID, 3);
-          currentPlayer = playerID.TrimEnd(new char[] { '\n' });
+          currentPlayer = playerID.TrimEnd('\n');
         }
 
         /**
@@ -319,12 +319,12 @@ namespace SlimServer
                 // socket's receive buffer, and the unused zero bytes are trimmed off below.
                 int countBytesReceived = sock.Receive(bytesReceived);
                 String s = System.Text.Encoding.ASCII.GetString(bytesReceived);
-                s = s.TrimEnd(new char[] { '\n', '\r', '\0', ' ' });
+                s = s.TrimEnd('\n', '\r', '\0', ' ');
                 prntDebug("C<-S: " + s, 3);
                 // The server echoes the command before its answer. Removing the command without
                 // its trailing '?' leaves only the value: "player count ?" answered by "player
                 // count 2" gives "2".
-                s = s.Replace(msg.TrimEnd(new char[] { '?' }), "").Trim();
+                s = s.Replace(msg.TrimEnd('?'), "").Trim();
                 s = s.Replace("%20", " ");
                 prntDebug("    : " + s, 3);
                 if (s == "%3F")
@@ -357,7 +357,7 @@ namespace SlimServer
                 Byte[] bytesReceived = new Byte[sock.ReceiveBufferSize];
                 int countBytesReceived = sock.Receive(bytesReceived);
                 String s = System.Text.Encoding.ASCII.GetString(bytesReceived);
-                s = s.TrimEnd(new char[] { '\n', '\r', '\0', ' ' });
+                s = s.TrimEnd('\n', '\r', '\0', ' ');
                 if (!msg.Contains("login"))
                     prntDebug("C<-S: " + s, 3);
                 return s;
@@ -703,13 +703,13 @@ namespace SlimServer
         /// </summary>
         public static Boolean IsCued(string fileName)
         {
-            string f1 = fileName.TrimEnd(new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '-', '.', '#' });
+            string f1 = fileName.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '-', '.', '#');
             return (f1.Length < (fileName.Length - 2) && (fileName.Substring(f1.Length)).StartsWith("#"));
         }
 
         public static string CuedFile(string fileName)
         {
-            return (IsCued(fileName)) ? fileName.TrimEnd(new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '-', '.', '#' }) : fileName;
+            return (IsCued(fileName)) ? fileName.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '-', '.', '#') : fileName;
         }
 
         public string PlaySongNow(string fileName)
