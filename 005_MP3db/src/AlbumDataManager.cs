@@ -933,8 +933,8 @@ namespace MP3db
         #region Covert Image Scanning Helpers
         public static Image GenerateMusoThumbnail(Image original)
         {
-            int aa = HTMLGenerator.thumbSize;
-            return original.GenerateThumbnail(new Size(aa, (aa * original.Height) / original.Width));
+            int size = HTMLGenerator.thumbSize;
+            return original.GenerateThumbnail(new Size(size, (size * original.Height) / original.Width));
         }
 
         private static FileInfo scanForCover(DirectoryInfo di, string fileSpec, bool allSubFolders)

@@ -544,7 +544,7 @@ namespace MP3db
 					string image = "";
 					string imageurl = "";
 					string thumburl = "";
-					string bbclink = "<div><a class='bioLink' href='http://www.last.fm/music/" + name.Replace(" ", "+").Replace("'", "").Replace("\"", "") + "/+wiki' onClick='ClickLink(this)' >Full last.fm Biography</a></div>";
+					string bioLink = "<div><a class='bioLink' href='http://www.last.fm/music/" + name.Replace(" ", "+").Replace("'", "").Replace("\"", "") + "/+wiki' onClick='ClickLink(this)' >Full last.fm Biography</a></div>";
 					AlbumDataManager.GetLastFMArtistData(name, out summary, out content, out imageurl, out thumburl, out image, 30);
 
 					if (MyMusic.ArtworkBackground && (image != ""))
@@ -581,7 +581,7 @@ namespace MP3db
 					}
 					if ((content != "") || (thumb != ""))
 					{
-						artistWorker.ReportProgress(50, new object[] { "artistInfo", embedTheme(string.Format("<div class='box'><span class='subheading'><span class='rightlogo'><img src='../themes/Light/images/lastfm.gif' onClick=\"return window.external.ClickLinkExternal('{0}{1}')\" border='0' /></span><span class='leftTitle'>Artist Information</span></span><div>{2}{3}{4}<div style='clear:both;'></div></div></div>", "http://last.fm/music/", name.Replace(" ", "+").Replace("'", "").Replace("\"", ""), thumb, MakeParas(content), bbclink)) });
+						artistWorker.ReportProgress(50, new object[] { "artistInfo", embedTheme(string.Format("<div class='box'><span class='subheading'><span class='rightlogo'><img src='../themes/Light/images/lastfm.gif' onClick=\"return window.external.ClickLinkExternal('{0}{1}')\" border='0' /></span><span class='leftTitle'>Artist Information</span></span><div>{2}{3}{4}<div style='clear:both;'></div></div></div>", "http://last.fm/music/", name.Replace(" ", "+").Replace("'", "").Replace("\"", ""), thumb, MakeParas(content), bioLink)) });
 					}
 
 					// lastfm artist images + other albums

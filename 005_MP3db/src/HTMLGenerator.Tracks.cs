@@ -562,9 +562,9 @@ namespace MP3db
 					t.TrackDatabaseID.ToString() + ")' onmouseover='imgOver(this)' onmouseout='imgOut(this)' />");
 
 			sb.Append("<div class='fill'>");
-			string aar = string.IsNullOrEmpty(t.PrimaryAttribute) ? t.SecondaryAttribute : t.PrimaryAttribute;
-			if (!string.IsNullOrEmpty(aar))
-				sb.Append(MakeArtist("trackArtist", aar, ", "));
+			string artistName = string.IsNullOrEmpty(t.PrimaryAttribute) ? t.SecondaryAttribute : t.PrimaryAttribute;
+			if (!string.IsNullOrEmpty(artistName))
+				sb.Append(MakeArtist("trackArtist", artistName, ", "));
 			sb.Append(string.Format("<span class={2}>{0}{1}</span>", MakeTrackLink(null, t, true), album, subClick));
 			sb.Append("</div>");
 

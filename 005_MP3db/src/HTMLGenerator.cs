@@ -516,10 +516,10 @@ namespace MP3db
                 if (File.Exists(htmlFolder + "bg_" + newTheme + ".txt"))
                 {
                     System.IO.TextReader tr = new StreamReader(htmlFolder + "bg_" + newTheme + ".txt");
-                    string OpacityPrompt = tr.ReadLine();
+                    string opacityText = tr.ReadLine();
                     try
                     {
-                        int opacity = Int32.Parse(OpacityPrompt);
+                        int opacity = Int32.Parse(opacityText);
                         acss = acss.Replace("/*OPACITY*/", String.Format("filter:alpha(opacity={0}); opacity:{1};", opacity, opacity / 100f));
                     }
                     catch { }

@@ -101,27 +101,27 @@ namespace MP3db
                     // more tags.
                     string fmtValTag = getTagID(fmtVal);
 
-                    bool tagTECFound = false;
+                    bool tagMissing = false;
 
                     // Each pass replaces one #tag with its value; '#' is stripped from the value
                     // so this loop cannot find a new tag inside it and never ends.
                     while (fmtValTag != "")
                     {
-                        string tagTEC = fn.Invoke(context, fmtValTag);
-                        if (tagTEC == "")
+                        string tagValue = fn.Invoke(context, fmtValTag);
+                        if (tagValue == "")
                         {
-                            tagTECFound = true;
+                            tagMissing = true;
                             // With must-exist set, one missing tag drops the whole slot; otherwise
                             // the tag becomes empty text.
                             if (customTagMustExist[cti])
                                 break;
                         }
-                        fmtVal = fmtVal.Replace("#" + fmtValTag, tagTEC.Replace("#", ""));
+                        fmtVal = fmtVal.Replace("#" + fmtValTag, tagValue.Replace("#", ""));
 
                         fmtValTag = getTagID(fmtVal);
                     }
 
-                    if (tagTECFound && customTagMustExist[cti])
+                    if (tagMissing && customTagMustExist[cti])
                         continue;
 
                     if (fmtVal.Contains("@"))
@@ -178,7 +178,7 @@ namespace MP3db
                                 continue;
                             fmtVal = fmtVal.Replace("@Conductor", conductor).Trim();
                         }
-                        bool missingCusCusVal = false;
+                        bool missingCustomValue = false;
                         // Counts down so @Custom10 is replaced before @Custom1, which would
                         // otherwise match its first eight characters.
                         for (int cusi = 10; cusi >= 1; cusi--)
@@ -189,13 +189,13 @@ namespace MP3db
                                 // carries the skip to the outer loop.
                                 if (customColumns[cusi - 1].Length == 0 && customTagMustExist[cti])
                                 {
-                                    missingCusCusVal = true;
+                                    missingCustomValue = true;
                                     break;
                                 }
                                 fmtVal = fmtVal.Replace("@Custom" + cusi.ToString(), customColumns[cusi - 1]).Trim();
                             }
                         }
-                        if (missingCusCusVal)
+                        if (missingCustomValue)
                             continue;
 
                         if (fmtVal.Contains("@DiscSubheader"))

@@ -963,8 +963,8 @@ namespace MP3db
                 {
                         LogDebug.WriteLine(". check {0} excluded filetypes", excluded_filetypes.Count);
                     // get filetype
-                    string imsi = SlimServer.SlimServerAPI.CuedFile(r.FullPath);
-                    string filetypestring = imsi.Substring(imsi.LastIndexOf('.')).Trim();
+                    string cuedFile = SlimServer.SlimServerAPI.CuedFile(r.FullPath);
+                    string filetypestring = cuedFile.Substring(cuedFile.LastIndexOf('.')).Trim();
                     // filter by file types
                     if (excluded_filetypes.Contains(filetypestring.ToLower()))
                             OK = false;

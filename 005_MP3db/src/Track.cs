@@ -603,11 +603,11 @@ namespace MP3db
                 // list when the music file is missing.
                 if (_images != null)
                     return _images;
-                var image = HTMLGenerator.musoPath(FullPath);
+                var musicFile = HTMLGenerator.musoPath(FullPath);
                 SortedList list = new SortedList();
-                if (System.IO.File.Exists(image))
+                if (System.IO.File.Exists(musicFile))
                 {
-                    DirectoryInfo folder = new System.IO.FileInfo(image).Directory;
+                    DirectoryInfo folder = new System.IO.FileInfo(musicFile).Directory;
                     // fileSpec holds space-separated patterns. Matches get keys prefixed with "!",
                     // which keeps them apart from the plain keys of the later passes and sorts
                     // them ahead of keys starting with a letter or digit.
