@@ -875,8 +875,7 @@ namespace MP3db
                         pc = (numAlbs++ * 100) / album1Count;
                         if (pc != lastpc && RegenPercentCompleted != null)
                         {
-                            ProgressEventArgs pgev = new ProgressEventArgs((int)pc, "Regenerating Thumbnails");
-                            RegenPercentCompleted(null, pgev);
+                            RegenPercentCompleted(null, new ProgressEventArgs(pc, "Regenerating Thumbnails"));
                         }
                         lastpc = pc;
                         //  Only do it if we have cached artwork
@@ -1212,8 +1211,7 @@ namespace MP3db
                                         CustomerReviews cr = item.CustomerReviews;
                                         if (cr != null && cr.HasReviews)
                                         {
-                                            string crURL = cr.IFrameURL;
-                                            reviews.AppendFormat("<div><a href='{0}' onClick=\"ClickLink(this)\">Customer Reviews</a></div>", WebUtility.HtmlEncode(crURL));
+                                            reviews.AppendFormat("<div><a href='{0}' onClick=\"ClickLink(this)\">Customer Reviews</a></div>", WebUtility.HtmlEncode(cr.IFrameURL));
                                         }
                                         //  Now do the link on the links tab, plus the extra data
                                         if (item.DetailPageURL != "")
@@ -1523,7 +1521,7 @@ namespace MP3db
                 if (images != null)
                 {
                     Random r = new Random();
-                    int i = r.Next((int)images.Count);
+                    int i = r.Next(images.Count);
                     HtmlNode img = images[i];
                     var href = img.GetAttributeValue("href", null);
                     var imagePart = href.Split('/').Last();

@@ -23,7 +23,7 @@ namespace MP3db
             // The cache is keyed on the header text and on the cached pseudo album holding this
             // exact track, so a null album still gets a cached result for a track already in it.
             if (header == lastHeaderSearched && lastPseudoReturned != null
-                && lastPseudoReturned.Tracks().Any(T => (object)T == (object)t))
+                && lastPseudoReturned.Tracks().Any(T => T == t))
             { return lastPseudoReturned; }
             if (p == null)
             { return null; }
@@ -54,7 +54,7 @@ namespace MP3db
                     { break; }
                     // Reference comparison: the run is tied to this exact track object, not to an
                     // equal one.
-                    if ((object)T == (object)t)
+                    if (T == t)
                     { found = true; }
                     group_header_last = group_header;
                 }

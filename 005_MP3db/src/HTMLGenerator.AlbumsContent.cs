@@ -125,7 +125,7 @@ namespace MP3db {
                             album.Ranking = ++ranking;
                             album.RankingMode = RankingMode;
 
-                            Album originalAlbum = (Album)MyMusic._albums[album.AlbumKey];
+                            Album originalAlbum = MyMusic._albums[album.AlbumKey];
                             if (originalAlbum != null) {
                                 originalAlbum.Ranking = ranking;
                                 originalAlbum.RankingMode = RankingMode;
@@ -133,7 +133,7 @@ namespace MP3db {
                         }
                         else {
                             album.Ranking = 0;
-                            Album originalAlbum = (Album)MyMusic._albums[album.AlbumKey];
+                            Album originalAlbum = MyMusic._albums[album.AlbumKey];
                             if (originalAlbum != null) {
                                 originalAlbum.Ranking = 0;
                             }

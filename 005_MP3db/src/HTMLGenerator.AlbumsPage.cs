@@ -181,7 +181,7 @@ namespace MP3db
                 // percentage (7.5 shows "75%").
                 if (MyMusic.ScoreBase == 5) return (albumScore / 2).ToString("N2");
                 else if (MyMusic.ScoreBase == 10) return albumScore.ToString("N2");
-                else return ((double)Math.Round((double)(albumScore * 10), 0)).ToString("N0") + "%";
+                else return Math.Round(albumScore * 10, 0).ToString("N0") + "%";
             }
             catch { return albumScore.ToString(); }
         }

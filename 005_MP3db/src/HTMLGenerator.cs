@@ -667,15 +667,15 @@ namespace MP3db
                             int n = j * 2 + 1;
                             if (i > n)
                             {
-                                Imaging.DrawImage(g, starOn, (int)(j * 16), 0);
+                                Imaging.DrawImage(g, starOn, j * 16, 0);
                             }
                             else if (i == n)
                             {
-                                Imaging.DrawImage(g, starHalf, (int)(j * 16), 0);
+                                Imaging.DrawImage(g, starHalf, j * 16, 0);
                             }
                             else
                             {
-                                Imaging.DrawImage(g, starOff, (int)(j * 16), 0);
+                                Imaging.DrawImage(g, starOff, j * 16, 0);
                             }
                         }
                         // If one file cannot be saved, the error is logged and the other ratings

@@ -1521,7 +1521,7 @@ namespace MP3db
         {
             if (_artistAlbumKeys.ContainsKey(artistKey))
             {
-                ArrayList artistAlbumKeys = (ArrayList)_artistAlbumKeys[artistKey];
+                ArrayList artistAlbumKeys = _artistAlbumKeys[artistKey];
                 if (!artistAlbumKeys.Contains(albumKey))
                 {
                     artistAlbumKeys.Add(albumKey);
@@ -1543,7 +1543,7 @@ namespace MP3db
         {
             if (_artistAlbumKeys.ContainsKey(artistKey))
             {
-                ArrayList artistAlbumKeys = (ArrayList)_artistAlbumKeys[artistKey];
+                ArrayList artistAlbumKeys = _artistAlbumKeys[artistKey];
                 if (artistAlbumKeys.Contains(albumKey))
                 {
                     artistAlbumKeys.Remove(albumKey);

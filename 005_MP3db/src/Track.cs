@@ -154,7 +154,7 @@ namespace MP3db
                         string key = MyMusic.NewAlbumKey(_trackRow);
                         if (MyMusic._albums.ContainsKey(key))
                         {
-                            Album album = (Album)MyMusic._albums[key];
+                            Album album = MyMusic._albums[key];
                             if (album != null)
                             {
                                 _isClassicalAlbum = album.IsClassical;
