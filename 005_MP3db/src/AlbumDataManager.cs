@@ -487,7 +487,7 @@ namespace MP3db
                 return 2;
             if (arow != null && !arow.IsCoverSearchedNull() && arow.CoverSearched == true)
                 return -1;
-            return 0;
+            return CoverCachingStatus.NotCached;
         }
         #endregion
 

@@ -3790,7 +3790,7 @@ namespace MP3db
             if (!ClassicalSpecialized) { return cname; }
             if (ClassicalSpecialized && FindComposer(cname) != null)
             {
-                // tidy up bits like "Van den" to get around .ototitle case conversion issues.
+                // tidy up bits like "Van den" to get around ToTitleCase conversion issues.
                 cname = cname.InitCap().Replace(" Van ", " van ").Replace(" Von ", " von ").Replace(" De ", " de ").Replace(" Of ", " of ").Replace("(Sr)", "(sr)").Replace("(Jr)", "(jr)");
 
                 int p = cname.IndexOf("Mac");

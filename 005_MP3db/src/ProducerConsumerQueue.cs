@@ -110,8 +110,8 @@ namespace MP3db
         {
             Track = _track;
             Enqueue = _enqueue;
-            // Enqueued tracks default to position 99999 and played tracks to 0.
-            Position = _enqueue ? 99999 : 0;
+            // Enqueued tracks default to position Player.EndOfPlaylist and played tracks to 0.
+            Position = _enqueue ? Player.EndOfPlaylist : 0;
         }
         public QueueEntry(Track _track, bool _enqueue, int _position)
         {
