@@ -37,7 +37,7 @@ namespace CustomControlLibrary
         private Color _topColor = Color.Gray;
         private Color _bottomColor = Color.FromArgb(55, 55, 55);
         private bool _smooth = true;
-        private bool focus = false;
+        private bool mouseOver = false;
         private Font useFont;
         private bool BeingPressed = false;
         private System.ComponentModel.IContainer components;
@@ -146,7 +146,7 @@ namespace CustomControlLibrary
             //determine what to draw on the inside border
             if (this.BeingPressed)
                 drawPen = new Pen(Color.FromArgb(225, Color.White));
-            else if (this.focus)
+            else if (this.mouseOver)
                 drawPen = new Pen(Color.FromArgb(175, this._focusBorderColor));
             else
                 drawPen = new Pen(Color.FromArgb(150, Color.White));
@@ -250,13 +250,13 @@ namespace CustomControlLibrary
         {
             // This flag marks hover only, separate from keyboard focus, which is read through
             // Focused.
-            this.focus = true;
+            this.mouseOver = true;
             this.Refresh();
         }
 
         protected override void OnMouseLeave(EventArgs ea)
         {
-            this.focus = false;
+            this.mouseOver = false;
             this.Refresh();
         }        
 

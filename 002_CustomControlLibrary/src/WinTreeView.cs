@@ -13,7 +13,7 @@ namespace CustomControlLibrary
         private bool _autoOpen = false;
         [DllImport("uxtheme.dll", CharSet = CharSet.Unicode)]
         private static extern int SetWindowTheme(IntPtr hWnd, string pszSubAppName, string pszSubIdList);
-        private const int WS_HSCROLL = 32768;
+        private const int TVS_NOHSCROLL = 0x8000;
         private int indent = 10;
         private bool _nohoriz = true;
         private bool _darkLevel1 = true;
@@ -151,10 +151,10 @@ namespace CustomControlLibrary
             get
             {
                 CreateParams cp = base.CreateParams;
-                // This ORs the WS_HSCROLL bit into the window style when NoHorizontalScroll is
+                // This ORs the TVS_NOHSCROLL bit into the window style when NoHorizontalScroll is
                 // true.
                 if (NoHorizontalScroll)
-                    cp.Style |= WS_HSCROLL;
+                    cp.Style |= TVS_NOHSCROLL;
                 return cp;
             }
         }

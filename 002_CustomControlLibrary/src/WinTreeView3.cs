@@ -191,12 +191,10 @@ namespace CustomControlLibrary
             // Star Ratings. Node text will read "Song Title (Rating)"
             if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(") && e.Node.Text.Contains("("))
             {
-                // Despite the names, startRating is the closing parenthesis and endRating the
-                // opening one. For "Song (8)", endRating = 5, startRating = 7, and the rating is
-                // "8".
-                int startRating = e.Node.Text.LastIndexOf(")");
-                int endRating = e.Node.Text.LastIndexOf("(");
-                string stringRating = e.Node.Text.Substring(endRating + 1, startRating - endRating - 1);
+                // For "Song (8)", openParen = 5, closeParen = 7, and the rating is "8".
+                int closeParen = e.Node.Text.LastIndexOf(")");
+                int openParen = e.Node.Text.LastIndexOf("(");
+                string stringRating = e.Node.Text.Substring(openParen + 1, closeParen - openParen - 1);
 
                 // Measure Rating text
                 Font smallfont = new Font("Arial", 7.0f);
@@ -240,7 +238,7 @@ namespace CustomControlLibrary
                 else
                 {
                     // Need to remove rating from text before writing to label again
-                    e.Graphics.DrawString(e.Node.Text.Substring(0, endRating - 1), e.Node.NodeFont ?? this.Font, fontcolor, textOffset, nodeY + 3);
+                    e.Graphics.DrawString(e.Node.Text.Substring(0, openParen - 1), e.Node.NodeFont ?? this.Font, fontcolor, textOffset, nodeY + 3);
                 }
             }
             else

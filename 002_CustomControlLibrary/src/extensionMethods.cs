@@ -39,10 +39,10 @@ namespace CustomControlLibrary
 		/// </summary>
 		public static void DoubleBuffered(this Control ctl, bool setting)
 		{
-			Type dgvType = ctl.GetType();
+			Type ctlType = ctl.GetType();
 			// Every Control has this protected property, so the lookup resolves for any derived
 			// type.
-			System.Reflection.PropertyInfo pi = dgvType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			System.Reflection.PropertyInfo pi = ctlType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			pi.SetValue(ctl, setting, null);
 		}
 

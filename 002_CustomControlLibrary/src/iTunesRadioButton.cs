@@ -38,7 +38,7 @@ namespace CustomControlLibrary
 		/// <summary>
 		/// True while the mouse is over the button; it picks the hover skin, not keyboard focus.
 		/// </summary>
-		private bool focus;
+		private bool mouseOver;
 
 		private Font selectedFont;
 		private Font unselectedFont;
@@ -142,7 +142,7 @@ namespace CustomControlLibrary
 				
 				f = selectedFont;
 			}
-			else if (focus)
+			else if (mouseOver)
 			{
 				foreGround = ForeColor;
 				shadowC = Color.DarkGray;
@@ -251,14 +251,14 @@ namespace CustomControlLibrary
 
 		protected override void OnMouseEnter(EventArgs ea)
 		{
-			focus = true;
+			mouseOver = true;
 			// Refresh repaints at once, so the hover skin changes as the pointer crosses the edge.
 			Refresh();		
 		}
 
 		protected override void OnMouseLeave(EventArgs ea)
 		{
-			focus = false;
+			mouseOver = false;
 			Refresh();		
 		}
 
