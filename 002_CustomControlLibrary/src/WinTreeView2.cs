@@ -247,11 +247,12 @@ namespace CustomControlLibrary
 				if (e.Node.Text.Trim().EndsWith(")") && !e.Node.Text.Trim().StartsWith("(") && e.Node.Text.Contains("(")) // 'Grantchester (8)
 				{
 					// Bracket number
-					int p1 = e.Node.Text.LastIndexOf(")");
-					// Example: "Grantchester (8)" gives p1 15, p2 13 and badge text "8". The label
-					// below cuts at p2 - 1, dropping the space, so it reads "Grantchester".
-					int p2 = e.Node.Text.LastIndexOf("(");
-					string number = e.Node.Text.Substring(p2 + 1, p1 - p2 - 1);
+					int closeParen = e.Node.Text.LastIndexOf(")");
+					// Example: "Grantchester (8)" gives closeParen 15, openParen 13 and badge text
+					// "8". The label below cuts at openParen - 1, dropping the space, so it reads
+					// "Grantchester".
+					int openParen = e.Node.Text.LastIndexOf("(");
+					string number = e.Node.Text.Substring(openParen + 1, closeParen - openParen - 1);
 					Font f = new Font("Arial",7F);
 					float lenT = DrawHelp.MeasureString(e.Graphics, number, f, true).Width;
 
@@ -296,7 +297,7 @@ namespace CustomControlLibrary
 						}
 					}
 					else
-						e.Graphics.DrawString(e.Node.Text.Substring(0, p2 - 1), this.Font, t, textLeft, top + 3);
+						e.Graphics.DrawString(e.Node.Text.Substring(0, openParen - 1), this.Font, t, textLeft, top + 3);
 
 				}
 				else

@@ -12,7 +12,7 @@ namespace CustomControlLibrary
 	/// </summary>
 	public class iTunesRadioGroup : System.Windows.Forms.FlowLayoutPanel
 	{
-		private bool ss;
+		private bool showSeparator;
 		private Image image;
 		private Image image2;
 		private Image image3;
@@ -55,7 +55,7 @@ namespace CustomControlLibrary
 						
 			// Only the paint reads this flag, and its setter does not invalidate, so changing it
 			// at run time shows at the next repaint.
-			if (ss)
+			if (showSeparator)
 			{
 				Imaging.DrawImage(graph,Image2,0,0);
 			}
@@ -75,12 +75,12 @@ namespace CustomControlLibrary
 		{
 			get
 			{
-				return ss;
+				return showSeparator;
 			}
 
 			set
 			{
-				ss = value;
+				showSeparator = value;
 			}
 		}
 
