@@ -128,7 +128,7 @@ namespace CustomControlLibrary
             /// <summary>
             /// Equals 0x0F, which sets all four corner flags.
             /// </summary>
-            All = 0x03 | 0x04 | 0x08
+            All = TopLeft | TopRight | BottomLeft | BottomRight
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace CustomControlLibrary
 			// 0..255 makes FromArgb throw.
 			if (htmlColour.StartsWith("rgb("))
 			{
-				string[] parts = htmlColour.Replace("rgb(","").Replace(")","").Split(new char[] { ',' });
+				string[] parts = htmlColour.Replace("rgb(","").Replace(")","").Split(',');
 
 				c = Color.FromArgb(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]));
 				return c;

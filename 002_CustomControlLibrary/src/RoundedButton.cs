@@ -133,7 +133,7 @@ namespace CustomControlLibrary
                 {
                     // Highlight covers the top half less one pixel, e.g. rows 0 to 9 for height
                     // 22.
-                    Rectangle clipRect = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, this.ClientRectangle.Width, (int)(this.ClientRectangle.Height / 2) - 1);
+                    Rectangle clipRect = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, this.ClientRectangle.Width, this.ClientRectangle.Height / 2 - 1);
                     // Fades from solid top colour to the same colour at alpha 100.
                     drawBrush = new LinearGradientBrush(clipRect, _topColor, Color.FromArgb(100, _topColor), 90);
                     Imaging3.FillRoundedRectangle(graphics, drawBrush, clipRect, _roundCornerRadius);
