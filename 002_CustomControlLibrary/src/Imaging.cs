@@ -489,8 +489,8 @@ namespace CustomControlLibrary
                 new float[]{0, 0, 0, 0, 0},
                 new float[]{0, 0, 0, 0, 0},
                 new float[]{0, 0, 0, 0.02f, 0},
-                new float[]{(float)shadowColour.R / (float)255, (float)shadowColour.G / (float)255, 
-                    (float)shadowColour.B / (float)255, 0, 1}});
+                new float[]{(float)shadowColour.R / 255, (float)shadowColour.G / 255, 
+                    (float)shadowColour.B / 255, 0, 1}});
             ImageAttributes IA = new ImageAttributes();
             IA.SetColorMatrix(CM);
              g2.DrawImage(original, new Rectangle(0, 0, maxWidth, maxHeight), 0, 0, maxWidth, maxHeight, GraphicsUnit.Pixel, IA);
@@ -932,7 +932,7 @@ namespace CustomControlLibrary
                     {
                         // The shadow brush keeps only 16 of 255 alpha. Density comes from stacking
                         // copies below.
-                        using (SolidBrush brBack = new SolidBrush(Color.FromArgb(16, (int)clrBack.R, (int)clrBack.G, (int)clrBack.B)))
+                        using (SolidBrush brBack = new SolidBrush(Color.FromArgb(16, clrBack.R, clrBack.G, clrBack.B)))
                         {
                             using (SolidBrush brFore = new SolidBrush(clrFore))
                             {
