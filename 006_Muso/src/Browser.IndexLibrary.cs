@@ -351,42 +351,42 @@ namespace Muso {
 				if (colInfo == null || useDefault) {
 					LogDebug.WriteLine("Reset DEFAULT Order:");
 					colInfo = new StringCollection();
-					int rtn = 0;
+					int displayIndex = 0;
 					StringCollection sc = colInfo;
 					string[] str = new string[] {						// has to be in the order of the datagridview's columns/headers
-		rtn++.ToString("00")+",27,False,Selected",				// 00
-		rtn++.ToString("00")+",30,False,DiskNumber",			// 01
-		rtn++.ToString("00")+",33,False,TotalDisks",			// 02	
-		rtn++.ToString("00")+",30,True,TrackNumber",			// 03
-		rtn++.ToString("00")+",29,False,TotalTracks",			// 04
-		rtn++.ToString("00")+",210,True,Title",					// 05
-		rtn++.ToString("00")+",120,False,GroupHeader",			// 06
-		rtn++.ToString("00")+",153,True,Album",					// 07
-		rtn++.ToString("00")+",100,True,AlbumArtist",			// 08
-		rtn++.ToString("00")+",100,True,Artist",				// 09
-		rtn++.ToString("00")+",75,False,CollateType",			// 10
-		rtn++.ToString("00")+",43,False,Compilation",			// 11
-		rtn++.ToString("00")+",100,True,Composer",				// 12
-		rtn++.ToString("00")+",100,False,Conductor",			// 13
-		rtn++.ToString("00")+",100,False,Band",					// 14
-		rtn++.ToString("00")+",70,False,Soloist",				// 15
-		rtn++.ToString("00")+",85,True,Rating",					// 16
-		rtn++.ToString("00")+",100,True,Genre",					// 17
-		rtn++.ToString("00")+",39,True,Year",					// 18
-		rtn++.ToString("00")+",74,True,Duration",				// 19
-		rtn++.ToString("00")+",254,False,FullPath",				// 20
-		rtn++.ToString("00")+",113,False,Updated",				// 21
-		rtn++.ToString("00")+",113,True,DateAdded",				// 22
-		rtn++.ToString("00")+",37,False,PlayCount",				// 23
-		rtn++.ToString("00")+",120,False,LastPlayed",			// 24
-		rtn++.ToString("00")+",77,False,Comment",				// 25
-		rtn++.ToString("00")+",50,False,Lyrics",				// 26
-		rtn++.ToString("00")+",50,False,Size",					// 27
-		rtn++.ToString("00")+",50,False,Label",					// 28
-		rtn++.ToString("00")+",50,False,Bonus",					// 29
-		rtn++.ToString("00")+",120,False,AlbumSubheader",		// 30
-		rtn++.ToString("00")+",120,False,DiskSubheader",		// 31
-		rtn++.ToString("00")+",80,True,Tags1"					// 32
+		displayIndex++.ToString("00")+",27,False,Selected",				// 00
+		displayIndex++.ToString("00")+",30,False,DiskNumber",			// 01
+		displayIndex++.ToString("00")+",33,False,TotalDisks",			// 02	
+		displayIndex++.ToString("00")+",30,True,TrackNumber",			// 03
+		displayIndex++.ToString("00")+",29,False,TotalTracks",			// 04
+		displayIndex++.ToString("00")+",210,True,Title",					// 05
+		displayIndex++.ToString("00")+",120,False,GroupHeader",			// 06
+		displayIndex++.ToString("00")+",153,True,Album",					// 07
+		displayIndex++.ToString("00")+",100,True,AlbumArtist",			// 08
+		displayIndex++.ToString("00")+",100,True,Artist",				// 09
+		displayIndex++.ToString("00")+",75,False,CollateType",			// 10
+		displayIndex++.ToString("00")+",43,False,Compilation",			// 11
+		displayIndex++.ToString("00")+",100,True,Composer",				// 12
+		displayIndex++.ToString("00")+",100,False,Conductor",			// 13
+		displayIndex++.ToString("00")+",100,False,Band",					// 14
+		displayIndex++.ToString("00")+",70,False,Soloist",				// 15
+		displayIndex++.ToString("00")+",85,True,Rating",					// 16
+		displayIndex++.ToString("00")+",100,True,Genre",					// 17
+		displayIndex++.ToString("00")+",39,True,Year",					// 18
+		displayIndex++.ToString("00")+",74,True,Duration",				// 19
+		displayIndex++.ToString("00")+",254,False,FullPath",				// 20
+		displayIndex++.ToString("00")+",113,False,Updated",				// 21
+		displayIndex++.ToString("00")+",113,True,DateAdded",				// 22
+		displayIndex++.ToString("00")+",37,False,PlayCount",				// 23
+		displayIndex++.ToString("00")+",120,False,LastPlayed",			// 24
+		displayIndex++.ToString("00")+",77,False,Comment",				// 25
+		displayIndex++.ToString("00")+",50,False,Lyrics",				// 26
+		displayIndex++.ToString("00")+",50,False,Size",					// 27
+		displayIndex++.ToString("00")+",50,False,Label",					// 28
+		displayIndex++.ToString("00")+",50,False,Bonus",					// 29
+		displayIndex++.ToString("00")+",120,False,AlbumSubheader",		// 30
+		displayIndex++.ToString("00")+",120,False,DiskSubheader",		// 31
+		displayIndex++.ToString("00")+",80,True,Tags1"					// 32
 					};
 					sc.AddRange(str);
 

@@ -20,7 +20,6 @@ using Microsoft.Web.WebView2.Core;
 using MP3db;
 using MySecurity;
 using Muso.Properties;
-using s = MP3db.MyMusic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using Track = MP3db.Track;
 #endregion
@@ -378,7 +377,7 @@ namespace Muso
             ShowStatus("Re-collating albums ...", true);
             // Unchecking a drive re-collates albums from the remaining drives before the view
             // reloads.
-            s.CollateAlbums(AlbumQualification, AlbumQualificationDuration, drives, excluded_filetypes);
+            MyMusic.CollateAlbums(AlbumQualification, AlbumQualificationDuration, drives, excluded_filetypes);
             ShowStatus("Re-collation complete", false);
             if (dbPanel.Visible)
             {
@@ -398,7 +397,7 @@ namespace Muso
             {
                 drives = new ArrayList();
                 this.drivesToolStripMenuItem.DropDownItems.Clear();
-                foreach (Track t in s._tracks.Values)
+                foreach (Track t in MyMusic._tracks.Values)
                 {
                     string d;
                     // UNC paths yield the server name, paths with a leading backslash yield the
@@ -436,13 +435,13 @@ namespace Muso
         #region Hilight Tracks
         public void SetTagOnAlbum(short tagno, string albumId, bool tagOn)
         {
-            if (s._albums.ContainsKey(albumId))
+            if (MyMusic._albums.ContainsKey(albumId))
             {
                 // Tags are set only when the album page is showing or a tag is highlighted.
                 // Otherwise the call does nothing.
                 if (this.secondBrowser.Visible || this.hiliteTag > -1)
                 {
-                    Album al = s._albums[albumId];
+                    Album al = MyMusic._albums[albumId];
                     foreach (Track t in al.Tracks())
                     {
                         t.SetTagNo(tagno, tagOn);
@@ -476,14 +475,14 @@ namespace Muso
             {
                 tagOn = true;
             }
-            if (s._tracks.ContainsKey(trackId))
+            if (MyMusic._tracks.ContainsKey(trackId))
             {
-                Track t = s._tracks[trackId];
+                Track t = MyMusic._tracks[trackId];
                 t.SetTagNo(tagno, tagOn);
 
                 if (setAll) // clear from other tracks
                 {
-                    Album al = s._albums[t.AlbumKey];
+                    Album al = MyMusic._albums[t.AlbumKey];
                     if (al != null)
                     {
                         foreach (Track t2 in al.UnsortedTracks)
@@ -515,7 +514,7 @@ namespace Muso
         /// </summary>
         private void CheckSave()
         {
-            if (s.MusicDatabaseChanged())
+            if (MyMusic.MusicDatabaseChanged())
             {
                 this.btnSave.Enabled = true;
                 this.btnRollback.Enabled = true;
@@ -590,7 +589,7 @@ namespace Muso
 
         private void bookmarkThisViewToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            BookmarkDB.BookmarkRow a = CurrentBookMark(s.bookmarkDatabase, true);
+            BookmarkDB.BookmarkRow a = CurrentBookMark(MyMusic.bookmarkDatabase, true);
             AddBookmark ab = new AddBookmark("Add Bookmark", a.Description);
             ab.TopMost = this.TopMost;
             ab.Location = new Point(this.Location.X + 170, this.Location.Y + 52);
@@ -600,8 +599,8 @@ namespace Muso
                 // The high order number places a new bookmark after existing ones.
                 a.orderNo = 9999;
                 addBookmark(a);
-                s.bookmarkDatabase.Bookmark.AddBookmarkRow(a);
-                s.SaveBookmarks();
+                MyMusic.bookmarkDatabase.Bookmark.AddBookmarkRow(a);
+                MyMusic.SaveBookmarks();
                 ShowWarning("Bookmark Saved");
             }
         }
@@ -635,11 +634,11 @@ namespace Muso
             r.p3Url = "";
             r.p4TrackId = 0;
             r.dateCreated = DateTime.Now;
-            r.modeM = s.ModeM;
-            r.modeR = s.ModeR;
-            r.modeC = s.ModeC;
-            r.modeJ = s.ModeJ;
-            r.modeA = s.ModeA;
+            r.modeM = MyMusic.ModeM;
+            r.modeR = MyMusic.ModeR;
+            r.modeC = MyMusic.ModeC;
+            r.modeJ = MyMusic.ModeJ;
+            r.modeA = MyMusic.ModeA;
 
             string description;
             if (includeFilter)
@@ -698,7 +697,7 @@ namespace Muso
                 r.p2Id = b2_id;
                 if (b2_type == b2pageType.albumPage && b2_id != "*")
                 {
-                    Album al = s._albums[b2_id];
+                    Album al = MyMusic._albums[b2_id];
                     if (al != null)
                     {
                         description = al.TitledArtists + " - " + al.Name + " (Album Page)";
@@ -754,7 +753,7 @@ namespace Muso
                 oldFilter = FilterText;
                 filter.Text = FilterText;
                 
-                if (!r.IsmodeMNull()) { s.ModeM = r.modeM; }
+                if (!r.IsmodeMNull()) { MyMusic.ModeM = r.modeM; }
                 if (!r.IsmodeRNull()) { oRockpop.Checked = r.modeR; }
                 if (!r.IsmodeCNull()) { oClassical.Checked = r.modeC; }
                 if (!r.IsmodeJNull()) { oJazz.Checked = r.modeJ; }
@@ -886,10 +885,10 @@ namespace Muso
             }
             else if (r.PageType == 4)
             {
-                if (s._tracks.ContainsKey(r.p4TrackId))
+                if (MyMusic._tracks.ContainsKey(r.p4TrackId))
                 {
                     showBrowser((int)BrowserPage.NowPlaying);
-                    Track t = s._tracks[r.p4TrackId];
+                    Track t = MyMusic._tracks[r.p4TrackId];
                     if (addToTrail)
                     {
                         GoTrack(t, false);
@@ -928,7 +927,7 @@ namespace Muso
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string srcVar = " (free)";
-            MessageBox.Show("fenlabex\n\nVersion " + s.Version + "\n\nBuild " + Assembly.GetExecutingAssembly().GetName().Version?.ToString() + "\n\n" + srcVar, "Help/About");
+            MessageBox.Show("fenlabex\n\nVersion " + MyMusic.Version + "\n\nBuild " + Assembly.GetExecutingAssembly().GetName().Version?.ToString() + "\n\n" + srcVar, "Help/About");
         }
         private void toolStripMenuItem5_Click(object sender, EventArgs e)
         {
@@ -939,7 +938,7 @@ namespace Muso
         {
             if (MessageBox.Show("This will clear your database of all tracks. Are you sure you want to do this?", "Clear Database", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
             {
-                s.ClearDatabase();
+                MyMusic.ClearDatabase();
                 doReload(true);
             }
             this.CheckSave();
@@ -1036,7 +1035,7 @@ namespace Muso
             // elsewhere.
             if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
             {
-                artists = s._albums[_currentAlbumID].TitledArtists;
+                artists = MyMusic._albums[_currentAlbumID].TitledArtists;
             }
             else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
             {
@@ -1062,9 +1061,9 @@ namespace Muso
             }
             if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
             {
-                var album1 = s._albums[_currentAlbumID];
-                artists = album1.TitledArtists;
-                classical = album1.IsClassical;
+                var album = MyMusic._albums[_currentAlbumID];
+                artists = album.TitledArtists;
+                classical = album.IsClassical;
             }
             else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
             {
@@ -1078,7 +1077,7 @@ namespace Muso
             if (!string.IsNullOrEmpty(artists))
             {
                 var expandedArtists = "";
-                foreach (string artist in s.AllItems(artists))
+                foreach (string artist in MyMusic.AllItems(artists))
                 {
                     LogDebug.WriteLine("+ sim artists than {0}", artist);
                     // Classical artists need a closer match (80 against 70), and at most 7 similar
@@ -1093,14 +1092,14 @@ namespace Muso
                     {
                         foreach (var o in sim.Values)
                         {
-                            string sa = s.ArtistKey(o.ToString());
-                            if (! s.ItemInItems(sa,expandedArtists))
+                            string sa = MyMusic.ArtistKey(o.ToString());
+                            if (! MyMusic.ItemInItems(sa,expandedArtists))
                             {
                                 // Only artists with music in the library are kept, so the playlist
                                 // never names artists it can't play.
-                                if (s._artistGroups.FindGroup(sa) != null)
+                                if (MyMusic._artistGroups.FindGroup(sa) != null)
                                 {
-                                    expandedArtists = expandedArtists + string.Format("{0}{1}", s.Delimiters[0], sa); // start with a delimiter so a name doesn't match part of a longer one
+                                    expandedArtists = expandedArtists + string.Format("{0}{1}", MyMusic.Delimiters[0], sa); // start with a delimiter so a name doesn't match part of a longer one
                                     LogDebug.WriteLine(".{0} added to expandedArtists", sa);
                                 }
                                 else

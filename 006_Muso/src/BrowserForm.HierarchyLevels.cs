@@ -37,13 +37,13 @@ namespace Muso
                 // process albums on this level
                 foreach (Album a in fullAlbums.Checked ? parentGroup.Albums : parentGroup.Albums.Merge(parentGroup.OtherAlbums))
                 {
-                    bool okay = false;
+                    bool filteredOut = false;
                     if (!string.IsNullOrEmpty(FilterText) || (tagsApplied != null) || ratingApplied > 0 || ratingZero)
                     {
                         if (!HTMLGenerator.AlbumFiltered(a, FilterText, tagsApplied, ratingApplied, ratingZero))
-                            okay = true;
+                            filteredOut = true;
                     }
-                    if (!okay)
+                    if (!filteredOut)
                     {
                         if (HTMLGenerator.ModeFiltered(a))
                         {

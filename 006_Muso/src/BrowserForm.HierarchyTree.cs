@@ -40,29 +40,29 @@ namespace Muso
 					// This is kept separately from startTime, which only feeds the duration
 					// written to the log.
 					this.processStarted = System.DateTime.Now;
-					foreach (Track ogf in MyMusic._tracks.Values)
+					foreach (Track track in MyMusic._tracks.Values)
 					{
 						if (expWorker.CancellationPending)
 						{
 							break;
 						}
 						oggCnt++;
-						string et;
-						string dt;
-						ogf.WriteTags(true, false, true, out et, out dt);
-						// A non-empty et means tags were written and counts as an update. dt is
+						string changes;
+						string error;
+						track.WriteTags(true, false, true, out changes, out error);
+						// Non-empty changes mean tags were written and count as an update. error is
 						// looked at only when nothing was written, so one track never counts as
 						// both.
-						if (et != "")
+						if (changes != "")
 						{
 							updC++;
-							expLog.WriteLine(string.Format("[{1}] {0}", HTMLGenerator.musoPath(ogf.FullPath), oggCnt));
-							expLog.Write(et);
-						}else if (dt != "")
+							expLog.WriteLine(string.Format("[{1}] {0}", HTMLGenerator.musoPath(track.FullPath), oggCnt));
+							expLog.Write(changes);
+						}else if (error != "")
             {
 							errC++;
-							expLog.WriteLine(string.Format("[{1}] {0}", HTMLGenerator.musoPath(ogf.FullPath), oggCnt));
-							expLog.WriteLine(string.Format(". ERROR {0}", dt));
+							expLog.WriteLine(string.Format("[{1}] {0}", HTMLGenerator.musoPath(track.FullPath), oggCnt));
+							expLog.WriteLine(string.Format(". ERROR {0}", error));
 						}
 						// Integer percent, e.g. 37 of 200 tracks gives 18. oggMax cannot be zero
 						// here, since an empty track table never enters the loop.

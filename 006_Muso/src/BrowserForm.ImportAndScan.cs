@@ -573,19 +573,19 @@ namespace Muso
                     if (newValue > 5)
                         newValue = 5;
                     //second click of same star toggles a half star
-                    int str;
+                    int newRating;
                     // Ratings are stored in half-star units from 0 to 10. A second click on the
                     // same star toggles its half star. Clicking star 3 when the value is 6 gives
                     // 5. Clicking star 3 again when the value is 5 gives 6. Any other click gives
                     // newValue * 2.
                     if (newValue > 0 && newValue * 2 == oldValue)
-                        str = oldValue - 1;
+                        newRating = oldValue - 1;
                     else if (newValue > 0 && newValue * 2 == oldValue + 1)
-                        str = oldValue + 1;
+                        newRating = oldValue + 1;
                     else
-                        str = newValue * 2;
+                        newRating = newValue * 2;
 
-                    dg.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = str;
+                    dg.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = newRating;
                 }
 
                 //collate

@@ -469,14 +469,14 @@ namespace Muso
 
                 // By default the stored rating filter is used; when the grid panel shows and its
                 // rating check is ticked, the grid rating replaces it and the extra flag is set.
-                int trateapply = ratingApplied;
-                bool trateZero = ratingZero;
+                int rating = ratingApplied;
+                bool unrated = ratingZero;
 
-                bool trateapply1 = false;
+                bool exactRating = false;
                 if (dbPanel.Visible && gridRatingCheck.Checked)
                 {
-                    trateapply = gridRating.Rating;
-                    trateapply1 = true;
+                    rating = gridRating.Rating;
+                    exactRating = true;
                 }
 
                 // magicNumber sets how many random picks are made; a pick that returns null is
@@ -491,7 +491,7 @@ namespace Muso
                         // group whose picks never match can.
                         do
                         {
-                            track = hgen.RandomHierGroupTrack(hierGroup, FilterText, tagsApplied, trateapply, trateZero);
+                            track = hgen.RandomHierGroupTrack(hierGroup, FilterText, tagsApplied, rating, unrated);
                             if (track == null)
                             {
                                 break;
@@ -501,7 +501,7 @@ namespace Muso
                     }
                     else
                     {
-                        track = hgen.RandomFilteredTrack(FilterText, tagsApplied, trateapply, trateZero, trateapply1);
+                        track = hgen.RandomFilteredTrack(FilterText, tagsApplied, rating, unrated, exactRating);
                     }
 
                     if (track != null)

@@ -419,10 +419,10 @@ namespace Muso
 		private void rollbackToSavepointToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
 		{
 			rollbackToSavepointToolStripMenuItem.DropDownItems.Clear();
-			ToolStripMenuItem ntr = new ToolStripMenuItem("Make new savepoint");
-			ntr.Image = Properties.Resources.add_16;
-			ntr.Click += ttt_Click;
-			rollbackToSavepointToolStripMenuItem.DropDownItems.Add(ntr);
+			ToolStripMenuItem newSavepointItem = new ToolStripMenuItem("Make new savepoint");
+			newSavepointItem.Image = Properties.Resources.add_16;
+			newSavepointItem.Click += newSavepoint_Click;
+			rollbackToSavepointToolStripMenuItem.DropDownItems.Add(newSavepointItem);
 
 			DirectoryInfo di = new DirectoryInfo(MyMusic.dataFolder);
 			FileInfo[] fi = di.GetFiles("Music Library.savepoint*");
@@ -438,18 +438,18 @@ namespace Muso
 
 				ToolStripMenuItem mi = new ToolStripMenuItem(dateString);
 				mi.Image = Properties.Resources.undo_16;
-				mi.Click += tii_Click;
+				mi.Click += rollbackToSavepoint_Click;
 				mi.Tag = sp;
 				rollbackToSavepointToolStripMenuItem.DropDownItems.Add(mi);
 			}
 		}
 
-		private void ttt_Click(object sender, EventArgs e)
+		private void newSavepoint_Click(object sender, EventArgs e)
 		{
 			MyMusic.SaveMusicDB(true, true, false, false,true);
 		}
 
-		private void tii_Click(object sender, EventArgs e)
+		private void rollbackToSavepoint_Click(object sender, EventArgs e)
 		{
 			DateTime dt = (DateTime)((ToolStripMenuItem)sender).Tag;
 			DialogResult dr;
@@ -557,12 +557,12 @@ namespace Muso
 					// New folders are moved into a per-month folder such as 2024_03, which is
 					// created if missing. The DirectoryInfo objects then point at the moved
 					// location for the import.
-					DirectoryInfo band = new DirectoryInfo(@"\\192.168.0.49\files\music\flac\" + DateTime.Now.ToString("yyyy_MM"));
-					if (!band.Exists) band.Create();
+					DirectoryInfo monthFolder = new DirectoryInfo(@"\\192.168.0.49\files\music\flac\" + DateTime.Now.ToString("yyyy_MM"));
+					if (!monthFolder.Exists) monthFolder.Create();
 					foreach (DirectoryInfo2 d in available)
 					{
-						ShowStatus("Moving " + d.DirectoryInfo.Name + " to " + band.Name + "...");
-						d.DirectoryInfo.MoveTo(Path.Combine(band.FullName, d.DirectoryInfo.Name));
+						ShowStatus("Moving " + d.DirectoryInfo.Name + " to " + monthFolder.Name + "...");
+						d.DirectoryInfo.MoveTo(Path.Combine(monthFolder.FullName, d.DirectoryInfo.Name));
 					}
 					ImportFS(false, 0, available, false);
 					ShowStatus("Importing " + available.Count.ToString() + " new folders ...");

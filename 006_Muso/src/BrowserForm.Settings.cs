@@ -752,8 +752,8 @@ namespace Muso
             if (secondBrowser.Visible && MyMusic._albums.ContainsKey(albumId))
             {
                 numTags = 0;
-                var albumRow = MyMusic._albums[albumId];
-                var tags = albumRow.GetTags();
+                var album = MyMusic._albums[albumId];
+                var tags = album.GetTags();
                 if (tags != null)
                 {
                     // Tags are a 48-entry flag array; the page numbers tags from 1, so index i
@@ -779,8 +779,8 @@ namespace Muso
         {
             if (npBrowser.Visible && MyMusic._tracks.ContainsKey(trackId))
             {
-                var trackRow = MyMusic._tracks[trackId];
-                var tags = trackRow.GetTags();
+                var track = MyMusic._tracks[trackId];
+                var tags = track.GetTags();
                 if (tags != null)
                 {
                     for (var i = 0; i < 48; i++)

@@ -245,7 +245,7 @@ namespace Muso
                 ShowStatus("Writing tags cancelled.", null);
                 return;
             }
-            string changedFolders1 = "";
+            string changedFolders = "";
             // Only a SlimServer player is told to rescan. Each distinct folder of the album's
             // tracks is sent once, and only while connected. The status message counts every
             // folder, even the ones not sent.
@@ -263,18 +263,18 @@ namespace Muso
                 }
                 foreach (string path in paths)
                 {
-                    string musopath1 = MP3db.HTMLGenerator.scPath(path);
+                    string serverPath = MP3db.HTMLGenerator.scPath(path);
                     if (mySS.IsConnected)
                     {
                         // escaped like every path the server is sent: a space would end the term
-                        string ss = string.Format("musicfolder 0 999 url:{0}", myFormatting.SQEncode(musopath1));
+                        string ss = string.Format("musicfolder 0 999 url:{0}", myFormatting.SQEncode(serverPath));
                         LogDebug.WriteLine(ss);
                         LogDebug.WriteLine(mySS.Send(ss));
                     }
                 }
-                changedFolders1 = $". Pushed {paths.Count} folder(s) to LMS.";
+                changedFolders = $". Pushed {paths.Count} folder(s) to LMS.";
             }
-            ShowStatus($"Written Tags: {changedCount} changed, {nochangeCount} not changed, {errCount} errors{changedFolders1}", null);
+            ShowStatus($"Written Tags: {changedCount} changed, {nochangeCount} not changed, {errCount} errors{changedFolders}", null);
             if (errCount > 0)
             {
                 MessageBox.Show(errs, errCount.ToString() + " Write Tag Errors:");
@@ -284,8 +284,8 @@ namespace Muso
         private void ew_ProgressChanged2(object sender, ProgressChangedEventArgs e)
         { // The progress percentage is a property of e 
             int[] userState = (int[])e.UserState;
-            string stats1 = $"{userState[0]} changed, {userState[1]} not changed, {userState[2]} errors";
-            this.processProgress(e.ProgressPercentage, stats1);
+            string stats = $"{userState[0]} changed, {userState[1]} not changed, {userState[2]} errors";
+            this.processProgress(e.ProgressPercentage, stats);
         }
 
         private void ew_DoWork2(object sender, DoWorkEventArgs e)
@@ -298,11 +298,11 @@ namespace Muso
                 // is still checked for them.
                 if (System.IO.File.Exists(HTMLGenerator.musoPath(track.FullPath)))
                 {
-                    string infoChanged1, errInfo;
-                    track.WriteTags(staticTags, dynamicTags, true, out infoChanged1, out errInfo);
+                    string infoChanged, errInfo;
+                    track.WriteTags(staticTags, dynamicTags, true, out infoChanged, out errInfo);
                     // A change takes priority: a track that reports both a change and error text
                     // counts as changed, and its error text is dropped.
-                    if (infoChanged1 != "")
+                    if (infoChanged != "")
                         changedCount += 1;
                     else if (errInfo != "")
                     {
@@ -353,9 +353,9 @@ namespace Muso
         {
             // get the player playlist
             LogDebug.WriteLine("refreshQPlaylist");
-            BackgroundWorker expWorker = new BackgroundWorker();
-            expWorker.DoWork += RpWorker_DoWork;
-            expWorker.RunWorkerAsync();
+            BackgroundWorker playlistWorker = new BackgroundWorker();
+            playlistWorker.DoWork += RpWorker_DoWork;
+            playlistWorker.RunWorkerAsync();
             LogDebug.WriteLine("refreshQPlaylist called async");
         }
 
@@ -385,25 +385,25 @@ namespace Muso
                 // playlist and adds nothing to the old entries.
                 this.PlaylistCleared();
                 queue.SuspendLayout();
-                foreach (string path0 in arr)
+                foreach (string encodedPath in arr)
                 {
-                    string path1 = myFormatting.SQDecode(path0).Replace("file://", "").Replace("/", "\\").Replace("%20", " ");
-                    if (path1.Substring(2, 1) == ":")
+                    string path = myFormatting.SQDecode(encodedPath).Replace("file://", "").Replace("/", "\\").Replace("%20", " ");
+                    if (path.Substring(2, 1) == ":")
                     {
-                        path1 = path1.Substring(1);
+                        path = path.Substring(1);
                     }
-                    Track track = Helper.GetTrackFromPath(path1);
+                    Track track = Helper.GetTrackFromPath(path);
                     if (track == null)
                     {
-                        LogDebug.WriteLine("% Player_PlaylistUpdated, cant find {0}", path1);
+                        LogDebug.WriteLine("% Player_PlaylistUpdated, cant find {0}", path);
                         // A path not found in the library still gets a queue entry, using its last
                         // path segment as the title.
-                        var title1 = path1.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries).Last();
-                        queue.Items.Add(title1);
+                        var title = path.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries).Last();
+                        queue.Items.Add(title);
                     }
                     else
                     {
-                        LogDebug.WriteLine("% Player_PlaylistUpdated, invoke AddToQueue", path1);
+                        LogDebug.WriteLine("% Player_PlaylistUpdated, invoke AddToQueue", path);
                         this.AddToQueue(track, "", -1);
                     }
                 }
@@ -456,21 +456,21 @@ namespace Muso
             {
                 if (dataGridViewRow.DataBoundItem is DataRowView)
                 {
-                    MusicDB.TrackRow trackRow1 = (MusicDB.TrackRow)((DataRowView)(dataGridViewRow.DataBoundItem)).Row;
-                    if (System.IO.File.Exists(HTMLGenerator.musoPath(trackRow1.FullPath)))
+                    MusicDB.TrackRow trackRow = (MusicDB.TrackRow)((DataRowView)(dataGridViewRow.DataBoundItem)).Row;
+                    if (System.IO.File.Exists(HTMLGenerator.musoPath(trackRow.FullPath)))
                     {
                         // A grid row whose track id is missing from the loaded tracks counts as an
                         // error. A row whose file does not exist is skipped without being counted.
-                        Track track1 = MyMusic._tracks.ContainsKey(trackRow1.TrackID) ? MyMusic._tracks[trackRow1.TrackID] : null;
-                        if (track1 != null)
+                        Track track = MyMusic._tracks.ContainsKey(trackRow.TrackID) ? MyMusic._tracks[trackRow.TrackID] : null;
+                        if (track != null)
                         {
 
-                            string infoChanged1, errInfo;
+                            string infoChanged, errInfo;
                             // The third argument follows staticTags here, while the album-wide
                             // write always passes true.
-                            track1.WriteTags(staticTags, dynamicTags, staticTags, out infoChanged1, out errInfo);
+                            track.WriteTags(staticTags, dynamicTags, staticTags, out infoChanged, out errInfo);
 
-                            if (infoChanged1 != "")
+                            if (infoChanged != "")
                             {
                                 numChanged++;
                             }
@@ -487,7 +487,7 @@ namespace Muso
                         else
                         {
                             numErrors++;
-                            errs += "Track id " + trackRow1.TrackID.ToString() + " not found for " + trackRow1.FullPath + "\n";
+                            errs += "Track id " + trackRow.TrackID.ToString() + " not found for " + trackRow.FullPath + "\n";
                         }
                     }
 

@@ -105,7 +105,7 @@ namespace Muso
                 }
             }
 
-            String albumID = "";
+            String pageArtists = "";
 
             // Artwork is never fetched while the screensaver is showing, or when artwork
             // backgrounds are turned off.
@@ -120,31 +120,31 @@ namespace Muso
                     // browser 4 uses the current track.
                     if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
                     {
-                        albumID = MyMusic._albums[_currentAlbumID].TitledArtists;
+                        pageArtists = MyMusic._albums[_currentAlbumID].TitledArtists;
                         e1.trackId = -1;
                         e1.albumId = _currentAlbumID;
                     }
                     else if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.artistPage)
                     {
-                        albumID = _curPage.p2Id;
+                        pageArtists = _curPage.p2Id;
                     }
                     else if (_curBrowser == 4)
                     {
-                        albumID = _currentTrack.PrimaryAttribute;
+                        pageArtists = _currentTrack.PrimaryAttribute;
                         // If the track has no primary attribute, the secondary attribute is used
                         // instead.
-                        if (String.IsNullOrEmpty(albumID)) albumID = _currentTrack.SecondaryAttribute;
+                        if (String.IsNullOrEmpty(pageArtists)) pageArtists = _currentTrack.SecondaryAttribute;
                         e1.trackId = _currentTrack.TrackDatabaseID;
                         e1.albumId = _currentAlbumID;
                     }
-                    // Other pages leave albumID empty, so nothing is fetched for them.
-                    if (!String.IsNullOrEmpty(albumID))
+                    // Other pages leave pageArtists empty, so nothing is fetched for them.
+                    if (!String.IsNullOrEmpty(pageArtists))
                     {
                         string albumArtist = "";
                         // When the value holds several artists, one is picked at random on each
                         // tick. This rotates the backgrounds across the whole group. A single
                         // artist is used as it stands.
-                        var artists = MyMusic.AllItems(albumID, false);
+                        var artists = MyMusic.AllItems(pageArtists, false);
                         if (artists.Length > 1)
                         {
                             // A new Random is seeded from the clock on every tick.
@@ -153,7 +153,7 @@ namespace Muso
                         }
                         else
                         {
-                            albumArtist = albumID;
+                            albumArtist = pageArtists;
                         }
                         String pUrl = MP3db.AlbumDataManager.GetRandomLastFMArtistPhotoUrl(albumArtist);
                         
@@ -286,9 +286,9 @@ namespace Muso
 
                         // The three category names come from columns 0 to 2 of the first
                         // TagCategory row. They label tags 1-16, 17-32 and 33 upward.
-                        String tcg = MyMusic.TagDatabase.TagCategory.Rows[0][0].ToString();
-                        String acg = MyMusic.TagDatabase.TagCategory.Rows[0][1].ToString();
-                        String gcg = MyMusic.TagDatabase.TagCategory.Rows[0][2].ToString();
+                        String category1Name = MyMusic.TagDatabase.TagCategory.Rows[0][0].ToString();
+                        String category2Name = MyMusic.TagDatabase.TagCategory.Rows[0][1].ToString();
+                        String category3Name = MyMusic.TagDatabase.TagCategory.Rows[0][2].ToString();
 
                         int currC = 0;
                         int colcount = 0;
@@ -326,11 +326,11 @@ namespace Muso
                                             if (trowno == currC)
                                                 tlabel.Text = "";
                                             else if (trowno == 1)
-                                                tlabel.Text = tcg;
+                                                tlabel.Text = category1Name;
                                             else if (trowno == 2)
-                                                tlabel.Text = acg;
+                                                tlabel.Text = category2Name;
                                             else
-                                                tlabel.Text = gcg;
+                                                tlabel.Text = category3Name;
 
                                             tlabel.Width = LogicalToDeviceUnits(68);
                                             tlabel.Height = LogicalToDeviceUnits(20);

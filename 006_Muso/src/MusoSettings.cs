@@ -239,21 +239,21 @@ namespace Muso
                 gridProps.Columns.Add("owvc", Type.GetType("System.String"));
 
                 // Copy tables: if these are not copied, then wait handle and cross thread exceptions
-                var twz = Properties.Settings.Default.mru.Bookmark.Copy();
-                var twy = Properties.Settings.Default.EquivalencePaths==null? new Equivalences().Equivalence.Copy() : Properties.Settings.Default.EquivalencePaths.Equivalence.Copy();
-                var twx = Properties.Settings.Default.HQEquivalencePaths == null ? new Equivalences().Equivalence.Copy() : Properties.Settings.Default.HQEquivalencePaths.Equivalence.Copy();
+                var mruBookmarks = Properties.Settings.Default.mru.Bookmark.Copy();
+                var equivalences = Properties.Settings.Default.EquivalencePaths==null? new Equivalences().Equivalence.Copy() : Properties.Settings.Default.EquivalencePaths.Equivalence.Copy();
+                var hqEquivalences = Properties.Settings.Default.HQEquivalencePaths == null ? new Equivalences().Equivalence.Copy() : Properties.Settings.Default.HQEquivalencePaths.Equivalence.Copy();
 
                 // The renamed table keeps the two equivalence tables apart in the file, and
                 // ReadSettings looks for it under this name.
-                twx.TableName = @"HQEquivalences";
+                hqEquivalences.TableName = @"HQEquivalences";
 
                 // Convert primitive types
-                foreach (SettingsProperty drRow in set.Properties)
+                foreach (SettingsProperty property in set.Properties)
                 {
                     try
                     {
                         // Instead handled separately, see below
-                        if (drRow.Name == "DataGridViewFormColumns")
+                        if (property.Name == "DataGridViewFormColumns")
                         {
                             foreach (var sCol in Properties.Settings.Default.DataGridViewFormColumns)
                             {
@@ -262,44 +262,44 @@ namespace Muso
                             iCount++;
                         }
                         // Instead handled separately, see below
-                        else if (drRow.Name == "EquivalencePaths" || drRow.Name == "mru")
+                        else if (property.Name == "EquivalencePaths" || property.Name == "mru")
                         {
                         }
                             //---- General
-                        else if (drRow.PropertyType.Name == "Point")
+                        else if (property.PropertyType.Name == "Point")
                         {
-                            var pt = (Point) set[drRow.Name];
+                            var pt = (Point) set[property.Name];
                             // Written as "X,Y", e.g. "120,45", which ReadSettings splits on the
                             // comma.
-                            props.Rows.Add(drRow.Name, pt.X + "," + pt.Y);
+                            props.Rows.Add(property.Name, pt.X + "," + pt.Y);
                             iCount++;
                         }
-                        else if (drRow.PropertyType.Name == "Size")
+                        else if (property.PropertyType.Name == "Size")
                         {
-                            var sz = (Size) set[drRow.Name];
-                            props.Rows.Add(drRow.Name, sz.Width + "," + sz.Height);
+                            var sz = (Size) set[property.Name];
+                            props.Rows.Add(property.Name, sz.Width + "," + sz.Height);
                             iCount++;
                         }
                         else
                         {
                             // A null value is stored as an empty string.
-                            props.Rows.Add(drRow.Name, set[drRow.Name] == null ? "" : set[drRow.Name].ToString());
+                            props.Rows.Add(property.Name, set[property.Name] == null ? "" : set[property.Name].ToString());
                             iCount++;
                         }
                     }
                     catch (Exception ex)
                     {
-                        LogDebug.WriteLine("/// . {0} write exception: {1}", drRow.Name, ex.Message);
+                        LogDebug.WriteLine("/// . {0} write exception: {1}", property.Name, ex.Message);
                     }
                 }
 
-                var ds = new DataSet("MusoSettings") {Tables = {props, gridProps, twz}};
+                var ds = new DataSet("MusoSettings") {Tables = {props, gridProps, mruBookmarks}};
                 // These three increments count the bookmark and equivalence tables, not single
                 // settings.
                 iCount++;
-                ds.Tables.Add(twy);
+                ds.Tables.Add(equivalences);
                 iCount++;
-                ds.Tables.Add(twx);
+                ds.Tables.Add(hqEquivalences);
                 iCount++;
                 // The whole file is overwritten, and any failure leaves it for the catch below to
                 // log.

@@ -103,8 +103,8 @@ namespace Muso
             // user's My Music folder.
             if (string.IsNullOrEmpty(xmlPath.Text))
             {
-                string pix = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
-                xmlPath.Text = pix + @"\iTunes\iTunes Music Library.xml";
+                string musicFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
+                xmlPath.Text = musicFolder + @"\iTunes\iTunes Music Library.xml";
             }
 
             dbPath.Text = Properties.Settings.Default.DbPath;
