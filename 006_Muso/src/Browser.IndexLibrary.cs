@@ -352,7 +352,6 @@ namespace Muso {
 					LogDebug.WriteLine("Reset DEFAULT Order:");
 					colInfo = new StringCollection();
 					int displayIndex = 0;
-					StringCollection sc = colInfo;
 					string[] str = new string[] {						// has to be in the order of the datagridview's columns/headers
 		displayIndex++.ToString("00")+",27,False,Selected",				// 00
 		displayIndex++.ToString("00")+",30,False,DiskNumber",			// 01
@@ -388,7 +387,7 @@ namespace Muso {
 		displayIndex++.ToString("00")+",120,False,DiskSubheader",		// 31
 		displayIndex++.ToString("00")+",80,True,Tags1"					// 32
 					};
-					sc.AddRange(str);
+					colInfo.AddRange(str);
 
 					Properties.Settings.Default.DataGridViewFormColumns = colInfo;
 					Properties.Settings.Default.Save();

@@ -626,8 +626,7 @@ namespace Muso
             
             if (Muso.Properties.Settings.Default.classicalSpecialized || Muso.Properties.Settings.Default.jazzCategory || Muso.Properties.Settings.Default.audiobookCategory)
             {
-                string s = RetrieveTheme();
-                themeCombo.Text = s;
+                themeCombo.Text = RetrieveTheme();
             }
             if (MyMusic.preFilterMode)
                 reCollate();

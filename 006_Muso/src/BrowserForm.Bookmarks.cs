@@ -220,8 +220,7 @@ namespace Muso
                                             // bracket as the track number, e.g. "03. Intro" gives
                                             // "03." and track 3. Any parse failure is swallowed by
                                             // the empty catch below.
-                                            short trNo = short.Parse(pfx.TrimEnd('.'));
-                                            tr.TrackNumber = trNo;
+                                            tr.TrackNumber = short.Parse(pfx.TrimEnd('.'));
                                             // Only the first six characters are searched for the
                                             // prefix, so "03. Intro" becomes "Intro" while a later
                                             // "03" in the title stays. A title shorter than six

@@ -195,7 +195,7 @@ namespace Muso
                         {
                             // Same wrap-around as the queue case, applied to the album's track
                             // order. Index 0 steps to t[t.Length - 1].
-                            Track at = i == 0 ? (Track)t[t.Length - 1] : (Track)t[i - 1];
+                            Track at = i == 0 ? t[t.Length - 1] : t[i - 1];
                             showTrack(at, playingTrack != null && at.TrackDatabaseID == playingTrack.TrackDatabaseID, trackSource);
                             return;
                         }
@@ -232,7 +232,7 @@ namespace Muso
                     {
                         if (_currentTrack.TrackDatabaseID == tt.TrackDatabaseID)
                         {
-                            Track at = i < t.Length - 1 ? (Track)t[i + 1] : (Track)t[0];
+                            Track at = i < t.Length - 1 ? t[i + 1] : t[0];
                             showTrack(at, playingTrack != null && at.TrackDatabaseID == playingTrack.TrackDatabaseID, trackSource);
                             return;
                         }
@@ -294,7 +294,6 @@ namespace Muso
                 tracks.Text = MyMusic._tracks.Count.ToString("###,###,##0");
                 albums.Text = MyMusic._allAlbums.FullAlbumCount().ToString("###,###,##0");
                 artists.Text = MyMusic._artistGroups.Count.ToString("###,###,##0");
-                int aaks = MyMusic._artistAlbumKeys.Count;
                 CustomFunctions.LogDebug.WriteLine("TOTAL TRACKS IN DB: " + MyMusic._tracks.Count.ToString());
                 bookmarkThisViewToolStripMenuItem.Enabled = num > 0;
             }

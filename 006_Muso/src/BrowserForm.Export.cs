@@ -785,9 +785,9 @@ namespace Muso
 			if (chs[0] > 50 && chs[1] > 100
 				&& processStarted != DateTime.MinValue)
 			{
-				TimeSpan elapesed = DateTime.Now.Subtract(processStarted);
-				//convert in 64 bit to avoid overflow
-				TimeSpan expected = TimeSpan.FromTicks(((Int64)elapesed.Ticks * (chs[1] - chs[0])) / chs[0]);
+				TimeSpan elapsed = DateTime.Now.Subtract(processStarted);
+				//computed in 64 bit to avoid overflow
+				TimeSpan expected = TimeSpan.FromTicks((elapsed.Ticks * (chs[1] - chs[0])) / chs[0]);
 				// TimeSpan.Hours is only the hours component, not the total, so a run of a day or
 				// more shows without its days.
 				if (expected.Hours > 0)

@@ -710,8 +710,6 @@ namespace Muso
 				}
 
 
-				TreeView t = winTreeView1;
-
 				foreach (Group g in _hGroups)
 				{
 					// Groups left empty by the filters are not shown.
@@ -740,7 +738,7 @@ namespace Muso
 							n.Name = g.GroupTitle;
 							n.ToolTipText = n.Name;
 						}
-						t.Nodes.Add(n);
+						winTreeView1.Nodes.Add(n);
 						// The placeholder child makes the node expandable. _addHTMLChildNode skips
 						// nodes with this text.
 						TreeNode dummyNode = new TreeNode("...");

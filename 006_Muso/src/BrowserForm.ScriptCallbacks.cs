@@ -319,8 +319,7 @@ namespace Muso
             lastExpandWidth = mainBrowser.Width;
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             expandedGroups.Add(grpId);
-            string content = hgen.ExpandGroup(GroupBy, grpId, FilterText);
-            return content;
+            return hgen.ExpandGroup(GroupBy, grpId, FilterText);
         }
         public void CollapseGroup(int grpId)
         {
@@ -801,7 +800,7 @@ namespace Muso
                 BackgroundWorker bw = new BackgroundWorker();
                 bw.DoWork += new DoWorkEventHandler(ur_DoWork);
                 bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
-                bw.RunWorkerAsync((object)t);
+                bw.RunWorkerAsync(t);
             }
         }
 

@@ -173,7 +173,7 @@ namespace Muso
             Properties.Settings.Default.BrowserFormState = (int) WindowState;
             // When maximized or minimized, RestoreBounds supplies the normal-window bounds, so the
             // next start restores a sensible size instead of the maximized one.
-            if ((int) WindowState == (int) FormWindowState.Normal)
+            if (WindowState == FormWindowState.Normal)
             {
                 Properties.Settings.Default.BrowserFormLocation = Location;
                 Properties.Settings.Default.BrowserFormSize = Size;

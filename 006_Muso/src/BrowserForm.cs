@@ -670,7 +670,7 @@ namespace Muso
 		private void goHome()
 		{
 			// An empty track table always shows the welcome page, whatever the setting.
-			if (Muso.Properties.Settings.Default.homeWelcome || ((DataTable)MyMusic.MusicDatabase.Track).Rows.Count == 0)
+			if (Muso.Properties.Settings.Default.homeWelcome || MyMusic.MusicDatabase.Track.Rows.Count == 0)
 			{
 				LogDebug.WriteLine("Navigate to Welcome Page ");
 				welcomePage.Navigate(new Uri(Path.Combine(MP3db.HTMLGenerator.htmlFolder, "welcome.html")));

@@ -120,14 +120,12 @@ namespace Muso
                             else if (sp.PropertyType.Name == "Point")
                             {
                                 var parts = val.Split(',');
-                                var pt = new Point(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]));
-                                s[property] = pt;
+                                s[property] = new Point(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]));
                             }
                             else if (sp.PropertyType.Name == "Size")
                             {
                                 var parts = val.Split(',');
-                                var sz = new Size(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]));
-                                s[property] = sz;
+                                s[property] = new Size(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]));
                             }
                             else if (sp.PropertyType.Name == "Decimal")
                             {

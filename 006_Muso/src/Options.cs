@@ -390,8 +390,7 @@ namespace Muso
                     }
                     else
                     {
-                        Image d = (Image)Properties.Resources.ResourceManager.GetObject("tag" + dr.TagNo);
-                        check.Image = d;
+                        check.Image = (Image)Properties.Resources.ResourceManager.GetObject("tag" + dr.TagNo);
 
                     }
                 }
