@@ -90,7 +90,7 @@ namespace Muso
             ffmpeg_path.Text = Properties.Settings.Default.ffmpeg_path;
             hqBuffer.Text = Properties.Settings.Default.HQBuffer;
             // The HQ player panel is shown only while its checkbox is ticked. This reads
-            // cbHqp.Checked after it has been loaded, so it must stay below line 83.
+            // cbHqp.Checked after it has been loaded, so it must stay below that assignment.
             hqplayer.Visible = cbHqp.Checked;
             defaultBuffer.Text = Properties.Settings.Default.DefaultBuffer;
             hqConfig.Checked = Properties.Settings.Default.HQConfig;
@@ -236,7 +236,7 @@ namespace Muso
             plGrid.CellClick += new DataGridViewCellEventHandler(eq_CellClick);
 
             // Adds the 24 whole hours of the first day, from 00:00 to 23:00. The saved
-            // DailyLMSTime is selected at line 247 only if it equals one of these DateTime values
+            // DailyLMSTime is selected further down only if it equals one of these DateTime values
             // exactly; otherwise nothing is selected.
             for(DateTime t = DateTime.MinValue; t < DateTime.MinValue.AddDays(1); t = t.AddHours(1))
             {
