@@ -600,7 +600,7 @@ namespace MP3db
 
                         if (!String.IsNullOrEmpty(thumb) && !String.IsNullOrEmpty(medium))
                         {
-                            ii = GetImageFromURL(medium);
+                            ii = Imaging.GetImageFromURL(medium);
                             LogDebug.WriteLine("* cached images & urls from last.FM: " + thumb + " & " + medium);
                             imageURL = medium;
                             imageThumbURL = thumb;
@@ -1599,16 +1599,6 @@ namespace MP3db
             catch { return x; }
         }
 
-        private static Image GetImageFromURL(string url)
-        {
-            WebClient wClient = new WebClient();
-            Stream sm = wClient.OpenRead(url);
-            Bitmap loaded = new Bitmap(sm);
-            Bitmap bm = new Bitmap(loaded);
-            loaded.Dispose();
-            sm.Close();
-            return bm;
-        }
         #endregion
 
         #region helper functions for helper functions ??

@@ -871,7 +871,7 @@ namespace Muso
                                 fn = fn.Replace("%2520", "%20").Replace("%2F", "/");
                                 LogDebug.WriteLine(". {0}", fn);
                             }
-                            img = GetImageFromURL(fn);
+                            img = CustomControlLibrary.Imaging.GetImageFromURL(fn);
                         }
                         if (img != null)
                         {
@@ -970,17 +970,6 @@ namespace Muso
                 Cursor.Current = Cursors.Default;
                 LogDebug.WriteLine("Exception moving file: {0}", exc.Message);
             }
-        }
-        private static Image GetImageFromURL(string url)
-        {
-            WebClient wc = new WebClient();
-            // The stream is not closed if Bitmap throws; the exception goes to the caller's catch.
-            Stream image = wc.OpenRead(url);
-            Bitmap loaded = new Bitmap(image);
-            Bitmap bitmap = new Bitmap(loaded);
-            loaded.Dispose();
-            image.Close();
-            return bitmap;
         }
         #endregion
 
