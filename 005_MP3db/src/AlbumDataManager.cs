@@ -355,10 +355,7 @@ namespace MP3db
                     {
                         int pc = 0;
                         string name = de.Value.ToString();
-                        if (int.TryParse(de.Key.ToString().Substring(0, 3), out pc))
-                        {
-                            name = de.Value.ToString();
-                        }
+                        int.TryParse(de.Key.ToString().Substring(0, 3), out pc);
                         ReferenceDB.SimilarArtistRow srow = MyMusic.FindSimilarArtist(artistKey, name);
                         if (srow == null)
                         {
