@@ -560,9 +560,8 @@ namespace Muso
                     //user has clicked on stars
                     DataGridView dg = (DataGridView)sender;
                     int oldValue = int.Parse(dg.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString());
-                    // Each star is taken as 15 pixels wide. The shown constant is added to the
-                    // click X before dividing, so the boundary between two stars falls on the left
-                    // star.
+                    // Each star is taken as 15 pixels wide. 12 is added to the click X before
+                    // dividing, so the boundary between two stars falls on the left star.
                     int newValue = (e.X + 12) / 15;
                     //setting between stars goes to the left star
                     if (e.X < 8)

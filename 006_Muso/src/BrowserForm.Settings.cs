@@ -325,7 +325,7 @@ namespace Muso
             defaultPlayer = Properties.Settings.Default.playerDefault;
             DefaultPlayer.bpath = Properties.Settings.Default.DefaultBuffer;
             itunesXmlPath = Properties.Settings.Default.xmlPath;
-            // Animation speed: with effects on, navPanel uses the constant; otherwise 200.
+            // Animation speed: with effects on, navPanel uses 50; otherwise 200.
             if (Properties.Settings.Default.AnimationEffects)
                 navPanel.Speed = 50;
             else
