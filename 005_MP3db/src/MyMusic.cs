@@ -260,7 +260,8 @@ namespace MP3db
             if (ShowSplash)
             {
                 LogDebug.WriteLine("initdb background");
-                Thread thr = new Thread(() => { initDb(albumQualification, albumQualificationDuration, privateDB, switchOffer, "", _drives, _filetypes); });
+                Exception initError = null;
+                Thread thr = new Thread(() => { try { initDb(albumQualification, albumQualificationDuration, privateDB, switchOffer, "", _drives, _filetypes); } catch (Exception ex) { initError = ex; } });
                 LogDebug.WriteLine("wait for initDB");
                 thr.Start();
                 // now wait until the thread has finished or abandoned
@@ -278,6 +279,8 @@ namespace MP3db
                     // still change after this return.
                     LogDebug.WriteLine("initDb ABORTED"); return;
                 }
+                // A failure on the worker is thrown again here, as the foreground load throws it.
+                if (initError != null) throw initError;
                 LogDebug.WriteLine("initdb done");
                 return;
             }
@@ -409,6 +412,10 @@ namespace MP3db
                                 musicDatabase.ReadXml(xmlLocation);
                                 LogDebug.WriteLine("Done fallback read xml");
                             }
+                            else
+                            {
+                                throw;
+                            }
                         }
 
                     }
@@ -456,8 +463,8 @@ namespace MP3db
                         }
                         else
                         {
-                            // This exception leaves initDb, and on the splash path it ends the
-                            // worker thread.
+                            // This exception leaves initDb, and on the splash path InitDb throws
+                            // it again on the calling thread.
                             throw new Exception("Could not locate or read music database file");
                         }
                     }
@@ -970,14 +977,14 @@ namespace MP3db
                             OK = false;
                 }
                     // A track is dropped only if it fails every active mode. An inactive mode
-                    // counts as false, so if any mode is off, nothing is dropped here.
+                    // counts as failed.
                     if (OK && preFilterMode && !ModeM)
                     {
                         // edge case when this row has been added via dataview
-                        bool nonClassical = ModeC && !IsClassicalGenre(r.Genre);
-                        bool nonPopRock = ModeR && !IsRockPopGenre(r.Genre);
-                        bool nonJazz = ModeJ && !IsJazzGenre(r.Genre);
-                        bool nonAudiobook = ModeA && !IsAudiobookGenre(r.Genre);
+                        bool nonClassical = !ModeC || !IsClassicalGenre(r.Genre);
+                        bool nonPopRock = !ModeR || !IsRockPopGenre(r.Genre);
+                        bool nonJazz = !ModeJ || !IsJazzGenre(r.Genre);
+                        bool nonAudiobook = !ModeA || !IsAudiobookGenre(r.Genre);
                         if (nonClassical && nonPopRock && nonJazz && nonAudiobook)
                         {
                             OK = false;
@@ -1877,7 +1884,7 @@ namespace MP3db
                                     row["Lyrics", DataRowVersion.Original].ToString() != row["Lyrics", DataRowVersion.Current].ToString() ||
                                     row["Soloist", DataRowVersion.Original].ToString() != row["Soloist", DataRowVersion.Current].ToString() ||
                                     row["TotalTracks", DataRowVersion.Original].ToString() != row["TotalTracks", DataRowVersion.Current].ToString() ||
-                                    row["Title", DataRowVersion.Original].ToString() != row["Title", DataRowVersion.Current].ToString() ||
+                                    row["Album", DataRowVersion.Original].ToString() != row["Album", DataRowVersion.Current].ToString() ||
                                     row["TrackNumber", DataRowVersion.Original].ToString() != row["TrackNumber", DataRowVersion.Current].ToString()
                                 )
                                 {
@@ -2569,9 +2576,8 @@ namespace MP3db
                                 newrow.Title = SongTitle;
                             }
                         }
-                        // Comments must not be null here; Replace would throw and the update would
-                        // count as failed.
-                        if ((newrow.IsCommentNull() ? "" : newrow.Comment) != Comments.Replace("\0", "").Trim())
+                        // A null comment leaves the stored one, as a new track gets none.
+                        if (Comments != null && (newrow.IsCommentNull() ? "" : newrow.Comment) != Comments.Replace("\0", "").Trim())
                         {
                             if (updateType == 2 || newrow.IsCommentNull() || newrow.Comment == "" || (!string.IsNullOrEmpty(Comments) && ia != null && ia.FieldMapped("Comment")))
                             {
@@ -2867,9 +2873,9 @@ namespace MP3db
                         }
                         if (DateAdded != null && DateAdded != DateTime.MinValue)
                         {
-                            // The date added is set only when the row has none; forceDateAdded
-                            // does not change that.
-                            if (((forceDateAdded && newrow.IsDateAddedNull()) || newrow.IsDateAddedNull()))
+                            // The date added is set when the row has none, or always with
+                            // forceDateAdded.
+                            if (forceDateAdded || newrow.IsDateAddedNull())
                             {
                                 sChanges = sChanges + " added=" + DateAdded.ToString();
                                 newrow.DateAdded = DateAdded.Value;

@@ -222,11 +222,19 @@ namespace Muso.Tests
                     Click(f, "oClassical");
                     Click(f, "oJazz");
                     Assert.Contains("First Light", Page());
+
+                    // pre-filtering, one mode leaves only its own tracks to form albums
+                    MyMusic.preFilterMode = true;
+                    Click(f, "oClassical");
+                    Assert.Equal(new[] { "Bach Suites", "Mozart Symphonies" }, MyMusic._allAlbums.Cast<Album>().Select(a => a.Name).OrderBy(n => n));
+                    Click(f, "oClassical");
+                    Assert.Equal(12, MyMusic._allAlbums.Count);
                 }));
             }
             finally
             {
                 MyMusic.AllowMultipleModes = multiple;
+                MyMusic.preFilterMode = false;
             }
         }
 

@@ -105,11 +105,12 @@ namespace Muso.Tests
             w.Save();
             File.SetLastWriteTime(one, DateTime.Now.AddMinutes(1));
             Assert.True(MP3Scanner.ScanFolders(new List<DirectoryInfo2> { new DirectoryInfo2(new DirectoryInfo(folder), true) },
-                false, false, ".mp3", false, true, false, 0, new ImportActions()));
+                false, false, ".mp3", false, true, true, 0, new ImportActions()));
             TestLibrary.WaitFor(() => !MP3Scanner.ScanWorker.IsBusy);
             Assert.Equal(1, MyMusic.SongsScanned);
             Assert.Equal(1, MyMusic.SongsUpdated);
             Assert.Equal("New", Row(one).Title);
+            Assert.Equal(File.GetLastWriteTime(one), Row(one).DateAdded);   // the file's date kept as the date added
         }
 
         [Fact]

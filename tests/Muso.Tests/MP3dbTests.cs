@@ -118,6 +118,19 @@ namespace Muso.Tests
             Assert.Contains("Second Wind", html);
             Assert.Contains("Beta Singer", html);
             Assert.DoesNotContain("First Light", html);
+
+            // a .db that cannot be read, with no .xml beside it, gives way to the last backup
+            File.WriteAllText(DataFile("Music Library.db"), "not a database");
+            File.Delete(DataFile("Music Library.xml"));
+            MyMusic.InitDb(2, 1, true, false, null, null);
+            Assert.Equal(3, MyMusic._allAlbums.Count);
+            // with no backup either, the load fails, on the splash screen's worker as well
+            File.WriteAllText(DataFile("Music Library.db"), "not a database");
+            File.Delete(DataFile("Music Library.bck1"));
+            File.Delete(DataFile("Music Library.bck2"));
+            MyMusic.ShowSplash = true;
+            try { Assert.ThrowsAny<Exception>(() => MyMusic.InitDb(2, 1, true, false, null, null)); }
+            finally { MyMusic.ShowSplash = false; }
         }
 
         [Fact]

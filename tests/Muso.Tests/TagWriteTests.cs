@@ -23,8 +23,13 @@ namespace Muso.Tests
             TestLibrary.RunForm(f =>
             {
                 int n = 0;
-                foreach (MusicDB.TrackRow r in GridTests.OpenAndSelect(f, "Opening", "LIVE Closing", "Quiet"))
+                foreach (MusicDB.TrackRow r in GridTests.OpenAndSelect(f, "Opening", "LIVE Closing", "Quiet", "First"))
                 {
+                    if (r.Title == "First")
+                    {
+                        r.Album = "Live Once More";   // the album alone
+                        continue;
+                    }
                     n++;
                     r.Title = "Song " + n;
                     r.Year = (short)(2000 + n);
@@ -41,6 +46,7 @@ namespace Muso.Tests
             Assert.Equal("mood2", w.GetExtendedTag("CUSTOM1"));
             Assert.Equal("Eta", w.Artists);
             Assert.Equal("Live at Home", w.Album);
+            Assert.Equal("Live Once More", new TagWrapper(Path.Combine(root, "Theta", "Live Again", "1.mp3")).Album);
             using (TagLib.File file = TagLib.File.Create(Path.Combine(root, "Eta", "Studio", "2.mp3")))
                 Assert.Equal("Song 3", file.Tag.Title);
             using (TagLib.File file = TagLib.File.Create(Path.Combine(root, "Eta", "Studio", "1.mp3")))
