@@ -34,7 +34,7 @@ namespace SlimServer
         public static int CHAN_BASE = 2;
         public static int CHAN_TREBLE = 3;
 
-        private static string[] channels = { "volume", "balance", "base", "treble" };
+        private static string[] channels = { "volume", "balance", "bass", "treble" };
 
         private int timeoutMsecs = 3000;
 
@@ -532,7 +532,7 @@ namespace SlimServer
             s.artist = Send(currentPlayer + " playlist artist " + index + " ?");
             s.album = Send(currentPlayer + " playlist album " + index + " ?");
             s.title = Send(currentPlayer + " playlist title " + index + " ?");
-            s.duration = double.Parse(Send(currentPlayer + " playlist duration " + index + " ?"), provider);
+            double.TryParse(Send(currentPlayer + " playlist duration " + index + " ?"), NumberStyles.Float | NumberStyles.AllowThousands, provider, out s.duration);
             s.path = Send(currentPlayer + " playlist path " + index + " ?");
             s.index = index;
             return s;
@@ -634,7 +634,7 @@ namespace SlimServer
         {
             try
             {
-                return int.Parse(Send(currentPlayer + " time ?"));
+                return (int)double.Parse(Send(currentPlayer + " time ?"), provider);
             }
             catch
             {
@@ -691,9 +691,9 @@ namespace SlimServer
                 channel != CHAN_BASE &&
                 channel != CHAN_TREBLE)
                 return -1;
-            // Only a decimal point is allowed in the reply, and the value is rounded down: "49.7"
-            // gives 49. An unknown channel gives -1 without asking the server.
-            return (int)Math.Floor(Double.Parse(Send(currentPlayer + " mixer " + channels[channel] + " ?"), NumberStyles.AllowDecimalPoint, provider));
+            // A leading sign and a decimal point are allowed in the reply, and the value is rounded
+            // down: "49.7" gives 49. An unknown channel gives -1 without asking the server.
+            return (int)Math.Floor(Double.Parse(Send(currentPlayer + " mixer " + channels[channel] + " ?"), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, provider));
         }
 
         /// <summary>

@@ -28,9 +28,12 @@ namespace Muso.Tests
             ss.jump(30);
             ss.jumpTo(40);
             Assert.InRange(ss.getTime(), 40, 41);
+            Assert.InRange(ss.SongTime(), 40, 41);   // the server gives the time with a fraction
 
             ss.setMixerValue(SlimServerAPI.CHAN_VOLUME, 35);
             Assert.Equal(35, ss.getMixerValue(SlimServerAPI.CHAN_VOLUME));
+            ss.setMixerValue(SlimServerAPI.CHAN_BASE, 30);
+            Assert.Equal(30, ss.getMixerValue(SlimServerAPI.CHAN_BASE));
 
             Assert.True(ss.UpdateRating(-1, @"C:\Music\Second.mp3", 80));
             Assert.Equal(80, lms.Ratings[@"C:\Music\Second.mp3"]);
