@@ -59,9 +59,9 @@ namespace Muso
         private void Player_PlayerError(object sender, PlayerEventArgs e)
         {
             LogDebug.WriteLine("PLAYER ERROR: {0}", e.Exception.Message);
-            // Disconnect runs before the thread check, so on a player thread it runs there and
-            // then again after Invoke; the second call finds Player already null and does nothing.
-            if (e.Disconnect)
+            // Disconnect runs on the UI thread only: from a player thread it waits for the Invoke
+            // below, since it changes controls and the shared Player field.
+            if (e.Disconnect && !playerDesc.InvokeRequired)
             {
                 disconnectPlayer();
             }
@@ -383,10 +383,10 @@ namespace Muso
                     }
 
                     // album star aggregate
-                    if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage)
+                    if (_curBrowser == 2 && _curPage.p2Type == (int)b2pageType.albumPage && playingTrack != null)
                     {
                         // The album aggregate is taken from the playing track's album, not from
-                        // t's, and playingTrack must not be null here.
+                        // t's, and only while a track is playing.
                         string key = playingTrack.AlbumKey;
 
                         if (MyMusic._albums.ContainsKey(key))
@@ -399,7 +399,7 @@ namespace Muso
                             }
                         }
                     }
-                    if (npRating.Rating != playingTrack.Rating)
+                    if (playingTrack != null && npRating.Rating != playingTrack.Rating)
                     {
                         npRating.Rating = playingTrack.Rating;
                         if (ScreenSaver.ScreenSaverUI.IsActive)
