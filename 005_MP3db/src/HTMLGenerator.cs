@@ -300,13 +300,19 @@ namespace MP3db
                     {
                         artist_font = "Arial";
                     }
-                    Imaging.Fit2TextMultiLineIntelligent(
-                        a.TitledArtists, new Font(artist_font, 16), new SolidBrush(artist_col),
-                        a.Name, new Font(album_font, 16), new SolidBrush(title_col),
-                        g, destRect);
+                    using (Font artistFont = new Font(artist_font, 16), albumFont = new Font(album_font, 16))
+                    using (SolidBrush artistBrush = new SolidBrush(artist_col), titleBrush = new SolidBrush(title_col))
+                        Imaging.Fit2TextMultiLineIntelligent(
+                            a.TitledArtists, artistFont, artistBrush,
+                            a.Name, albumFont, titleBrush,
+                            g, destRect);
 
                     Image thbm = AlbumDataManager.GenerateMusoThumbnail(bm);
                     thbm.SaveCopy(thumbName, ImageFormat.Png);
+                    thbm.Dispose();
+                    transparantImageAttributes.Dispose();
+                    g.Dispose();
+                    bm.Dispose();
                     return thumbName;
                 }
             }
