@@ -632,14 +632,7 @@ namespace SlimServer
 
         public int SongTime()
         {
-            try
-            {
-                return (int)double.Parse(Send(currentPlayer + " time ?"), provider);
-            }
-            catch
-            {
-            }
-            return 0;
+            return getTime();
         }
         public int SongDuration()
         {
